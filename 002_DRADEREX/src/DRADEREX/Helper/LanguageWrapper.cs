@@ -1,0 +1,17 @@
+using Nop.Core.Domain.Localization;
+
+namespace Draderex.Helper
+{
+    /// <summary>
+    /// Pickers show the language by its Name.
+    /// </summary>
+    public class LanguageWrapper : Language
+    {
+        public override string ToString()
+        {
+            string name = this.Name;
+
+            return name;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Xamarin.Forms;
+
+
+namespace Draderex.Models
+{
+    /// <summary>
+    /// Holds the profile picture returned with a social-login profile.
+    /// </summary>
+    public class Picture
+    {
+        public Data Data { get; set; }
+    }
+    /// <summary>
+    /// Holds the picture details inside Picture.
+    /// </summary>
+    public class Data
+    {
+        public bool IsSilhouette { get; set; }
+        public string Url { get; set; }
+    }
+    public class AgeRange
+    {
+        public int Min { get; set; }
+    }
+
+    public class Landing
+    {
+        public string ImageName { get; set; }
+    }
+
+
+
+
+}

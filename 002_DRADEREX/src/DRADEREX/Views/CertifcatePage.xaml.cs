@@ -1,0 +1,57 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Draderex.ViewModels;
+
+namespace Draderex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CertifcatePage : ContentPage
+    {
+        CertificateViewModel viewModel;
+        public static Page page;
+        public CertifcatePage()
+        {
+            InitializeComponent();
+            page=this;
+            stkFooter.Children.Add(new Controls.Footer("",this));
+            BindingContext = viewModel = new CertificateViewModel();
+            viewModel.LoadSliderCommand.Execute(true);
+            // StartTimer callbacks touch the carousel, so the timer is started from the main
+            // thread.
+            Device.BeginInvokeOnMainThread(() => {
+                Device.StartTimer(TimeSpan.FromSeconds(7), () => {
+                    try
+                    {
+                        // Wraps back to slide 0 after slide 2, so this assumes certItems holds
+                        // exactly three items; with fewer, Position would point past the last
+                        // slide.
+                        carousel.Position = (carousel.Position + 1) % 3;
+                        return true;
+                    }
+                    catch
+                    {
+                        // Returning false stops the timer for good, so one failed position change
+                        // ends auto-advance until the page is rebuilt.
+                        return false;
+                    }
+                });
+            });
+        }
+
+        private void StartSlideTimer()
+        {
+            Device.StartTimer(TimeSpan.FromSeconds(7), () => {
+                try
+                {
+                    carousel.Position = (carousel.Position + 1) % 3;
+                    return true;
+                }
+                catch
+                {
+                    return false;
+                }
+            });
+        }
+    }
+}

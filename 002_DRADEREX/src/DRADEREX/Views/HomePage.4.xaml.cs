@@ -1,0 +1,139 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+using FFImageLoading.Forms;
+using Draderex.Helper;
+
+namespace Draderex.Views
+{
+    public partial class HomePage : ContentPage
+    {
+        private sealed partial class CollectionItemTemplate
+        {
+            /// <summary>
+            /// Builds one collection tile. A new element tree is made on every call, so each tile
+            /// gets its own controls and name scope.
+            /// </summary>
+            internal object LoadDataTemplate()
+            {
+                Grid grid = new Grid();
+                CachedImage cachedImage = new CachedImage();
+                NameScope nameScope = new NameScope();
+                NameScope.SetNameScope(grid, nameScope);
+                ((INameScope)nameScope).RegisterName("img", cachedImage);
+                // An already set StyleId is kept; only an unset one takes the registered name
+                // "img".
+                if (cachedImage.StyleId == null)
+                {
+                    cachedImage.StyleId = "img";
+                }
+
+                // The grid and the image both bind to ImageWidth, so the tile is exactly as wide
+                // as its picture.
+                grid.SetBinding(VisualElement.WidthRequestProperty, "ImageWidth");
+                grid.Margin = new Thickness(0.0);
+                grid.Padding = new Thickness(0.0);
+
+                RowDefinition rowDefinition = new RowDefinition();
+                // The first row has a fixed height of 250. The image asks for only 180 of it, and
+                // the second row takes whatever space is left.
+                rowDefinition.SetValue(RowDefinition.HeightProperty, new GridLengthTypeConverter().ConvertFromInvariantString("250"));
+                grid.RowDefinitions.Add(rowDefinition);
+                RowDefinition rowDefinition2 = new RowDefinition();
+                rowDefinition2.SetValue(RowDefinition.HeightProperty, new GridLengthTypeConverter().ConvertFromInvariantString("*"));
+                grid.RowDefinitions.Add(rowDefinition2);
+                ColumnDefinition columnDefinition = new ColumnDefinition();
+                columnDefinition.SetValue(ColumnDefinition.WidthProperty, new GridLengthTypeConverter().ConvertFromInvariantString("*"));
+                grid.ColumnDefinitions.Add(columnDefinition);
+
+                TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
+                // Every tile shares the page's handler, and the tapped grid is the sender. The
+                // handler tells tiles apart through the hidden Id label below.
+                tapGestureRecognizer.Tapped += root.TapGestureRecognizer_Tapped_3;
+                grid.GestureRecognizers.Add(tapGestureRecognizer);
+
+                Label label = new Label();
+                // This label is never shown. It keeps the bound Id among the grid's children so
+                // the tap handler can read it.
+                label.SetBinding(Label.TextProperty, "Id");
+                label.SetValue(VisualElement.IsVisibleProperty, new VisualElement.VisibilityConverter().ConvertFromInvariantString("False"));
+                grid.Children.Add(label);
+
+                StackLayout stackLayout2 = new StackLayout();
+                // The padding is only on the right and bottom: 10 on each, none on the left or
+                // top.
+                stackLayout2.SetValue(Layout.PaddingProperty, new Thickness(0.0, 0.0, 10.0, 10.0));
+
+                StackLayout stackLayout = new StackLayout();
+                stackLayout.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
+                stackLayout.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
+
+                // With no retries, a failed image load is not tried again.
+                cachedImage.SetValue(CachedImage.RetryCountProperty, 0);
+                cachedImage.SetBinding(VisualElement.WidthRequestProperty, "ImageWidth");
+                cachedImage.SetValue(Grid.RowProperty, 0);
+                cachedImage.SetValue(VisualElement.HeightRequestProperty, 180.0);
+                cachedImage.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
+                cachedImage.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
+                cachedImage.SetValue(Grid.ColumnProperty, 0);
+                cachedImage.SetValue(View.MarginProperty, new Thickness(0.0));
+                // Downloaded images stay in the cache for 30 days before they are fetched again.
+                cachedImage.SetValue(CachedImage.CacheDurationProperty, new TimeSpan?(TimeSpan.FromDays(30)));
+                // Fill stretches the picture to the bounds and does not keep its aspect ratio.
+                cachedImage.SetValue(CachedImage.AspectProperty, Aspect.Fill);
+                cachedImage.SetBinding(CachedImage.SourceProperty, "MobileHomeFullSizeImageUrl");
+                stackLayout.Children.Add(cachedImage);
+                stackLayout2.Children.Add(stackLayout);
+
+                StackLayout stackLayout3 = new StackLayout();
+                stackLayout3.SetValue(Grid.RowProperty, 1);
+                stackLayout3.SetValue(StackLayout.SpacingProperty, 2.0);
+
+                Label label2 = new Label();
+                label2.SetValue(Label.FontSizeProperty, 22.0);
+                // A long name is cut off at the end rather than wrapping, so the 22-point title
+                // stays on one line.
+                label2.SetValue(Label.LineBreakModeProperty, LineBreakMode.TailTruncation);
+                label2.SetValue(Label.FontFamilyProperty, "MyAwesomeCustomFont");
+                label2.SetValue(Grid.RowProperty, 1);
+                label2.SetValue(Grid.ColumnProperty, 0);
+                label2.SetValue(Label.TextColorProperty, Color.Black);
+                label2.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+                label2.SetBinding(Label.TextProperty, "Name");
+                stackLayout3.Children.Add(label2);
+
+                TranslateExtension translateExtension = new TranslateExtension
+                {
+                    Text = "NewCollection"
+                };
+                Label label4 = new Label();
+                // The caption is looked up once, as a plain string, when the tile is built. A
+                // later language change does not update tiles that already exist.
+                label4.Text = (string)((IMarkupExtension)translateExtension).ProvideValue(null);
+                label4.SetValue(Grid.RowProperty, 2);
+                label4.SetValue(Label.TextColorProperty, Color.Black);
+                label4.SetValue(Label.LineBreakModeProperty, LineBreakMode.WordWrap);
+                label4.SetValue(Label.FontSizeProperty, 16.0);
+                label4.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+                label4.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
+                stackLayout3.Children.Add(label4);
+
+                stackLayout2.Children.Add(stackLayout3);
+                grid.Children.Add(stackLayout2);
+                return grid;
+            }
+        }
+
+        private sealed partial class ItemTemplate
+        {
+            internal object[] parentValues;
+
+            internal HomePage root;
+
+            public ItemTemplate()
+            {
+            }
+        }
+    }
+}
