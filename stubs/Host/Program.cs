@@ -1,0 +1,40 @@
+// Stands in for the phone's platform project (an Android MainActivity): it sets the screen size and
+// the shop server's address as a device build would, starts the app on the phone stand-in and lets
+// a person (or a pipe) work it from standard input.
+using System;
+using Draderex.Helper;
+
+namespace Host
+{
+    public static class Program
+    {
+        /// <summary>Starts the shop server in-process and returns its base URL (ending in "/").</summary>
+        public static Func<string> StartServer = () =>
+            throw new InvalidOperationException("no shop server stand-in in this build: set DRADEREX_API_URL");
+
+        /// <summary>Starts the app on the phone stand-in, pointed at DRADEREX_API_URL or the shop server stand-in.</summary>
+        public static Phone StartApp(string propertiesPath = null)
+        {
+            IniProperties.screenWidth = 360;
+            IniProperties.screenHeigth = 640;
+            var url = Environment.GetEnvironmentVariable("DRADEREX_API_URL");
+            url = string.IsNullOrEmpty(url) ? StartServer() : url;
+            IniProperties.Api_URL = url.EndsWith("/") ? url : url + "/";
+            return Phone.Start(() => new Draderex.App(), propertiesPath);
+        }
+
+        public static void Main()
+        {
+            var phone = StartApp();
+            Console.Write(phone.Screen());
+            string line;
+            while (!phone.Closed && (line = Console.ReadLine()) != null)
+            {
+                phone.Do(line);
+                if (!phone.Closed)
+                    Console.Write(phone.Screen());
+            }
+            phone.Dispose();
+        }
+    }
+}
