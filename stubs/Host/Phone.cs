@@ -42,7 +42,7 @@ namespace Host
             Loop = new MainLoop();
             Loop.Error = e =>
             {
-                Notice("error: " + e.GetType().Name + ": " + e.Message);
+                Notice("exception: " + e.GetType().Name + ": " + e.Message);
                 Console.Error.WriteLine(e);
             };
             SynchronizationContext.SetSynchronizationContext(Loop);
@@ -59,6 +59,7 @@ namespace Host
             PopupNavigation.Instance.Pushed += PopupPushed;
             PopupNavigation.Instance.Popped += PopupPopped;
             UserDialogs.Shown += DialogShown;
+            appContext.Value = this;
         }
 
         /// <summary>
@@ -97,6 +98,8 @@ namespace Host
             while (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync();
             Loop.Stop();
+            if (Loop.IsMainThread)
+                appContext.Value = null;
             if (Application.Current == App)
                 Application.Current = null;
         }
@@ -271,7 +274,7 @@ namespace Host
 
         /// <summary>
         /// Runs the main loop until the app is idle: no work waiting, no background work running
-        /// (thread-pool threads, web pages loading, animations, a loading dialog) for QuietMs.
+        /// (the app's threads, HTTP requests, web pages loading, animations, a loading dialog) for QuietMs.
         /// It stops after maxMs (StepMs when not given) and tells whether the app became idle.
         /// </summary>
         public bool RunUntilIdle(int maxMs = -1)
@@ -305,24 +308,57 @@ namespace Host
                     Loop.WaitForWork(5);
         }
 
-        bool Busy()
+        // Work running for the app off the main thread: threads running in the execution context
+        // that flowed from the main thread (Task.Run, timers, continuations), and HTTP requests.
+        static readonly AsyncLocal<Phone> appContext = new AsyncLocal<Phone>(AppContextChanged);
+        [ThreadStatic] static bool workingForApp;
+        static int appThreads, httpRequests;
+
+        static void AppContextChanged(AsyncLocalValueChangedArgs<Phone> e)
         {
-            ThreadPool.GetMaxThreads(out int max, out _);
-            ThreadPool.GetAvailableThreads(out int available, out _);
-            int working = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-            return working > 0 || ThreadPool.PendingWorkItemCount > 0 || webLoads > 0 || loading || platform.Ticker?.Running == true;
+            bool working = e.CurrentValue != null && e.CurrentValue == current && !e.CurrentValue.Loop.IsMainThread;
+            if (working == workingForApp)
+                return;
+            workingForApp = working;
+            Interlocked.Add(ref appThreads, working ? 1 : -1);
         }
+
+        class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+            }
+
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key.EndsWith(".Start"))
+                    Interlocked.Increment(ref httpRequests);
+                else if (e.Key.EndsWith(".Stop"))
+                    Interlocked.Decrement(ref httpRequests);
+            }
+
+            public void OnCompleted() { }
+            public void OnError(Exception error) { }
+        }
+
+        static readonly IDisposable httpWatch = DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+
+        bool Busy() =>
+            appThreads > 0 || httpRequests > 0 || webLoads > 0 || loading || platform.Ticker?.Running == true;
 
         // Alerts and action sheets.
 
         class Dialog
         {
-            public readonly string Title, Message;
+            public readonly string Kind, Title, Message;
             public readonly List<string> Answers = new List<string>();
             readonly Action<int> answer;
 
             public Dialog(AlertArguments alert)
             {
+                Kind = "alert";
                 Title = alert.Title;
                 Message = alert.Message;
                 if (alert.Accept != null)
@@ -333,6 +369,7 @@ namespace Host
 
             public Dialog(ActionSheetArguments sheet)
             {
+                Kind = "action sheet";
                 Title = sheet.Title;
                 Answers.AddRange(sheet.Buttons ?? Enumerable.Empty<string>());
                 if (sheet.Destruction != null)
@@ -362,7 +399,7 @@ namespace Host
 
         static IEnumerable<string> AlertLines(Dialog dialog)
         {
-            yield return "-- alert --";
+            yield return "-- " + dialog.Kind + " --";
             if (!string.IsNullOrEmpty(dialog.Title))
                 yield return dialog.Title;
             if (!string.IsNullOrEmpty(dialog.Message))

@@ -120,7 +120,7 @@ namespace Host
                 page = new WebPage(this, view);
                 webPages.Add(view, page);
             }
-            r.Lines.Add(indent + "web " + (page.Url ?? "(empty)"));
+            r.Lines.Add(indent + "web" + (page.Url == null ? "" : " " + page.Url));
             foreach (var line in page.Text)
                 r.Lines.Add(indent + "  " + line);
             for (int i = 0; i < page.Links.Count; i++)
