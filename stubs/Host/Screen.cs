@@ -71,7 +71,8 @@ namespace Host
             }
             string kind = PopupNavigation.Instance.PopupStack.Contains(page as Rg.Plugins.Popup.Pages.PopupPage) ? "popup"
                 : Menu()?.IsPresented == true ? "menu" : "page";
-            r.Lines.Add("== " + kind + (string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title) + " ==");
+            r.Lines.Add("== " + kind + (string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title) + " =="
+                + (((IVisualElementController)page).EffectiveFlowDirection.IsRightToLeft() ? " (right to left)" : ""));
             if (page is MultiPage<Page> tabs)
             {
                 foreach (var tab in tabs.Children)
@@ -359,11 +360,11 @@ namespace Host
                     return;
                 }
             }
-            if (t.Item != null && t.List is ListView list)
+            if (t.Cell != null && t.Index >= 0 && t.List is ListView list)
             {
-                if (t.Group >= 0 && t.Index >= 0)
+                if (t.Group >= 0)
                     ((IListViewController)list).NotifyRowTapped(t.Group, t.Index, t.Cell);
-                else if (t.Index >= 0)
+                else
                     ((IListViewController)list).NotifyRowTapped(t.Index, t.Cell);
                 return;
             }
