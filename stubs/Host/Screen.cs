@@ -71,7 +71,7 @@ namespace Host
             }
             string kind = PopupNavigation.Instance.PopupStack.Contains(page as Rg.Plugins.Popup.Pages.PopupPage) ? "popup"
                 : Menu()?.IsPresented == true ? "menu" : "page";
-            r.Lines.Add("== " + kind + (string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title) + " =="
+            r.Lines.Add("== " + kind + (string.IsNullOrWhiteSpace(page.Title) ? "" : ": " + page.Title.Trim()) + " =="
                 + (((IVisualElementController)page).EffectiveFlowDirection.IsRightToLeft() ? " (right to left)" : ""));
             if (page is MultiPage<Page> tabs)
             {
@@ -461,6 +461,13 @@ namespace Host
             {
                 if (!popups[popups.Count - 1].SendBackButtonPressed())
                     PopupNavigation.Instance.PopAsync();
+                return;
+            }
+            // An open menu closes, as the platform's drawer does.
+            var menu = Menu();
+            if (menu?.IsPresented == true)
+            {
+                menu.IsPresented = false;
                 return;
             }
             if (App.MainPage?.SendBackButtonPressed() != true)
