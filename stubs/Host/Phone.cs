@@ -54,8 +54,8 @@ namespace Host
             Ticker.SetDefault(null);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
             DependencyService.RegisterSingleton<IDeserializer>(new PropertiesFile(propertiesPath));
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => dialogs.Add(new Dialog(alert)));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => dialogs.Add(new Dialog(sheet)));
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => OnMain(() => dialogs.Add(new Dialog(alert))));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => OnMain(() => dialogs.Add(new Dialog(sheet))));
             PopupNavigation.Instance.Pushed += PopupPushed;
             PopupNavigation.Instance.Popped += PopupPopped;
             UserDialogs.Shown += DialogShown;
@@ -118,9 +118,17 @@ namespace Host
                 Notice(notice);
         }
 
-        void PopupPushed(object sender, PopupNavigationEventArgs e) => Appear(e.Page);
+        void OnMain(Action action)
+        {
+            if (Loop.IsMainThread)
+                action();
+            else
+                Loop.Post(action);
+        }
 
-        void PopupPopped(object sender, PopupNavigationEventArgs e) => Disappear(e.Page);
+        void PopupPushed(object sender, PopupNavigationEventArgs e) => OnMain(() => Appear(e.Page));
+
+        void PopupPopped(object sender, PopupNavigationEventArgs e) => OnMain(() => Disappear(e.Page));
 
         // Showing and hiding pages, as a renderer does.
 

@@ -12,13 +12,18 @@ namespace Host
         public static Func<string> StartServer = () =>
             throw new InvalidOperationException("no shop server stand-in in this build: set DRADEREX_API_URL");
 
-        /// <summary>Starts the app on the phone stand-in, pointed at DRADEREX_API_URL or the shop server stand-in.</summary>
-        public static Phone StartApp(string propertiesPath = null)
+        static string serverUrl;
+
+        /// <summary>
+        /// Starts the app on the phone stand-in, pointed at the given server, or DRADEREX_API_URL, or
+        /// the shop server stand-in (started in-process once, then kept for later starts).
+        /// </summary>
+        public static Phone StartApp(string propertiesPath = null, string apiUrl = null)
         {
             IniProperties.screenWidth = 360;
             IniProperties.screenHeigth = 640;
-            var url = Environment.GetEnvironmentVariable("DRADEREX_API_URL");
-            url = string.IsNullOrEmpty(url) ? StartServer() : url;
+            var url = apiUrl ?? Environment.GetEnvironmentVariable("DRADEREX_API_URL");
+            url = string.IsNullOrEmpty(url) ? serverUrl ?? (serverUrl = StartServer()) : url;
             IniProperties.Api_URL = url.EndsWith("/") ? url : url + "/";
             return Phone.Start(() => new Draderex.App(), propertiesPath);
         }

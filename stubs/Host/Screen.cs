@@ -60,6 +60,20 @@ namespace Host
             return text.ToString();
         }
 
+        /// <summary>The number of the first element on screen whose line contains the text, or 0.</summary>
+        public int NumberOf(string text)
+        {
+            var r = Render();
+            var prefix = new System.Text.RegularExpressions.Regex(@"^\s*(\d+)\. ");
+            foreach (var line in r.Lines)
+            {
+                var m = prefix.Match(line);
+                if (m.Success && line.IndexOf(text, m.Length, StringComparison.Ordinal) >= 0)
+                    return int.Parse(m.Groups[1].Value);
+            }
+            return 0;
+        }
+
         Rendering Render()
         {
             var r = new Rendering();
