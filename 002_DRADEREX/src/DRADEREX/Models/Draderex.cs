@@ -28,6 +28,17 @@ namespace Draderex.Models
         public string ImageName { get; set; }
     }
 
+    /// <summary>
+    /// The signed-in social-login user: the fields read from the profile reply.
+    /// </summary>
+    public class FacebookProfile
+    {
+        public string Id { get; set; }
+        public string FullName { get; set; }
+        public string Email { get; set; }
+        public UriImageSource Picture { get; set; }
+    }
+
 
 
 
