@@ -1,5 +1,6 @@
 namespace Grand.Plugin.Misc.Mobile.Models
 {    
+    using BaseViewModel = Nop.Web.Models.Common.BaseViewModel;
     /// <summary>
     /// Represents a return request model
     /// </summary>

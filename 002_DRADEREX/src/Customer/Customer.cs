@@ -1,0 +1,6 @@
+namespace Customer
+{
+    public class Customer
+    {
+    }
+}

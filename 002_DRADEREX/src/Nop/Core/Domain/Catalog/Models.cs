@@ -1,0 +1,6 @@
+namespace Nop.Core.Domain.Catalog
+{
+    public class Category
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Nop.Core.Domain.Customers
+{
+    public class CustomerRole
+    {
+    }
+
+    public class ExternalAuthenticationRecord
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Nop.Core.Domain.Directory
+{
+    public class Currency
+    {
+    }
+}

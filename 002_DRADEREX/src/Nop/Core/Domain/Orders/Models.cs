@@ -1,0 +1,10 @@
+namespace Nop.Core.Domain.Orders
+{
+    public class ReturnRequest
+    {
+    }
+
+    public class ShoppingCartItem
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Nop.Web.Models.Common
+{
+    public class BaseViewModel
+    {
+    }
+
+    public class AddressModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Nop.Web.Models.Media
+{
+    public class PictureModel
+    {
+    }
+}
