@@ -1,7 +1,6 @@
 using Draderex.CustomControl;
 using Draderex.Helper;
 using Draderex.Resources;
-using Draderex.Services.ServiceInterface;
 using Draderex.Views;
 using Draderex.Views.Controls;
 using FFImageLoading.Forms;

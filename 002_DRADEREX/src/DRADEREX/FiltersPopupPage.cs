@@ -20,7 +20,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using static Draderex.CustomControl.Controls;
 
 namespace Draderex
 {

@@ -21,7 +21,6 @@ using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace Draderex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         /// <summary>

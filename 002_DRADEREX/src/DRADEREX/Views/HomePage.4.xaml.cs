@@ -125,13 +125,13 @@ namespace Draderex.Views
             }
         }
 
-        private sealed partial class ItemTemplate
+        private sealed partial class CollectionItemTemplate
         {
             internal object[] parentValues;
 
             internal HomePage root;
 
-            public ItemTemplate()
+            public CollectionItemTemplate()
             {
             }
         }

@@ -51,6 +51,8 @@ namespace Draderex.Views
             Title = "Draderex";
 
             txtyear.Text = DateTime.Now.Year.ToString();
+            TopCategoriesItemslist.ItemTemplate = CreateCategoryItemTemplate();
+            HomeCategoriesList.ItemTemplate = new DataTemplate(new CollectionItemTemplate { root = this }.LoadDataTemplate);
 
 
             BindingContext = viewModel = new HomeViewModel();
@@ -156,7 +158,7 @@ namespace Draderex.Views
                 Navigation.PushAsync(new ProductsPage(2, new CategoryMobileModel { Name = category.Name, Id = category.Id.ToString() }));
 
         }
-        private void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
+        internal void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
             var idHoleder = ((Grid)sender).Children.ElementAt(0) as Label;
 
@@ -196,7 +198,7 @@ namespace Draderex.Views
 
         }
 
-        private void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
+        internal void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
         {
             var addToWishlistIcon = (CachedImage)sender;
             var idHoleder = ((Grid)((StackLayout)((CachedImage)sender).Parent).Parent)

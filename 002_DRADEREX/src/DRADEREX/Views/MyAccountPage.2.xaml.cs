@@ -14,11 +14,6 @@ namespace Draderex.Views
 {
 	public partial class MyAccountPage : ContentPage
 	{
-		public MyAccountPage ()
-		{
-			InitializeComponent ();
-		}
-
         /// <summary>
         /// Reuses the same markup extension that XAML uses, so labels built in code get the same
         /// translated text as labels declared in markup. It passes a null service provider, so it

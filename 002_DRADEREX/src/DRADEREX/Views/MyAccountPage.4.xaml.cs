@@ -1,7 +1,4 @@
-using Draderex.Dependencies;
 using Draderex.Helper;
-using Draderex.Native;
-using Draderex.ViewModel;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
@@ -14,6 +11,8 @@ namespace Draderex.Views
     	private sealed partial class dv
     	{
     		private const string LabelFontFamily = "MyAwesomeCustomFont";
+
+    		internal MyAccountPage root;
 
     		internal object LoadDataTemplate()
     		{

@@ -28,6 +28,8 @@ namespace Draderex.Views
             // instance overwrites both.
             page = this;
             BindingContext = viewModel = new ViewModels.AccountViewModel();
+            addressesList.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            ordersList.ItemTemplate = new DataTemplate(new dv { root = this }.LoadDataTemplate);
             // The page opens on the customer info tab: only stkInfo is left visible and its tab is
             // highlighted.
             stkAddresses.IsVisible = false;

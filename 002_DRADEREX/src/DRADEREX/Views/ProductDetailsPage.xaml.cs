@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Nop.Core.Domain.Catalog;
-using Draderex.Models.Catalog;
 using System.Web;
 using Nop.Web.Models.Catalog;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using System;
 using FFImageLoading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Draderex.Api;
 using Draderex.Helper;
 using Plugin.FacebookClient;
 using Draderex.Models;

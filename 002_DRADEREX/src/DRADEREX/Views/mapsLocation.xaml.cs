@@ -4,7 +4,6 @@ using Xamarin.Forms.Maps;
 using Draderex.Views.Controls;
 using Draderex.Models;
 using Grand.Plugin.Misc.Mobile.Models;
-using Draderex.Models.Addon;
 
 namespace Draderex.Views
 {

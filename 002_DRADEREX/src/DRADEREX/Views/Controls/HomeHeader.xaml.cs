@@ -3,10 +3,8 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Draderex.Helpers;
 using FFImageLoading.Forms;
 using Draderex.Views;
-using Draderex.CustomRenderer;
 
 namespace Draderex.Views.Controls
 {
