@@ -2,5 +2,6 @@ namespace Nop.Core.Domain.Localization
 {
     public class Language
     {
+        public string Name { get; set; }
     }
 }
