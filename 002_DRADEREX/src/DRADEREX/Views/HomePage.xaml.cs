@@ -217,7 +217,7 @@ namespace Draderex.Views
                     {
                         Id = int.Parse(idHoleder.Text),
                         GiftCard = new Nop.Web.Models.Catalog.GiftCardModel { IsGiftCard = false }
-                    }, "1", new List<Tuple<List<Tuple<View, string>>, AttributeControlType, string>>(), "");
+                    }, "1", new List<Tuple<List<Tuple<View, string>>, AttributeControlType, string>>());
 
                     // An item id of -1 is treated as needing product attributes: the product is
                     // loaded and the attributes popup is shown; the heart is filled only if the

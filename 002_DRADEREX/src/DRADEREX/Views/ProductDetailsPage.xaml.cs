@@ -83,18 +83,18 @@ namespace Draderex.Views
                 var qty =lblQuantity.Text;
                 var result = WebApiServices.addToCart(1, viewModel.ProductDetailsModel,qty,viewModel.myProductAttributesList);
 
-                // An Item2 of -1 means the add failed, and Item1 holds the messages separated by
+                // An Item2 of -1 means the add failed, and Item3 holds the messages separated by
                 // commas. Out-of-stock lists in either language get a heading, and each comma
                 // becomes a line break.
                 if (result.Item2 == -1)
                 {
                     Device.BeginInvokeOnMainThread(async () => {
-                        if (result.Item1.Contains("إنتهى من المخزن")||(result.Item1.Contains("Out of stock") && result.Item1.Contains(",")))
+                        if (result.Item3.Contains("إنتهى من المخزن")||(result.Item3.Contains("Out of stock") && result.Item3.Contains(",")))
                         {
-                            Toast.ShowError(Resources.AppResources.pleasecorrectfollowingmistakes+":\n"+result.Item1.Replace(',','\n'));
+                            Toast.ShowError(Resources.AppResources.pleasecorrectfollowingmistakes+":\n"+result.Item3.Replace(',','\n'));
                         }
                         else
-                            Toast.ShowError(result.Item1.Replace(',', '\n'));
+                            Toast.ShowError(result.Item3.Replace(',', '\n'));
                     });
 
                 }
