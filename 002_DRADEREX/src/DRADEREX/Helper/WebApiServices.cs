@@ -199,12 +199,12 @@ namespace Draderex.Helper
         /// </summary>
         public static Tuple<string, int> changePassword(string oldPassword, string newPassword, string confirmPassword)
         {
-            return messageCall("ChangePassword", new { OldPassword = Base64Encode(oldPassword), NewPassword = Base64Encode(newPassword), ConfirmNewPassword = Base64Encode(confirmPassword) });
+            return messageCall("ChangePassword", new ChangePasswordModel { OldPassword = Base64Encode(oldPassword), NewPassword = Base64Encode(newPassword), ConfirmNewPassword = Base64Encode(confirmPassword) });
         }
 
         public static Tuple<string, int> passwordRecovery(string email)
         {
-            return messageCall("PasswordRecovery", new { Email = email });
+            return messageCall("PasswordRecovery", new PasswordRecoveryModel { Email = email });
         }
 
         static Tuple<string, int> messageCall(string name, object body)
