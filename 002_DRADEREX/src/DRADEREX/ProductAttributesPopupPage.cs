@@ -150,7 +150,7 @@ namespace Draderex
                     activity.IsVisible = false;
                     if (result.Item2 == -1)
                     {
-                        Toast.ShowError(result.Item1.Replace(',', '\n'));
+                        Toast.ShowError(result.Item3.Replace(',', '\n'));
                     }
                     else
                     {
