@@ -4,7 +4,6 @@ using Draderex.Resources;
 using Draderex.Views;
 using Draderex.Views.Controls;
 using FFImageLoading.Forms;
-using Nop.Services.Common;
 using Nop.Web.Models.Common;
 using Nop.Web.Models.Customer;
 using System;

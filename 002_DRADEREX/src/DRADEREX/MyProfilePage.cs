@@ -62,7 +62,7 @@ namespace Draderex
         {
             // Back replaces the whole main page with a fresh home master-detail page instead of
             // popping. Returning true stops the default back navigation.
-            Application.Current.MainPage = IniProperties.createMasterDetailPage(new HomePage(false));
+            Xamarin.Forms.Application.Current.MainPage = IniProperties.createMasterDetailPage(new HomePage(false));
             return true;
         }
 

@@ -29,6 +29,23 @@ namespace Draderex.ViewModels
             set { SetProperty(ref isRefreshing, value); }
         }
 
+        /// <summary>
+        /// Paging of list loads: the page asked for next and the number of items on a page.
+        /// </summary>
+        public int PageIndex { get; set; }
+        public int PageSize { get; set; }
+
+        int itemTreshold = 1;
+        /// <summary>
+        /// How many items before the end of a list the next page is asked for; -1 once there is
+        /// nothing more to load.
+        /// </summary>
+        public int ItemTreshold
+        {
+            get { return itemTreshold; }
+            set { SetProperty(ref itemTreshold, value); }
+        }
+
         string title = string.Empty;
         public string Title
         {

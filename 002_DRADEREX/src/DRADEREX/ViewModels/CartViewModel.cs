@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using Nop.Web.Models.Customer;
 using Xamarin.Forms;
-using Nop.Web.Models.Boards;
-using Nop.Web.Models.Topics;
 using Nop.Web.Models.Order;
 using System.Collections.ObjectModel;
 using Nop.Web.Models.Common;

@@ -96,7 +96,7 @@ namespace Draderex.Views{
             }
             else
             {
-                Helper.Toast.ShowError(Resources.AppResources.pleasecorrecthighlightedmistakes);
+                Helper.Toast.ShowError(Draderex.Resources.AppResources.pleasecorrecthighlightedmistakes);
             }
         }
         private bool IsValidEmail(string email)
@@ -173,7 +173,7 @@ namespace Draderex.Views{
             }
             else
             {
-                Helper.Toast.ShowError(Resources.AppResources.pleasecorrecthighlightedmistakes);
+                Helper.Toast.ShowError(Draderex.Resources.AppResources.pleasecorrecthighlightedmistakes);
             }
         }
     }

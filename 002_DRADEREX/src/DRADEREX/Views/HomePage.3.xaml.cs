@@ -41,7 +41,7 @@ namespace Draderex.Views
         {
             while (!CrossConnectivity.Current.IsConnected)
             {
-                await DisplayAlert(Resources.AppResources.error, Resources.AppResources.checkyourconnection, Resources.AppResources.tryagain);
+                await DisplayAlert(Draderex.Resources.AppResources.error, Draderex.Resources.AppResources.checkyourconnection, Draderex.Resources.AppResources.tryagain);
             }
         }
 

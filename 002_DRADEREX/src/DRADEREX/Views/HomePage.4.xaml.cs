@@ -63,7 +63,7 @@ namespace Draderex.Views
                 StackLayout stackLayout2 = new StackLayout();
                 // The padding is only on the right and bottom: 10 on each, none on the left or
                 // top.
-                stackLayout2.SetValue(Layout.PaddingProperty, new Thickness(0.0, 0.0, 10.0, 10.0));
+                stackLayout2.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 10.0, 10.0));
 
                 StackLayout stackLayout = new StackLayout();
                 stackLayout.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);

@@ -70,11 +70,11 @@ namespace Draderex.Views
                 // While the connection stays down, each dismissed alert is followed by another
                 // one, so the user cannot leave the alert until connectivity returns.
                 while (!CrossConnectivity.Current.IsConnected)
-                { await DisplayAlert(Resources.AppResources.error, Resources.AppResources.checkyourconnection, Resources.AppResources.tryagain); }
+                { await DisplayAlert(Draderex.Resources.AppResources.error, Draderex.Resources.AppResources.checkyourconnection, Draderex.Resources.AppResources.tryagain); }
             };
             if (showAlert)
             {
-                DisplayAlert("", Resources.AppResources.OrderSuccess, Resources.AppResources.Ok);
+                DisplayAlert("", Draderex.Resources.AppResources.OrderSuccess, Draderex.Resources.AppResources.Ok);
             }
         }
         protected override void OnAppearing()

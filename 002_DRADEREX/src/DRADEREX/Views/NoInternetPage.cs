@@ -22,14 +22,14 @@ namespace Draderex.Views
             };
             label.TextColor = Color.Gray;
             label.FontSize = 18;
-            label.Text = Resources.AppResources.storeunavailable;
+            label.Text = Draderex.Resources.AppResources.storeunavailable;
 
             var button = new Button()
             {
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
             };
-            button.Text = Resources.AppResources.tryagain;
+            button.Text = Draderex.Resources.AppResources.tryagain;
             button.Clicked += TryAgainButton_Clicked;
 
             var retryStack = new StackLayout() {

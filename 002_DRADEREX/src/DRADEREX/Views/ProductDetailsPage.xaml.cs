@@ -90,7 +90,7 @@ namespace Draderex.Views
                     Device.BeginInvokeOnMainThread(async () => {
                         if (result.Item3.Contains("إنتهى من المخزن")||(result.Item3.Contains("Out of stock") && result.Item3.Contains(",")))
                         {
-                            Toast.ShowError(Resources.AppResources.pleasecorrectfollowingmistakes+":\n"+result.Item3.Replace(',','\n'));
+                            Toast.ShowError(Draderex.Resources.AppResources.pleasecorrectfollowingmistakes+":\n"+result.Item3.Replace(',','\n'));
                         }
                         else
                             Toast.ShowError(result.Item3.Replace(',', '\n'));
@@ -100,7 +100,7 @@ namespace Draderex.Views
                 else
                 {
                     Device.BeginInvokeOnMainThread(async () => {
-                        Toast.ShowInfo(viewModel.ProductDetailsModel.Name+" "+Resources.AppResources.producthasbeenaddedtocart);
+                        Toast.ShowInfo(viewModel.ProductDetailsModel.Name+" "+Draderex.Resources.AppResources.producthasbeenaddedtocart);
                     });
                     // The icon refresh runs as a separate task and is not awaited, so the success
                     // toast does not wait for it.
@@ -234,13 +234,13 @@ namespace Draderex.Views
             {
 
                 stackdetails.IsVisible = false;
-                moreLess.Text = Resources.AppResources.more;
+                moreLess.Text = Draderex.Resources.AppResources.more;
                 plusmin.Source = "downorange.png";
             }
             else if(!stackdetails.IsVisible)
             {
                 stackdetails.IsVisible = true;
-                moreLess.Text = Resources.AppResources.less;
+                moreLess.Text = Draderex.Resources.AppResources.less;
                 plusmin.Source = "uporange.png";
             }
         }

@@ -16,8 +16,6 @@ using Draderex.Views.Controls;
 using Draderex.Helper;
 using Acr.UserDialogs;
 using Nop.Web.Models.ShoppingCart;
-using Nop.Web.Framework.UI.Paging;
-using Grand.Plugin.Misc.HelpDesk.Models;
 using FFImageLoading.Forms;
 using Xamarin.Forms.PancakeView;
 
@@ -295,7 +293,7 @@ namespace Draderex.Views
 
         void TapGestureRecognizer_Tapped_4(System.Object sender, System.EventArgs e)
         {
-            Navigation.PushPopupAsync(new FiltersPopupPage(viewModel.filters));
+            Navigation.PushPopupAsync(new FiltersPopupPage(viewModel.filters, false));
         }
 
         void TapGestureRecognizer_Tapped_5(System.Object sender, System.EventArgs e)

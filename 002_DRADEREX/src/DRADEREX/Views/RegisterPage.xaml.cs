@@ -125,7 +125,7 @@ namespace Draderex.Views
                         {
                             errstr = errstr + item + "\n";
                         }
-                        Helper.Toast.ShowError(Resources.AppResources.pleasecorrecthighlightedmistakes + ":\n" + errstr.Substring(0, errstr.Length - 1));
+                        Helper.Toast.ShowError(Draderex.Resources.AppResources.pleasecorrecthighlightedmistakes + ":\n" + errstr.Substring(0, errstr.Length - 1));
                     }
                     else
                     {
@@ -152,7 +152,7 @@ namespace Draderex.Views
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             Application.Current.MainPage = Helper.IniProperties.createMasterDetailPage(new HomePage(false));
-                            Helper.Toast.ShowInfo(Resources.AppResources.loggedin);
+                            Helper.Toast.ShowInfo(Draderex.Resources.AppResources.loggedin);
                         });
                     }
                     // This runs on the worker thread once the request has finished, whether it
@@ -164,7 +164,7 @@ namespace Draderex.Views
             else
             {
                 viewModel.IsBusy = false;
-                Helper.Toast.ShowError(Resources.AppResources.pleasecorrecthighlightedmistakes);
+                Helper.Toast.ShowError(Draderex.Resources.AppResources.pleasecorrecthighlightedmistakes);
             }
 
         }
