@@ -29,4 +29,16 @@ namespace Nop.Web.Models.Customer
     {
         public System.Collections.ObjectModel.Collection<Nop.Web.Models.Common.AddressModel> Addresses { get; set; } = new System.Collections.ObjectModel.Collection<Nop.Web.Models.Common.AddressModel>();
     }
+
+    public class ChangePasswordModel
+    {
+        public string OldPassword { get; set; }
+        public string NewPassword { get; set; }
+        public string ConfirmNewPassword { get; set; }
+    }
+
+    public class PasswordRecoveryModel
+    {
+        public string Email { get; set; }
+    }
 }
