@@ -51,6 +51,7 @@ namespace Nop.Web.Models.Catalog
     public class ProductAttributeModel
     {
         public int Id { get; set; }
+        public string Name { get; set; }
         public Nop.Core.Domain.Catalog.AttributeControlType AttributeControlType { get; set; }
         public System.Collections.ObjectModel.Collection<ProductAttributeValueModel> Values { get; set; } = new System.Collections.ObjectModel.Collection<ProductAttributeValueModel>();
     }

@@ -84,6 +84,7 @@ namespace Grand.Plugin.Misc.Mobile.Models
     {
         public int Id { get; set; }
         public string Name { get; set; }
+        public string ShortDescription { get; set; }
         public Nop.Web.Models.Catalog.ProductPriceModel ProductPrice { get; set; }
         public Nop.Web.Models.Catalog.ProductReviewOverviewModel ProductReviewOverview { get; set; }
         public Nop.Web.Models.Catalog.GiftCardModel GiftCard { get; set; }
