@@ -27,6 +27,7 @@ namespace Nop.Web.Models.Order
         public string OrderStatus { get; set; }
         public System.DateTimeOffset CreatedOn { get; set; }
         public string OrderTotal { get; set; }
+        public bool ShowReturnButton { get; set; }
     }
 
     public class OrderDetailsModel
