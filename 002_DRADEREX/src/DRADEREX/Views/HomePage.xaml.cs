@@ -51,6 +51,8 @@ namespace Draderex.Views
             Title = "Draderex";
 
             txtyear.Text = DateTime.Now.Year.ToString();
+            TopCategoriesItemslist.ItemTemplate = CreateCategoryItemTemplate();
+            HomeCategoriesList.ItemTemplate = new DataTemplate(new CollectionItemTemplate { root = this }.LoadDataTemplate);
 
 
             BindingContext = viewModel = new HomeViewModel();
@@ -68,11 +70,11 @@ namespace Draderex.Views
                 // While the connection stays down, each dismissed alert is followed by another
                 // one, so the user cannot leave the alert until connectivity returns.
                 while (!CrossConnectivity.Current.IsConnected)
-                { await DisplayAlert(Resources.AppResources.error, Resources.AppResources.checkyourconnection, Resources.AppResources.tryagain); }
+                { await DisplayAlert(Draderex.Resources.AppResources.error, Draderex.Resources.AppResources.checkyourconnection, Draderex.Resources.AppResources.tryagain); }
             };
             if (showAlert)
             {
-                DisplayAlert("", Resources.AppResources.OrderSuccess, Resources.AppResources.Ok);
+                DisplayAlert("", Draderex.Resources.AppResources.OrderSuccess, Draderex.Resources.AppResources.Ok);
             }
         }
         protected override void OnAppearing()
@@ -156,7 +158,7 @@ namespace Draderex.Views
                 Navigation.PushAsync(new ProductsPage(2, new CategoryMobileModel { Name = category.Name, Id = category.Id.ToString() }));
 
         }
-        private void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
+        internal void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
             var idHoleder = ((Grid)sender).Children.ElementAt(0) as Label;
 
@@ -196,7 +198,7 @@ namespace Draderex.Views
 
         }
 
-        private void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
+        internal void TapGestureRecognizer_Tapped_5(object sender, EventArgs e)
         {
             var addToWishlistIcon = (CachedImage)sender;
             var idHoleder = ((Grid)((StackLayout)((CachedImage)sender).Parent).Parent)
@@ -217,7 +219,7 @@ namespace Draderex.Views
                     {
                         Id = int.Parse(idHoleder.Text),
                         GiftCard = new Nop.Web.Models.Catalog.GiftCardModel { IsGiftCard = false }
-                    }, "1", new List<Tuple<List<Tuple<View, string>>, AttributeControlType, string>>(), "");
+                    }, "1", new List<Tuple<List<Tuple<View, string>>, AttributeControlType, string>>());
 
                     // An item id of -1 is treated as needing product attributes: the product is
                     // loaded and the attributes popup is shown; the heart is filled only if the

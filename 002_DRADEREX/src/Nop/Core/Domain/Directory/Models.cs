@@ -1,0 +1,7 @@
+namespace Nop.Core.Domain.Directory
+{
+    public class Currency
+    {
+        public string Name { get; set; }
+    }
+}
