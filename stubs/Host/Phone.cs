@@ -118,7 +118,7 @@ namespace Host
                 Notice(notice);
         }
 
-        void OnMain(Action action)
+        internal void OnMain(Action action)
         {
             if (Loop.IsMainThread)
                 action();

@@ -28,7 +28,7 @@ namespace Host
             this.phone = phone;
             this.view = view;
             cookies = view.Cookies ?? new CookieContainer();
-            view.PropertyChanged += (s, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) Load(); };
+            view.PropertyChanged += (s, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) phone.OnMain(Load); };
             Load();
         }
 
