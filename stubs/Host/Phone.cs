@@ -99,7 +99,10 @@ namespace Host
                 PopupNavigation.Instance.PopAsync();
             Loop.Stop();
             if (Loop.IsMainThread)
+            {
                 appContext.Value = null;
+                SynchronizationContext.SetSynchronizationContext(null);
+            }
             if (Application.Current == App)
                 Application.Current = null;
         }
