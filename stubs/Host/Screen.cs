@@ -116,7 +116,7 @@ namespace Host
                     r.Add(T(), indent, "button " + SourceName(button.Source) + Disabled(button));
                     return;
                 case Image image:
-                    if (image.Source != null)
+                    if (image.Source != null && !image.Source.IsEmpty)
                         r.Add(T(), indent, "image " + SourceName(image.Source));
                     return;
                 case Entry entry:
