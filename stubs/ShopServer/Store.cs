@@ -165,6 +165,8 @@ namespace ShopServer
         public int RewardPoints { get; set; }
         public bool IsGuest => Username == null;
         public List<AddressRow> Addresses { get; set; } = new List<AddressRow>();
+        public string PublicKey { get; set; }
+        public string PrivateKey { get; set; }
         public string CheckoutToken;
     }
 
@@ -285,8 +287,28 @@ namespace ShopServer
             {
                 var c = new CustomerRow { Id = NextId(Customers, x => x.Id) };
                 Customers.Add(c);
+                return GiveKeys(c);
+            }
+        }
+
+        /// <summary>Gives the customer the key pair it signs its requests with, if it has none yet.</summary>
+        public CustomerRow GiveKeys(CustomerRow c)
+        {
+            lock (this)
+            {
+                if (c.PublicKey == null)
+                {
+                    c.PublicKey = Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+                    c.PrivateKey = Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32)).ToLowerInvariant();
+                }
                 return c;
             }
+        }
+
+        public CustomerRow ByPublicKey(string key)
+        {
+            lock (this)
+                return Customers.FirstOrDefault(c => c.PublicKey != null && c.PublicKey == key);
         }
 
         public CustomerRow ByGuid(Guid guid)
@@ -322,7 +344,7 @@ namespace ShopServer
                 }
                 if (guest != null && guest.IsGuest)
                     MergeCart(guest, c);
-                return c;
+                return GiveKeys(c);
             }
         }
 

@@ -1,0 +1,60 @@
+// Stands in for the shop server: starts the mobile OData API ("odata/"), the plain-HTTP calls ("api/")
+// and the web pages the app opens, all over one in-memory Store, on Kestrel.
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Mvc.ApplicationParts;
+using Microsoft.AspNetCore.OData;
+
+namespace ShopServer
+{
+    public static class Server
+    {
+        static WebApplication app;
+
+        public static Store Store { get; private set; }
+
+        /// <summary>Starts the server on 127.0.0.1 with a free port; gives its base URL, ending in "/".</summary>
+        public static string Start() => Start("http://127.0.0.1:0", false);
+
+        public static void Stop()
+        {
+            app?.StopAsync().GetAwaiter().GetResult();
+            app = null;
+        }
+
+        public static void Main(string[] args)
+        {
+            string url = Start(args.Length > 0 ? args[0] : "http://127.0.0.1:5080", true);
+            Console.WriteLine("Shop server at " + url);
+            app.WaitForShutdown();
+        }
+
+        static string Start(string url, bool log)
+        {
+            Store = Store.Load();
+            var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
+            builder.Logging.ClearProviders();
+            if (log)
+                builder.Logging.AddConsole().SetMinimumLevel(LogLevel.Warning);
+            builder.WebHost.UseUrls(url);
+            builder.Services.AddControllers()
+                .ConfigureApplicationPartManager(m =>
+                {
+                    // In-process the entry assembly is the host's, which holds no controllers.
+                    if (!m.ApplicationParts.OfType<AssemblyPart>().Any(p => p.Assembly == typeof(Server).Assembly))
+                        m.ApplicationParts.Add(new AssemblyPart(typeof(Server).Assembly));
+                })
+                .AddOData(o =>
+                {
+                    o.AddRouteComponents("odata", EdmModel.Build());
+                    o.TimeZone = TimeZoneInfo.Utc;
+                });
+            app = builder.Build();
+            app.UseMiddleware<Auth>();
+            app.MapControllers();
+            app.Start();
+            string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+            return address.TrimEnd('/') + "/";
+        }
+    }
+}
