@@ -10,19 +10,14 @@ using Nop.Web.Models.ShoppingCart;
 
 namespace ShopServer
 {
-    /// <summary>Entity sets that only anchor operations: the app's classes for them carry no key, these stand in.</summary>
-    public class ShoppingCartMobileModel { public int Id { get; set; } }
-    public class CommonModel { public int Id { get; set; } }
-    public class Picture { public int Id { get; set; } }
-
     public static class EdmModel
     {
         public static IEdmModel Build()
         {
             var b = new ODataConventionModelBuilder();
-            b.EntitySet<ShoppingCartMobileModel>("ShoppingCartMobileModel").EntityType.Namespace = "Default";
-            b.EntitySet<CommonModel>("CommonModel").EntityType.Namespace = "Default";
-            b.EntitySet<Picture>("Picture").EntityType.Namespace = "Default";
+            b.EntitySet<Default.ShoppingCartMobileModel>("ShoppingCartMobileModel");
+            b.EntitySet<Default.CommonModel>("CommonModel");
+            b.EntitySet<Default.Picture>("Picture");
             b.EntitySet<Default.ProductOverviewMobileModel>("ProductOverviewMobileModel");
             b.EntitySet<Customer.Customer>("Customer");
 
@@ -45,7 +40,7 @@ namespace ShopServer
             b.ComplexType<RegisterModel>();
             b.ComplexType<Nop.Web.Models.Common.BaseViewModel>();
 
-            var cart = b.EntityType<ShoppingCartMobileModel>().Collection;
+            var cart = b.EntityType<Default.ShoppingCartMobileModel>().Collection;
             Function(cart, "ShoppingCart", "GetShoppingCartItems").Returns<ShoppingCartModel>();
             Function(cart, "ShoppingCart", "GetWishlistItems").Returns<WishlistModel>();
             Function(cart, "ShoppingCart", "OrderTotals").Returns<OrderTotalsMobileModel>();
@@ -64,7 +59,7 @@ namespace ShopServer
             add.Parameter<AddProductToCartModel>("cart");
             add.Returns<string>();
 
-            var common = b.EntityType<CommonModel>().Collection;
+            var common = b.EntityType<Default.CommonModel>().Collection;
             var topic = Function(common, "Common", "GetTopicBySystemName");
             topic.Parameter<string>("systemname");
             topic.Returns<string>();

@@ -14,6 +14,7 @@ namespace ShopServer
         public bool AnonymousCheckoutAllowed { get; set; }
         public bool RewardPointsEnabled { get; set; }
         public decimal PointsPerCurrencyUnit { get; set; }
+        public decimal PointValue { get; set; }
         public decimal ShippingFee { get; set; }
         public decimal FreeShippingOver { get; set; }
         public string ShippingMethod { get; set; }
@@ -41,8 +42,6 @@ namespace ShopServer
         public int ParentId { get; set; }
         public string Picture { get; set; }
         public bool Home { get; set; }
-        public bool Slider { get; set; }
-        public bool Big { get; set; }
         public int Order { get; set; }
     }
 
@@ -162,12 +161,19 @@ namespace ShopServer
         public string Phone { get; set; }
         public DateTime? DateOfBirth { get; set; }
         public int LanguageId { get; set; } = 1;
-        public int RewardPoints { get; set; }
+        public List<PointsRow> RewardPoints { get; set; } = new List<PointsRow>();
         public bool IsGuest => Username == null;
         public List<AddressRow> Addresses { get; set; } = new List<AddressRow>();
         public string PublicKey { get; set; }
         public string PrivateKey { get; set; }
         public string CheckoutToken;
+    }
+
+    public class PointsRow
+    {
+        public int Points { get; set; }
+        public string Message { get; set; }
+        public DateTime Created { get; set; }
     }
 
     public class CartRow
@@ -372,10 +378,10 @@ namespace ShopServer
                 if (string.IsNullOrWhiteSpace(data.LastName)) errors.Add(L(guest, "Last name is required", "اسم العائلة مطلوب"));
                 errors.AddRange(CheckEmail(guest, data.Email, null));
                 errors.AddRange(CheckPassword(guest, data.Password, confirm));
+                if (guest == null || !guest.IsGuest)
+                    errors.Add(L(guest, "You are already registered", "أنت مسجل بالفعل"));
                 if (errors.Count > 0)
                     return errors;
-                if (guest == null || !guest.IsGuest)
-                    guest = CreateGuest();
                 guest.Username = guest.Email = data.Email.Trim();
                 guest.Password = data.Password;
                 guest.FirstName = data.FirstName.Trim();
@@ -628,7 +634,7 @@ namespace ShopServer
                 && i.ValueIds.OrderBy(v => v).SequenceEqual(valueIds.OrderBy(v => v)));
 
         /// <summary>Warnings for putting quantity of the product, with these values, in a cart of the given type.</summary>
-        public List<string> Warnings(CustomerRow c, int type, ProductRow p, int quantity, List<int> valueIds)
+        public List<string> Warnings(CustomerRow c, int type, ProductRow p, int quantity, List<int> valueIds, List<int> attributeIds = null)
         {
             var warnings = new List<string>();
             if (p == null)
@@ -647,6 +653,8 @@ namespace ShopServer
                     warnings.Add(L(c, "Please select " + a.Name, "يرجى اختيار " + a.NameAr));
                 if (chosen > 1)
                     warnings.Add(L(c, "Please select only one " + a.Name, "يرجى اختيار " + a.NameAr + " واحد فقط"));
+                if ((a.Required && chosen == 0) || chosen > 1)
+                    attributeIds?.Add(a.Id);
             }
             if (type == 1)
             {
@@ -659,14 +667,14 @@ namespace ShopServer
         }
 
         /// <summary>Adds to the cart or wishlist; gives the warnings and, when there are none, the item's id.</summary>
-        public List<string> AddToCart(CustomerRow c, int type, int productId, int quantity, List<int> valueIds, out int itemId)
+        public List<string> AddToCart(CustomerRow c, int type, int productId, int quantity, List<int> valueIds, out int itemId, List<int> attributeIds = null)
         {
             lock (this)
             {
                 itemId = -1;
                 var p = Product(productId);
                 var same = p == null ? null : Find(c, type, productId, valueIds);
-                var warnings = Warnings(c, type, p, quantity + (same?.Quantity ?? 0), valueIds);
+                var warnings = Warnings(c, type, p, quantity + (same?.Quantity ?? 0), valueIds, attributeIds);
                 if (quantity <= 0 && !warnings.Any())
                     warnings.Add(L(c, "Quantity should be positive", "يجب أن تكون الكمية أكبر من صفر"));
                 if (warnings.Count > 0)
@@ -781,7 +789,7 @@ namespace ShopServer
                     Cart.Remove(i);
                 }
                 if (!c.IsGuest && Settings.RewardPointsEnabled)
-                    c.RewardPoints += (int)Math.Floor(order.Total * Settings.PointsPerCurrencyUnit);
+                    c.RewardPoints.Add(new PointsRow { Points = t.Points, Message = "Earned for order #" + order.Id, Created = order.Created });
                 Orders.Add(order);
                 return order;
             }
