@@ -21,24 +21,11 @@ namespace ShopServer
             b.EntitySet<Default.ProductOverviewMobileModel>("ProductOverviewMobileModel");
             b.EntitySet<Customer.Customer>("Customer");
 
-            // Results that carry an Id are complex, not entities (an entity type would lose its collections).
-            b.ComplexType<ShoppingCartModel>();
-            b.ComplexType<WishlistModel>();
-            b.ComplexType<ShoppingCartItemModel>();
-            b.ComplexType<WishlistItemModel>();
-            b.ComplexType<CategoryMobileModel>();
-            b.ComplexType<ProductDetailsMobileModel>();
-            b.ComplexType<ProductReviewModel>();
-            b.ComplexType<ProductAttributeValueModel>();
-            b.ComplexType<StoreLocationModel>();
-            b.ComplexType<ReturnRequestMobileModel>();
-            b.ComplexType<OrderItemModelMobile>();
-            b.ComplexType<CustomerAddressEditModel>();
-            b.ComplexType<CustomerAddressListModel>();
-            b.ComplexType<OrderDetailsModel>();
-            b.ComplexType<CustomerInfoModel>();
-            b.ComplexType<RegisterModel>();
-            b.ComplexType<Nop.Web.Models.Common.BaseViewModel>();
+            // The app's result and parameter classes are complex types, also those that carry an Id
+            // (as entity types they would lose their collections).
+            foreach (var t in typeof(Default.Container).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericType
+                && t.GetConstructor(Type.EmptyTypes) != null && (t.Namespace?.StartsWith("Nop.Web.Models") == true || t.Namespace == "Grand.Plugin.Misc.Mobile.Models")))
+                b.AddComplexType(t);
 
             var cart = b.EntityType<Default.ShoppingCartMobileModel>().Collection;
             Function(cart, "ShoppingCart", "GetShoppingCartItems").Returns<ShoppingCartModel>();

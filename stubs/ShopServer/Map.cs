@@ -117,7 +117,7 @@ namespace ShopServer
 
         public ProductReviewModel Review(ReviewRow r) => new ProductReviewModel
         {
-            CustomerName = S.ReviewerName(r), Title = r.Title, ReviewText = r.Text, Rating = r.Rating,
+            CustomerName = S.ReviewerName(r) ?? L("Guest", "زائر"), Title = r.Title, ReviewText = r.Text, Rating = r.Rating,
             WrittenOnStr = r.Created.ToString("d MMMM yyyy", Store.Ar(c) ? new System.Globalization.CultureInfo("ar-EG") : System.Globalization.CultureInfo.InvariantCulture)
         };
 

@@ -142,7 +142,8 @@ namespace ShopServer
                 lock (Store)
                     left = i.Quantity - Store.Returns.Where(r => r.OrderItemId == i.Id).Sum(r => r.Quantity);
                 chosen.TryGetValue(i.Id, out int n);
-                b.Append("<li>").Append(H(Store.L(c, p.Name, p.NameAr))).Append(" (").Append(H(Store.AttributeText(c, p, i.ValueIds))).Append(") ")
+                string attributes = Store.AttributeText(c, p, i.ValueIds);
+                b.Append("<li>").Append(H(Store.L(c, p.Name, p.NameAr) + (attributes == "" ? "" : " (" + attributes + ")"))).Append(" ")
                  .Append(H(Store.L(c, "to return: ", "للاسترجاع: "))).Append(n).Append(" / ").Append(left);
                 for (int k = 0; k <= left; k++)
                     if (k != n)
@@ -155,19 +156,19 @@ namespace ShopServer
                     : Link(orderId, "ReturnRequestMobile/", q, "reason", r.Id.ToString(), Store.L(c, r.Name, r.NameAr)));
             b.Append("</p><p>").Append(H(Store.L(c, "Requested action", "الإجراء المطلوب"))).Append(":");
             foreach (var r in Store.ReturnActions)
-                b.Append(" ").Append(q["action"] == r.Id.ToString() ? "[" + H(Store.L(c, r.Name, r.NameAr)) + "]"
-                    : Link(orderId, "ReturnRequestMobile/", q, "action", r.Id.ToString(), Store.L(c, r.Name, r.NameAr)));
+                b.Append(" ").Append(q["resolution"] == r.Id.ToString() ? "[" + H(Store.L(c, r.Name, r.NameAr)) + "]"
+                    : Link(orderId, "ReturnRequestMobile/", q, "resolution", r.Id.ToString(), Store.L(c, r.Name, r.NameAr)));
             b.Append("</p><p>").Append(Link(orderId, "ReturnRequestMobile/submit/", q, "", null, Store.L(c, "Submit return request", "إرسال طلب الاسترجاع"))).Append("</p>");
             return Page(c, title, b.ToString());
         }
 
         [HttpGet("ReturnRequestMobile/submit/{orderId}")]
-        public IActionResult SubmitReturn(int orderId, int reason, int action, string comments)
+        public IActionResult SubmitReturn(int orderId, int reason, int resolution, string comments)
         {
             var order = ReturnOrder(orderId, out var c);
             if (order == null)
                 return Redirect("/ReturnRequestMobile/" + orderId);
-            var errors = Store.AddReturns(c, orderId, Chosen(Request.Query), reason, action, comments);
+            var errors = Store.AddReturns(c, orderId, Chosen(Request.Query), reason, resolution, comments);
             if (errors.Count > 0)
                 return Page(c, Store.L(c, "Return items", "استرجاع منتجات"), "<ul>" + string.Concat(errors.Select(e => "<li>" + H(e) + "</li>"))
                     + "</ul><p>" + Link(orderId, "ReturnRequestMobile/", Request.Query, "", null, Store.L(c, "Back", "رجوع")) + "</p>");

@@ -276,7 +276,14 @@ namespace ShopServer
             return store;
         }
 
-        static int NextId<T>(IEnumerable<T> rows, Func<T, int> id) => rows.Select(id).DefaultIfEmpty(0).Max() + 1;
+        readonly Dictionary<Type, int> lastIds = new Dictionary<Type, int>();
+
+        /// <summary>A new id for a row of this kind, never one given before (rows may have been deleted since).</summary>
+        int NextId<T>(IEnumerable<T> rows, Func<T, int> id)
+        {
+            lastIds.TryGetValue(typeof(T), out int last);
+            return lastIds[typeof(T)] = Math.Max(last, rows.Select(id).DefaultIfEmpty(0).Max()) + 1;
+        }
 
         // ---- language and money ----
 
@@ -601,7 +608,6 @@ namespace ShopServer
             {
                 var errors = new List<string>();
                 if (Product(productId) == null) errors.Add(L(c, "Product not found", "المنتج غير موجود"));
-                if (c == null || c.IsGuest) errors.Add(L(c, "Only registered customers can write reviews", "كتابة التقييمات متاحة للعملاء المسجلين فقط"));
                 if (string.IsNullOrWhiteSpace(title)) errors.Add(L(c, "Review title is required", "عنوان التقييم مطلوب"));
                 if (string.IsNullOrWhiteSpace(text)) errors.Add(L(c, "Review text is required", "نص التقييم مطلوب"));
                 if (rating < 1 || rating > 5) errors.Add(L(c, "Rating must be from 1 to 5", "يجب أن يكون التقييم من ١ إلى ٥"));
@@ -618,7 +624,8 @@ namespace ShopServer
         public string ReviewerName(ReviewRow r)
         {
             var c = Customers.FirstOrDefault(x => x.Id == r.CustomerId && r.CustomerName == null);
-            return c != null ? (c.FirstName + " " + c.LastName).Trim() : r.CustomerName;
+            string name = c != null ? (c.FirstName + " " + c.LastName).Trim() : r.CustomerName;
+            return string.IsNullOrEmpty(name) ? null : name;
         }
 
         // ---- cart (type 1) and wishlist (type 2) ----
