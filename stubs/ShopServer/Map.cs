@@ -44,7 +44,7 @@ namespace ShopServer
         public ProductReviewOverviewModel Reviews(ProductRow p)
         {
             double average = S.Rating(p.Id, out int count);
-            return new ProductReviewOverviewModel { RatingSum = (int)Math.Round(average), TotalReviews = count };
+            return new ProductReviewOverviewModel { RatingSum = (int)Math.Round(average, MidpointRounding.AwayFromZero), TotalReviews = count };
         }
 
         bool InWishlist(ProductRow p) => S.Items(c, 2).Any(i => i.ProductId == p.Id);

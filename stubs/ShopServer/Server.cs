@@ -2,7 +2,6 @@
 // and the web pages the app opens, all over one in-memory Store, on Kestrel.
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
-using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.AspNetCore.OData;
 
 namespace ShopServer
@@ -32,18 +31,18 @@ namespace ShopServer
         static string Start(string url, bool log)
         {
             Store = Store.Load();
-            var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
+            // The application name makes the controllers (this assembly's and OData's) found also when
+            // another program, whose entry assembly holds none, starts the server in-process.
+            var builder = WebApplication.CreateBuilder(new WebApplicationOptions
+            {
+                ContentRootPath = AppContext.BaseDirectory,
+                ApplicationName = typeof(Server).Assembly.GetName().Name
+            });
             builder.Logging.ClearProviders();
             if (log)
                 builder.Logging.AddConsole().SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.UseUrls(url);
             builder.Services.AddControllers()
-                .ConfigureApplicationPartManager(m =>
-                {
-                    // In-process the entry assembly is the host's, which holds no controllers.
-                    if (!m.ApplicationParts.OfType<AssemblyPart>().Any(p => p.Assembly == typeof(Server).Assembly))
-                        m.ApplicationParts.Add(new AssemblyPart(typeof(Server).Assembly));
-                })
                 .AddOData(o =>
                 {
                     o.AddRouteComponents("odata", EdmModel.Build());

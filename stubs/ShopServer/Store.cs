@@ -356,7 +356,11 @@ namespace ShopServer
                     return null;
                 }
                 if (guest != null && guest.IsGuest)
+                {
+                    // The customer goes on in the language the app was using.
+                    c.LanguageId = guest.LanguageId;
                     MergeCart(guest, c);
+                }
                 return GiveKeys(c);
             }
         }
