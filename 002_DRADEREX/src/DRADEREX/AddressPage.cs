@@ -1,11 +1,9 @@
 using Draderex.CustomControl;
 using Draderex.Helper;
 using Draderex.Resources;
-using Draderex.Services.ServiceInterface;
 using Draderex.Views;
 using Draderex.Views.Controls;
 using FFImageLoading.Forms;
-using Nop.Services.Common;
 using Nop.Web.Models.Common;
 using Nop.Web.Models.Customer;
 using System;

@@ -21,7 +21,6 @@ using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace Draderex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         /// <summary>
@@ -42,7 +41,7 @@ namespace Draderex.Views
         {
             while (!CrossConnectivity.Current.IsConnected)
             {
-                await DisplayAlert(Resources.AppResources.error, Resources.AppResources.checkyourconnection, Resources.AppResources.tryagain);
+                await DisplayAlert(Draderex.Resources.AppResources.error, Draderex.Resources.AppResources.checkyourconnection, Draderex.Resources.AppResources.tryagain);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Nop.Core.Domain.Catalog;
-using Draderex.Models.Catalog;
 using System.Web;
 using Nop.Web.Models.Catalog;
 using Xamarin.Forms.Xaml;
@@ -83,25 +82,25 @@ namespace Draderex.Views
                 var qty =lblQuantity.Text;
                 var result = WebApiServices.addToCart(1, viewModel.ProductDetailsModel,qty,viewModel.myProductAttributesList);
 
-                // An Item2 of -1 means the add failed, and Item1 holds the messages separated by
+                // An Item2 of -1 means the add failed, and Item3 holds the messages separated by
                 // commas. Out-of-stock lists in either language get a heading, and each comma
                 // becomes a line break.
                 if (result.Item2 == -1)
                 {
                     Device.BeginInvokeOnMainThread(async () => {
-                        if (result.Item1.Contains("إنتهى من المخزن")||(result.Item1.Contains("Out of stock") && result.Item1.Contains(",")))
+                        if (result.Item3.Contains("إنتهى من المخزن")||(result.Item3.Contains("Out of stock") && result.Item3.Contains(",")))
                         {
-                            Toast.ShowError(Resources.AppResources.pleasecorrectfollowingmistakes+":\n"+result.Item1.Replace(',','\n'));
+                            Toast.ShowError(Draderex.Resources.AppResources.pleasecorrectfollowingmistakes+":\n"+result.Item3.Replace(',','\n'));
                         }
                         else
-                            Toast.ShowError(result.Item1.Replace(',', '\n'));
+                            Toast.ShowError(result.Item3.Replace(',', '\n'));
                     });
 
                 }
                 else
                 {
                     Device.BeginInvokeOnMainThread(async () => {
-                        Toast.ShowInfo(viewModel.ProductDetailsModel.Name+" "+Resources.AppResources.producthasbeenaddedtocart);
+                        Toast.ShowInfo(viewModel.ProductDetailsModel.Name+" "+Draderex.Resources.AppResources.producthasbeenaddedtocart);
                     });
                     // The icon refresh runs as a separate task and is not awaited, so the success
                     // toast does not wait for it.
@@ -235,13 +234,13 @@ namespace Draderex.Views
             {
 
                 stackdetails.IsVisible = false;
-                moreLess.Text = Resources.AppResources.more;
+                moreLess.Text = Draderex.Resources.AppResources.more;
                 plusmin.Source = "downorange.png";
             }
             else if(!stackdetails.IsVisible)
             {
                 stackdetails.IsVisible = true;
-                moreLess.Text = Resources.AppResources.less;
+                moreLess.Text = Draderex.Resources.AppResources.less;
                 plusmin.Source = "uporange.png";
             }
         }
