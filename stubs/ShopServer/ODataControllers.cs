@@ -141,8 +141,9 @@ namespace ShopServer
             return Ok(S.Children(Number(Text(parameters, "parentId"))).Where(x => x.Home).Select(m.Category).ToList());
         }
 
-        static SearchQuery Query(SearchModel s) => new SearchQuery
+        SearchQuery Query(SearchModel s) => new SearchQuery
         {
+            Customer = Me,
             Keyword = s?.Keyword, SearchInDescriptions = s?.SearchInDescriptions ?? false, CategoryIds = s?.CategoryIds.ToList() ?? new List<int>(),
             OnlyNew = s?.MarkedAsNewOnly ?? false, BestSellers = s?.BestSellersOnly ?? false, MinPrice = s?.PriceMin, MaxPrice = s?.PriceMax,
             SpecOptionIds = s?.SpecificationOptionIds.ToList() ?? new List<int>(), OrderBy = s?.OrderBy ?? default,

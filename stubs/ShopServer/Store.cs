@@ -243,6 +243,7 @@ namespace ShopServer
         public decimal? MinPrice, MaxPrice;
         public List<int> SpecOptionIds = new List<int>();
         public ProductSortingEnum OrderBy;
+        public CustomerRow Customer;
         public int PageIndex, PageSize;
     }
 
@@ -582,8 +583,8 @@ namespace ShopServer
                 var items = Filter(q, true);
                 items = q.OrderBy switch
                 {
-                    ProductSortingEnum.NameAsc => items.OrderBy(p => p.Name),
-                    ProductSortingEnum.NameDesc => items.OrderByDescending(p => p.Name),
+                    ProductSortingEnum.NameAsc => items.OrderBy(p => L(q.Customer, p.Name, p.NameAr)),
+                    ProductSortingEnum.NameDesc => items.OrderByDescending(p => L(q.Customer, p.Name, p.NameAr)),
                     ProductSortingEnum.PriceAsc => items.OrderBy(p => p.Price),
                     ProductSortingEnum.PriceDesc => items.OrderByDescending(p => p.Price),
                     ProductSortingEnum.CreatedOn => items.OrderByDescending(p => p.Created),
