@@ -33,7 +33,8 @@ namespace ShopServer
         public ProductPriceModel Price(ProductRow p) => new ProductPriceModel
         {
             Price = Store.Money(p.Price),
-            OldPrice = p.OldPrice.HasValue ? Store.Money(p.OldPrice.Value) : null,
+            // Empty rather than null: the home page changes the currency text of every old price.
+            OldPrice = p.OldPrice.HasValue ? Store.Money(p.OldPrice.Value) : "",
             // The lists show the struck-out old price and the discount badge when this is set.
             HideUnitPrice = p.OldPrice.HasValue
         };
@@ -184,8 +185,10 @@ namespace ShopServer
             var m = new OrderDetailsModel
             {
                 Id = o.Id, CustomOrderNumber = o.Id.ToString(), OrderStatus = Status(o.Status), CreatedOn = o.Created,
-                BillingAddress = o.BillingAddress == null ? null : Address(o.BillingAddress),
-                ShippingAddress = o.ShippingAddress == null ? null : Address(o.ShippingAddress),
+                // The order page shows both addresses: one picked up shows the store's address.
+                BillingAddress = Address(o.BillingAddress),
+                ShippingAddress = pickup == null ? Address(o.ShippingAddress)
+                    : new AddressModel { FirstName = L(pickup.Name, pickup.NameAr), LastName = "", Address1 = L(pickup.Address, pickup.AddressAr), City = L(pickup.City, pickup.CityAr), PhoneNumber = pickup.Phone },
                 PaymentMethod = o.PaymentMethod, PaymentMethodStatus = L("Pending", "قيد الانتظار"),
                 ShippingMethod = pickup == null ? o.ShippingMethod : o.ShippingMethod + ": " + L(pickup.Name, pickup.NameAr) + ", " + L(pickup.City, pickup.CityAr),
                 ShippingStatus = L("Not yet shipped", "لم يتم الشحن بعد"),
