@@ -46,7 +46,10 @@ namespace Host
                 Console.Error.WriteLine(e);
             };
             SynchronizationContext.SetSynchronizationContext(Loop);
-            platform = new PhonePlatform(Loop, uri => Notice("opened " + uri));
+            platform = new PhonePlatform(Loop, uri => Notice("opened " + uri))
+            {
+                Storage = new AppStorage(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(propertiesPath)), "store"))
+            };
             Device.PlatformServices = platform;
             Device.Info = new PhoneInfo();
             Device.SetIdiom(TargetIdiom.Phone);
@@ -299,7 +302,8 @@ namespace Host
                 else if (clock.ElapsedMilliseconds - quietSince >= QuietMs)
                 {
                     // Showing what is on screen can start work too (web views load their pages).
-                    Render();
+                    try { Render(); }
+                    catch (Exception e) { Loop.Error(e); }
                     if (!Loop.WaitForWork(0) && webLoads == 0)
                         return true;
                     quietSince = clock.ElapsedMilliseconds;

@@ -8,10 +8,6 @@ namespace Host
 {
     public static class Program
     {
-        /// <summary>Starts the shop server in-process and returns its base URL (ending in "/").</summary>
-        public static Func<string> StartServer = () =>
-            throw new InvalidOperationException("no shop server stand-in in this build: set DRADEREX_API_URL");
-
         static string serverUrl;
 
         /// <summary>
@@ -23,7 +19,7 @@ namespace Host
             IniProperties.screenWidth = 360;
             IniProperties.screenHeigth = 640;
             var url = apiUrl ?? Environment.GetEnvironmentVariable("DRADEREX_API_URL");
-            url = string.IsNullOrEmpty(url) ? serverUrl ?? (serverUrl = StartServer()) : url;
+            url = string.IsNullOrEmpty(url) ? serverUrl ?? (serverUrl = ShopServer.Server.Start()) : url;
             IniProperties.Api_URL = url.EndsWith("/") ? url : url + "/";
             return Phone.Start(() => new Draderex.App(), propertiesPath);
         }

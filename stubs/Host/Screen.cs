@@ -47,10 +47,16 @@ namespace Host
         /// <summary>The screen as plain text: the page, an alert over it, and the notices of the last step.</summary>
         public string Screen()
         {
-            var r = Render();
             var text = new StringBuilder();
-            foreach (var line in r.Lines)
-                text.AppendLine(line);
+            try
+            {
+                foreach (var line in Render().Lines)
+                    text.AppendLine(line);
+            }
+            catch (Exception e)
+            {
+                text.AppendLine("exception while showing the page: " + e.GetType().Name + ": " + e.Message);
+            }
             if (dialogs.Count > 0)
                 foreach (var line in AlertLines(dialogs[0]))
                     text.AppendLine(line);
@@ -187,7 +193,7 @@ namespace Host
             switch (source)
             {
                 case FileImageSource file: return file.File;
-                case UriImageSource uri: return uri.Uri?.ToString();
+                case UriImageSource uri: return uri.Uri?.Segments.Last();
                 case FontImageSource font: return "glyph " + font.Glyph;
                 case null: return "(none)";
                 default: return "(" + source.GetType().Name + ")";
