@@ -150,6 +150,11 @@ namespace Host
                 case RangeSlider range:
                     r.Add(T(), indent, "range " + range.LowerValue + " - " + range.UpperValue + " (of " + range.MinimumValue + " - " + range.MaximumValue + ")");
                     return;
+                case BoxView box:
+                    // Colour swatches of list items (a product's colours) are what a person reads there.
+                    if (item != null && !box.Color.IsDefault)
+                        r.Add(T(), indent, "colour " + box.Color.ToHex());
+                    return;
                 case ActivityIndicator spinner:
                     if (spinner.IsRunning)
                         r.Lines.Add(indent + "(busy)");
@@ -233,7 +238,8 @@ namespace Host
             item.Item = item.Item ?? cell.BindingContext;
             item.Element = cell;
             var text = cell as TextCell;
-            r.Add(item, indent, name + (text == null ? "" : " " + text.Text + (string.IsNullOrEmpty(text.Detail) ? "" : " / " + text.Detail)));
+            r.Add(item, indent, name + (text == null ? "" : " " + text.Text + (string.IsNullOrEmpty(text.Detail) ? "" : " / " + text.Detail))
+                + (item.Index >= 0 && ((ListView)item.List).SelectedItem == item.Item || ShownSelected((cell as ViewCell)?.View) ? " (selected)" : ""));
             if (cell is ViewCell viewCell && viewCell.View != null)
                 Walk(viewCell.View, r, item, indent + "  ");
         }
@@ -285,12 +291,18 @@ namespace Host
                         view.Parent = list;
                     views[item] = view;
                 }
-                r.Add(target, indent + "  ", "item " + (i + 1) + (list is SelectableItemsView s && s.SelectedItem == item ? " (selected)" : ""));
+                r.Add(target, indent + "  ", "item " + (i + 1) + (list is SelectableItemsView s && s.SelectedItem == item || ShownSelected(view) ? " (selected)" : ""));
                 Walk(view, r, target, indent + "    ");
             }
             if (structured?.Footer is View footer)
                 Walk(footer, r, null, indent);
         }
+
+        /// <summary>Whether the view or one inside it is in its visual state "Selected".</summary>
+        static bool ShownSelected(Element e) =>
+            e != null && (e is VisualElement ve && VisualStateManager.HasVisualStateGroups(ve)
+                && VisualStateManager.GetVisualStateGroups(ve).Any(g => g.CurrentState?.Name == "Selected")
+                || ((IElementController)e).LogicalChildren.Any(ShownSelected));
 
         // Commands.
 
