@@ -43,6 +43,8 @@ namespace ShopServer
                 else
                 {
                     var c = publicKey == null ? null : store.ByPublicKey(publicKey);
+                    if (c == null && publicKey != null && Valid(signature, publicKey, store.PrivateKeyOf(publicKey)))
+                        c = store.Adopt(publicKey);
                     if (c == null || !Valid(signature, c.PublicKey, c.PrivateKey))
                     {
                         await Refuse(context, "The request is not signed by a known customer");

@@ -312,8 +312,32 @@ namespace ShopServer
             {
                 if (c.PublicKey == null)
                 {
-                    c.PublicKey = Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
-                    c.PrivateKey = Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32)).ToLowerInvariant();
+                    c.PublicKey = c.IsGuest ? Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(16)).ToLowerInvariant()
+                        : Derive("customer:" + c.Id).Substring(0, 32);
+                    c.PrivateKey = PrivateKeyOf(c.PublicKey);
+                }
+                return c;
+            }
+        }
+
+        /// <summary>
+        /// Private keys are derived from the app's secret, so a key pair this server gave out still signs after a
+        /// restart: a registered customer gets the same pair again, a guest that is not known any more a new, empty row.
+        /// </summary>
+        public string PrivateKeyOf(string publicKey) => Derive("private:" + publicKey);
+
+        string Derive(string what) => Convert.ToHexString(System.Security.Cryptography.HMACSHA256.HashData(
+            System.Text.Encoding.UTF8.GetBytes(Settings.ApiSecretKey), System.Text.Encoding.UTF8.GetBytes(what))).ToLowerInvariant();
+
+        public CustomerRow Adopt(string publicKey)
+        {
+            lock (this)
+            {
+                var c = ByPublicKey(publicKey) ?? Customers.FirstOrDefault(x => !x.IsGuest && GiveKeys(x).PublicKey == publicKey);
+                if (c == null)
+                {
+                    c = new CustomerRow { Id = NextId(Customers, x => x.Id), PublicKey = publicKey, PrivateKey = PrivateKeyOf(publicKey) };
+                    Customers.Add(c);
                 }
                 return c;
             }
