@@ -32,7 +32,7 @@ namespace Host
         /// <summary>The notices of the last step: toasts, opened addresses, errors.</summary>
         public IReadOnlyList<string> Notices => notices;
         /// <summary>How long nothing must happen before a step counts as finished.</summary>
-        public int QuietMs { get; set; } = 100;
+        public int QuietMs { get; set; } = 250;
         /// <summary>The longest a step may run.</summary>
         public int StepMs { get; set; } = 20000;
         public bool Closed => Loop.Stopped;
@@ -40,6 +40,9 @@ namespace Host
         Phone(string propertiesPath)
         {
             Loop = new MainLoop();
+            // The app blocks pool threads on its synchronous calls to the shop, which runs in-process: enough
+            // threads at once, so that work it queues starts without waiting for the pool to grow.
+            ThreadPool.SetMinThreads(64, 64);
             Loop.Error = e =>
             {
                 Notice("exception: " + e.GetType().Name + ": " + e.Message);

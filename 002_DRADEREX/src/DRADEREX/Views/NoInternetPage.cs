@@ -88,7 +88,7 @@ namespace Draderex.Views
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        Application.Current.MainPage = new NavigationPage(new MainPage());
+                        Application.Current.MainPage = Application.Current.Properties.ContainsKey("IsOpen") ? Helper.IniProperties.createMasterDetailPage(new HomePage(false)) : new NavigationPage(new LandingHomePage());
                     });
                 }
             });

@@ -1,0 +1,144 @@
+using System.Globalization;
+using Draderex.Helper;
+using Draderex.Views;
+using Grand.Plugin.Misc.Mobile.Models;
+using Plugin.Connectivity;
+using Plugin.Multilingual;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Draderex.Tests
+{
+    /// <summary>Jobs 1-5: start, landing, home, menu, footer and headers.</summary>
+    public class StartTests
+    {
+        [Fact]
+        public void TranslationsFollowTheCurrentLanguage()
+        {
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("en");
+            Assert.Equal("Address", new TranslateExtension { Text = "Address" }.ProvideValue(null));
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("ar");
+            Assert.Equal("العنوان", strings.get("Address"));
+            Assert.Equal("no such key", strings.get("no such key"));
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("en");
+        }
+
+        [Fact]
+        public void FirstRunShowsTheSlidesAndATapOnOneOpensTheHomeShellFromThenOn()
+        {
+            string folder = TestPhone.NewFolder();
+            using (var phone = TestPhone.Start(folder))
+            {
+                Assert.IsType<LandingHomePage>(phone.CurrentPage);
+                Assert.Contains("landing2.jpg", phone.Screen());
+                phone.Tap("landing2");
+                Assert.IsType<HomePage>(phone.CurrentPage);
+            }
+            using (var phone = TestPhone.Start(folder, freshShop: false))
+            {
+                Assert.IsType<MasterDetailPage>(phone.App.MainPage);
+                Assert.IsType<HomePage>(phone.CurrentPage);
+            }
+        }
+
+        [Fact]
+        public void OfflineStartShowsTheNoInternetPageWhoseRetryStartsAgainOnceOnline()
+        {
+            using (var phone = TestPhone.Start(online: false))
+            {
+                Assert.IsType<NoInternetPage>(phone.CurrentPage);
+                phone.Tap("button");
+                phone.Wait(700);
+                Assert.IsType<NoInternetPage>(phone.CurrentPage);
+                CrossConnectivity.Current.Override = true;
+                phone.Tap("button");
+                Assert.IsType<LandingHomePage>(phone.CurrentPage);
+                Assert.Contains("landing1.jpg", phone.Screen());
+            }
+        }
+
+        [Fact]
+        public void ARestartGoesOnAsTheSameGuestWithItsCart()
+        {
+            string folder = TestPhone.NewFolder();
+            string guid;
+            using (var phone = TestPhone.StartHome(folder))
+            {
+                guid = phone.App.Properties["CustomerGuid"].ToString();
+                Assert.Equal("", WebApiServices.addToCart(1, new ProductDetailsMobileModel { Id = 1 }).errorMessage);
+            }
+            using (var phone = TestPhone.Start(folder, freshShop: false))
+            {
+                Assert.Equal(guid, phone.App.Properties["CustomerGuid"].ToString());
+                Assert.Single(WebApiServices.getShoppingCartItems().Items);
+            }
+        }
+
+        [Fact]
+        public void AGuestIsMadeOnlyFromTheAppsOwnKeyPair()
+        {
+            using (var phone = TestPhone.StartHome())
+            {
+                phone.App.Properties.Remove("PrivateKey");
+                var refused = Assert.ThrowsAny<System.Exception>(() => WebApiServices.createUser(WebApiServices.Signature(IniProperties.Api_PublicKey, "not the secret")));
+                Assert.Contains("signature", refused.Message);
+                WebApiServices.createUser(WebApiServices.Signature(IniProperties.Api_PublicKey, IniProperties.Api_SecretKey));
+                Assert.NotNull(phone.App.Properties["PrivateKey"]);
+            }
+        }
+
+        [Fact]
+        public void HomeShowsTheShopsDataAndOpensAProductACategoryAndTheCart()
+        {
+            using (var phone = TestPhone.StartHome())
+            {
+                string screen = phone.Screen();
+                Assert.Contains("label Men", screen);
+                Assert.Contains("slide-dresses.jpg", screen);
+                Assert.Contains("Classic Cotton T-Shirt", screen);
+                phone.Tap("Classic Cotton T-Shirt");
+                Assert.IsType<ProductDetailsPage>(phone.CurrentPage);
+                phone.Do("back");
+                phone.Tap("label Women");
+                Assert.IsNotType<HomePage>(phone.CurrentPage);
+                phone.Do("back");
+                phone.Tap("CART");
+                Assert.IsType<CartPage>(phone.CurrentPage);
+            }
+        }
+
+        [Fact]
+        public void TheMenuOpensItsPages()
+        {
+            using (var phone = TestPhone.StartHome())
+            {
+                phone.Do("menu");
+                Assert.IsType<HamburgerPage>(phone.CurrentPage);
+                phone.Tap("label Categories");
+                Assert.IsType<CategoriesPage>(phone.CurrentPage);
+                phone.Do("menu");
+                phone.Tap("label Store locations");
+                Assert.IsType<StoreLocationsPage>(phone.CurrentPage);
+                phone.Do("menu");
+                phone.Tap("label Sign in");
+                Assert.IsType<LoginPage>(phone.CurrentPage);
+            }
+        }
+
+        [Fact]
+        public void TheFooterOpensItsPages()
+        {
+            using (var phone = TestPhone.StartHome())
+            {
+                phone.Tap("CATEGORIES");
+                Assert.IsType<CategoriesPage>(phone.CurrentPage);
+                phone.Tap("FAVOURITES");
+                Assert.IsType<WishlistPage>(phone.CurrentPage);
+                phone.Tap("HOME");
+                Assert.IsType<HomePage>(phone.CurrentPage);
+                phone.Tap("ACCOUNT");
+                Assert.IsType<LoginPage>(phone.CurrentPage);
+            }
+        }
+    }
+}
