@@ -137,6 +137,7 @@ namespace Draderex.Views
                     CrossMultilingual.Current.CurrentCultureInfo = CrossMultilingual.Current.NeutralCultureInfoList.ToList().First(element => element.EnglishName.Contains("English") == true);
                     languageId = "1";
                 }
+                AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
                 WebApiServices.setLanguage(languageId);
                 // The id is kept as a string in app properties and as an int in WebApiServices.
                 Application.Current.Properties["LanguageId"] = languageId;
@@ -145,7 +146,7 @@ namespace Draderex.Views
                 // Navigation runs on the main thread because this code is inside Task.Run.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    Navigation.PopAsync();
+                    Application.Current.MainPage = IniProperties.createMasterDetailPage(new HomePage(false));
                 });
             });
         }
