@@ -57,6 +57,7 @@ namespace Draderex.Views
             int addressId = Convert.ToInt32(address.Text);
 
             AddressModel am = viewModel.CustomerAddressModel.Addresses.Where(g => g.Id == addressId).FirstOrDefault();
+            await this.Navigation.PushAsync(new AddEditAddressPage(am, true));
 
         }
 
