@@ -47,7 +47,7 @@ namespace ShopServer
             var model = await Body<RegisterModel>();
             var data = new CustomerRow
             {
-                FirstName = model.FirstName, LastName = model.LastName, Email = model.Email ?? model.Username, Phone = model.Phone,
+                FirstName = model.FirstName, LastName = model.LastName, Username = model.Username, Email = model.Email ?? model.Username, Phone = model.Phone,
                 Password = Decode(model.Password)
             };
             model.Errors.Clear();

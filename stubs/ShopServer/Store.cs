@@ -413,12 +413,18 @@ namespace ShopServer
                 if (string.IsNullOrWhiteSpace(data.FirstName)) errors.Add(L(guest, "First name is required", "الاسم الأول مطلوب"));
                 if (string.IsNullOrWhiteSpace(data.LastName)) errors.Add(L(guest, "Last name is required", "اسم العائلة مطلوب"));
                 errors.AddRange(CheckEmail(guest, data.Email, null));
+                string username = string.IsNullOrWhiteSpace(data.Username) ? data.Email?.Trim() : data.Username.Trim();
+                // A clash that is that customer's e-mail too is told once, by the e-mail check.
+                if (Customers.Any(x => !x.IsGuest && string.Equals(x.Username, username, StringComparison.OrdinalIgnoreCase)
+                    && !string.Equals(x.Email, data.Email?.Trim(), StringComparison.OrdinalIgnoreCase)))
+                    errors.Add(L(guest, "The specified username already exists", "اسم المستخدم مسجل من قبل"));
                 errors.AddRange(CheckPassword(guest, data.Password, confirm));
                 if (guest == null || !guest.IsGuest)
                     errors.Add(L(guest, "You are already registered", "أنت مسجل بالفعل"));
                 if (errors.Count > 0)
                     return errors;
-                guest.Username = guest.Email = data.Email.Trim();
+                guest.Username = username;
+                guest.Email = data.Email.Trim();
                 guest.Password = data.Password;
                 guest.FirstName = data.FirstName.Trim();
                 guest.LastName = data.LastName.Trim();
@@ -490,7 +496,8 @@ namespace ShopServer
                     return errors;
                 c.FirstName = data.FirstName.Trim();
                 c.LastName = data.LastName.Trim();
-                c.Username = c.Email = data.Email.Trim();
+                c.Username = c.Username == c.Email ? data.Email.Trim() : c.Username;
+                c.Email = data.Email.Trim();
                 c.Phone = data.Phone;
                 c.Gender = data.Gender ?? c.Gender;
                 c.DateOfBirth = data.DateOfBirth ?? c.DateOfBirth;

@@ -223,10 +223,6 @@ namespace Draderex.ViewModels
         }
         void LoadCustomerInfo()
         {
-            if (IsBusy)
-            {
-                return;
-            }
             IsBusy = true;
             Task.Run(() =>
             {
@@ -311,10 +307,6 @@ namespace Draderex.ViewModels
         }
         void LoadAddresses()
         {
-            if (IsBusy)
-            {
-                return;
-            }
 
             IsBusy = true;
 
@@ -375,7 +367,7 @@ namespace Draderex.ViewModels
                     // previous value.
                     if (CurrentAddress.StateProvinceId != null)
                     {
-                        SelectedState = EditCustomerAddressModel.Address.AvailableStates.Where(g => g.Value == CurrentAddress.StateProvinceId.ToString()).FirstOrDefault();
+                        SelectedState = StateList.Where(g => g.Id == CurrentAddress.StateProvinceId).FirstOrDefault();
                     }
 
 
@@ -479,8 +471,7 @@ namespace Draderex.ViewModels
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            // States here are matched by numeric Id, unlike LoadPrepareAddress,
-                            // which matches by string Value.
+                            // States are matched by numeric Id, as in LoadPrepareAddress.
                             SelectedState = StateList.Where(g => g.Id == CurrentAddress.StateProvinceId).FirstOrDefault();
                         });
                     }
