@@ -8,7 +8,7 @@ namespace Messier16.Forms.Controls
 {
     public class RatingBar : StackLayout
     {
-        int maxRating, rating;
+        int maxRating;
         ImageSource image, filledImage;
         Color fillColor = Color.Default;
 
@@ -23,10 +23,14 @@ namespace Messier16.Forms.Controls
             set { maxRating = value; ShowStars(); }
         }
 
+        /// <summary>Bindable (the product page binds it), both ways by default as the stars also set it.</summary>
+        public static readonly BindableProperty RatingProperty = BindableProperty.Create(nameof(Rating), typeof(int), typeof(RatingBar), 0,
+            BindingMode.TwoWay, propertyChanged: (bar, oldValue, newValue) => ((RatingBar)bar).ShowStars());
+
         public int Rating
         {
-            get { return rating; }
-            set { rating = value; ShowStars(); OnPropertyChanged(); }
+            get { return (int)GetValue(RatingProperty); }
+            set { SetValue(RatingProperty, value); }
         }
 
         public Color FillColor
@@ -52,7 +56,7 @@ namespace Messier16.Forms.Controls
             Children.Clear();
             foreach (int star in Enumerable.Range(1, maxRating))
             {
-                bool filled = star <= rating;
+                bool filled = star <= Rating;
                 var source = filled ? filledImage : image;
                 View view = source != null
                     ? new Image { Source = source }

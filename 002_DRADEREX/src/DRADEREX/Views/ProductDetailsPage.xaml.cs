@@ -24,6 +24,9 @@ namespace Draderex.Views
         public ProductDetailsPage(string productId)
         {
             InitializeComponent();
+            collcolor.ItemTemplate = new DataTemplate(CreateColorItem);
+            collimages.ItemTemplate = new DataTemplate(CreateImageItem);
+            SizeColl.ItemTemplate = new DataTemplate(CreateSizeItem);
             // The static field keeps the most recent instance, so each new detail page replaces
             // the one held before.
             page = this;
