@@ -27,7 +27,8 @@ namespace ShopServer
         public PictureModel Picture(ProductRow p, int index = 0)
         {
             string url = p.Pictures.Count > index ? baseUrl + S.Picture(p.Pictures[index]) : null;
-            return new PictureModel { PictureId = p.Id + "-" + index, ImageUrl = url, FullSizeImageUrl = url };
+            // Picture ids are numbers above 0, as the product page reads them.
+            return new PictureModel { PictureId = (p.Id * 100 + index + 1).ToString(), ImageUrl = url, FullSizeImageUrl = url };
         }
 
         public ProductPriceModel Price(ProductRow p) => new ProductPriceModel
