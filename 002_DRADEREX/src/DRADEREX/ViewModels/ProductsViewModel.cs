@@ -259,14 +259,13 @@ namespace Draderex.ViewModels
                     // The page number is raised before the request, so the first scroll after a
                     // reload asks for page 1, following page 0 from the full load.
                     PageIndex++;
-                    // Scroll paging always passes null for both price limits, so later pages are
-                    // not narrowed by MinPrice or MaxPrice, unlike the first page.
-                    var items = WebApiServices.getProducts(parentCategoryId, PageSize, PageIndex, keyword, searchInDesc, onlyNew, null, null, BestSeller);
+                    // Later pages are narrowed by MinPrice and MaxPrice, as the first page is.
+                    var items = WebApiServices.getProducts(parentCategoryId, PageSize, PageIndex, keyword, searchInDesc, onlyNew, MinPrice, MaxPrice, BestSeller);
                     foreach (var item in items)
                     {
-                        // Scroll-loaded items use the dark heart icons, while the first-page loads
-                        // below use fullheart.png and heart.png.
-                        item.WishListIcon = item.AddedToWishList ? "heartDarkFilled.png" : "heartDark.png";
+                        // The same heart icons as the first-page loads below, which the heart's tap
+                        // handler reads as the wishlist state.
+                        item.WishListIcon = item.AddedToWishList ? "fullheart.png" : "heart.png";
                         // Items are added to the bound collection only on the UI thread, each in
                         // its own queued call, and they keep the server's order.
                         Device.BeginInvokeOnMainThread(() =>
@@ -698,10 +697,10 @@ namespace Draderex.ViewModels
                     }
 
                     // Finds the position of this product in the list of all loaded products, so
-                    // the view can move between neighbouring products.
+                    // the view can move between neighbouring products (0 when it is not among them).
                     CurrentItemIndex = ListAllProductsLoaded
               .Select((item, index) => new { Id = item.Id, Position = index })
-              .Where(i => (i.Id == ProductDetailsModel.Id)).FirstOrDefault().Position;
+              .Where(i => (i.Id == ProductDetailsModel.Id)).FirstOrDefault()?.Position ?? 0;
 
 
                     Device.BeginInvokeOnMainThread(() =>
