@@ -249,7 +249,7 @@ namespace Draderex.Views
 
                     // Every wishlist entry matching this product id is deleted; if any delete
                     // returns a non-empty message, the heart goes back to filled.
-                    List<WishlistItemModel> wishlist = viewModel.wishlistItems.Where(x => x.ProductId.ToString() == idHoleder.Text).ToList();
+                    List<WishlistItemModel> wishlist = WebApiServices.getWishlistItems().Items.Where(x => x.ProductId.ToString() == idHoleder.Text).ToList();
                     bool valid = true;
                     foreach (var item in wishlist)
                     {

@@ -224,7 +224,7 @@ namespace Draderex.Views
                     // A product may have several wishlist entries; all are removed, and a
                     // non-empty result from any delete marks the whole removal as failed and
                     // restores the full heart.
-                    var itemsToDelete = viewModel.wishlistItems.Where(x => x.ProductId.ToString() == idHoleder.Text).ToList();
+                    var itemsToDelete = WebApiServices.getWishlistItems().Items.Where(x => x.ProductId.ToString() == idHoleder.Text).ToList();
                     bool status = true;
                     foreach (var item in itemsToDelete)
                     {
