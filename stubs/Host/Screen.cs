@@ -152,8 +152,9 @@ namespace Host
                     return;
                 case BoxView box:
                     // Colour swatches of list items (a product's colours) are what a person reads there.
-                    if (item != null && !box.Color.IsDefault)
-                        r.Add(T(), indent, "colour " + box.Color.ToHex());
+                    var colour = box.Color.IsDefault ? box.BackgroundColor : box.Color;
+                    if (item != null && !colour.IsDefault)
+                        r.Add(T(), indent, "colour " + colour.ToHex());
                     return;
                 case ActivityIndicator spinner:
                     if (spinner.IsRunning)
