@@ -524,7 +524,7 @@ namespace Draderex.Helper
         }
 
         /// <summary>
-        /// Cart icon for the headers only.
+        /// Cart icon for the headers and the floating cart buttons of the home and product list pages.
         /// </summary>
         public static void setIconWithCurrentCartstiky()
         {
@@ -551,6 +551,14 @@ namespace Draderex.Helper
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     Footer.cartImg.Source = source;
+                });
+            }
+            else if (!footer)
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (Views.HomePage.cartBtn != null) Views.HomePage.cartBtn.Source = source;
+                    if (Views.ProductsPage.cartBtnproduct != null) Views.ProductsPage.cartBtnproduct.Source = source;
                 });
             }
         }

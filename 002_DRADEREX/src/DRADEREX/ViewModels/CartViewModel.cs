@@ -102,12 +102,12 @@ namespace Draderex.ViewModels
                     }
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        // The bound list is cleared and rebuilt only when the cart has items. An
-                        // empty cart only toggles the visibility flags.
+                        // clear before adding to liste .
+                        CartModell.Clear();
+                        // The bound list is rebuilt only when the cart has items. An empty cart
+                        // only toggles the visibility flags.
                         if (CartModel.Items.Count > 0)
                         {
-                            // clear before adding to liste .
-                            CartModell.Clear();
                             ShowBuyButton = true;
                             Showempty = false;
                             foreach (var item in CartModel.Items)
@@ -162,12 +162,12 @@ namespace Draderex.ViewModels
                     WishListModel = WebApiServices.getWishlistItems();
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        // clear before adding to liste . 
+                        WishListModell.Clear();
                         // As in the cart, the list is rebuilt only when the wishlist is non-empty.
                         // TotalItemsWishList is updated only in that case.
                         if (WishListModel.Items.Count > 0)
                         {
-                            // clear before adding to liste . 
-                            WishListModell.Clear();
                             foreach (var item in WishListModel.Items)
                             {
                                 if (WebApiServices.LanguageId == 2)
@@ -223,6 +223,7 @@ namespace Draderex.ViewModels
                         }
                         Device.BeginInvokeOnMainThread(() =>
                         {
+                            IsBusy = false;
                             LoadCartModelCommand.Execute(null);
 
                         });
@@ -237,6 +238,7 @@ namespace Draderex.ViewModels
                         }
                         Device.BeginInvokeOnMainThread(() =>
                         {
+                            IsBusy = false;
                             LoadWishListModelCommand.Execute(null);
 
                         });
@@ -287,6 +289,7 @@ namespace Draderex.ViewModels
                     // the server.
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        IsBusy = false;
                         LoadCartModelCommand.Execute(null);
 
                     });
