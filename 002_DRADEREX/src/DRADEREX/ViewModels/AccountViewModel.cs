@@ -367,7 +367,8 @@ namespace Draderex.ViewModels
                     // previous value.
                     if (CurrentAddress.StateProvinceId != null)
                     {
-                        SelectedState = StateList.Where(g => g.Id == CurrentAddress.StateProvinceId).FirstOrDefault();
+                        // On the main thread, from the list current by then: LoadStateList may replace it meanwhile.
+                        Device.BeginInvokeOnMainThread(() => SelectedState = StateList.Where(g => g.Id == CurrentAddress.StateProvinceId).FirstOrDefault());
                     }
 
 
