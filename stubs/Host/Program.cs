@@ -2,6 +2,7 @@
 // the shop server's address as a device build would, starts the app on the phone stand-in and lets
 // a person (or a pipe) work it from standard input.
 using System;
+using System.IO;
 using Draderex.Helper;
 
 namespace Host
@@ -19,7 +20,10 @@ namespace Host
             IniProperties.screenWidth = 360;
             IniProperties.screenHeigth = 640;
             var url = apiUrl ?? Environment.GetEnvironmentVariable("DRADEREX_API_URL");
-            url = string.IsNullOrEmpty(url) ? serverUrl ?? (serverUrl = ShopServer.Server.Start()) : url;
+            // The shop's data lasts between runs beside the phone's properties, as a real shop's would.
+            var properties = propertiesPath ?? Environment.GetEnvironmentVariable("DRADEREX_PROPERTIES");
+            var shopData = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(string.IsNullOrEmpty(properties) ? Path.Combine(".draderex", "properties.xml") : properties)), "shop.json");
+            url = string.IsNullOrEmpty(url) ? serverUrl ?? (serverUrl = ShopServer.Server.Start(shopData)) : url;
             IniProperties.Api_URL = url.EndsWith("/") ? url : url + "/";
             return Phone.Start(() => new Draderex.App(), propertiesPath);
         }

@@ -12,8 +12,11 @@ namespace ShopServer
 
         public static Store Store { get; private set; }
 
-        /// <summary>Starts the server on 127.0.0.1 with a free port; gives its base URL, ending in "/".</summary>
-        public static string Start() => Start("http://127.0.0.1:0", false);
+        /// <summary>
+        /// Starts the server on 127.0.0.1 with a free port; gives its base URL, ending in "/". With a data file the
+        /// store is loaded from it (when it exists) and saved to it after each request, so it lasts between runs.
+        /// </summary>
+        public static string Start(string dataFile = null) => Start("http://127.0.0.1:0", false, dataFile);
 
         public static void Stop()
         {
@@ -28,9 +31,9 @@ namespace ShopServer
             app.WaitForShutdown();
         }
 
-        static string Start(string url, bool log)
+        static string Start(string url, bool log, string dataFile = null)
         {
-            Store = Store.Load();
+            Store = Store.Load(dataFile);
             // The application name makes the controllers (this assembly's and OData's) found also when
             // another program, whose entry assembly holds none, starts the server in-process.
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions
@@ -49,6 +52,13 @@ namespace ShopServer
                     o.TimeZone = TimeZoneInfo.Utc;
                 });
             app = builder.Build();
+            if (dataFile != null)
+                app.Use(async (context, next) =>
+                {
+                    await next(context);
+                    lock (Store)
+                        File.WriteAllText(dataFile, Newtonsoft.Json.JsonConvert.SerializeObject(Store));
+                });
             app.UseMiddleware<Auth>();
             app.MapControllers();
             app.Start();

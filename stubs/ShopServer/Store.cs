@@ -267,8 +267,10 @@ namespace ShopServer
         public List<OrderRow> Orders = new List<OrderRow>();
         public List<ReturnRow> Returns = new List<ReturnRow>();
 
-        public static Store Load()
+        public static Store Load(string dataFile = null)
         {
+            if (dataFile != null && File.Exists(dataFile))
+                return JsonConvert.DeserializeObject<Store>(File.ReadAllText(dataFile));
             using var stream = typeof(Store).Assembly.GetManifestResourceStream("ShopServer.seed.json");
             using var reader = new StreamReader(stream);
             var store = JsonConvert.DeserializeObject<Store>(reader.ReadToEnd());
