@@ -37,7 +37,7 @@ namespace Draderex.Tests
                 Assert.Contains("label 870.00 LE", phone.Screen());
                 Assert.Equal(2, WebApiServices.getShoppingCartItems().Items.Single(i => i.ProductId == 11).Quantity);
 
-                phone.Tap("deleteicon");
+                phone.Tap("deleteicon", "Linen Blouse");
                 phone.Do("2");
                 Assert.Equal(2, WebApiServices.getShoppingCartItems().Items.Count);
                 phone.Tap("deleteicon");
@@ -45,11 +45,18 @@ namespace Draderex.Tests
                 Assert.DoesNotContain("Leather Belt", phone.Screen());
                 Assert.Contains("label 390.00 LE", phone.Screen());
                 Assert.Equal(8, WebApiServices.getShoppingCartItems().Items.Single().ProductId);
+                phone.Tap("button +");
+                Assert.Contains("label 780.00 LE", phone.Screen());
+                Assert.Equal(2, WebApiServices.getShoppingCartItems().Items.Single().Quantity);
 
                 phone.Tap("image blouse-linen-1.jpg");
                 Assert.IsType<ProductDetailsPage>(phone.CurrentPage);
                 Assert.Contains("Linen Blouse", phone.Screen());
+                phone.Tap("ADD TO CART");
                 phone.Do("back");
+                Assert.Contains("label 1,170.00 LE", phone.Screen());
+                phone.Tap("button +");
+                Assert.Equal(4, WebApiServices.getShoppingCartItems().Items.Single().Quantity);
                 phone.Tap("deleteicon");
                 phone.Do("1");
                 Assert.Contains("label No items", phone.Screen());
@@ -152,9 +159,12 @@ namespace Draderex.Tests
                 Assert.IsType<WishlistPage>(phone.CurrentPage);
                 Assert.Contains("label Leather Belt", phone.Screen());
                 Assert.Contains("label 390.00 LE", phone.Screen());
+                phone.Tap("deleteicon", "Linen Blouse");
+                phone.Do("2");
                 phone.Tap("deleteicon");
                 phone.Do("1");
                 Assert.DoesNotContain("Leather Belt", phone.Screen());
+                Assert.Contains("Linen Blouse", phone.Screen());
                 phone.Tap("Continue shopping");
                 Assert.IsType<HomePage>(phone.CurrentPage);
 
@@ -163,6 +173,8 @@ namespace Draderex.Tests
                 Assert.IsType<CartPage>(phone.CurrentPage);
                 Assert.Contains("label Linen Blouse", phone.Screen());
                 Assert.Empty(WebApiServices.getWishlistItems().Items);
+                phone.Do("back");
+                Assert.DoesNotContain("Linen Blouse", phone.Screen());
             }
         }
     }

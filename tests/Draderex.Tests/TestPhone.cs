@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Host;
 using Plugin.Connectivity;
 using Xunit;
@@ -42,5 +43,12 @@ namespace Draderex.Tests
         }
 
         public static void Tap(this Phone phone, string text) => phone.Do("tap " + phone.NumberOf(text));
+
+        /// <summary>Taps the first element showing the text below the one showing <paramref name="below"/>.</summary>
+        public static void Tap(this Phone phone, string text, string below)
+        {
+            var line = phone.Screen().Split('\n').SkipWhile(l => !l.Contains(below)).First(l => l.Contains(text));
+            phone.Do("tap " + line.Trim().Split('.')[0]);
+        }
     }
 }

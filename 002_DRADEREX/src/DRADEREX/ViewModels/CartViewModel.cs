@@ -212,8 +212,8 @@ namespace Draderex.ViewModels
             {
                 try
                 {
-                    // Each id is sent to the server one call at a time, and the lists are not
-                    // cleared here. A reload is posted only for the list that had deletions.
+                    // Each id is sent to the server one call at a time, and the lists are emptied
+                    // once sent. A reload is posted only for the list that had deletions.
                     if (DeletedItemsList.Count > 0)
                     {
                         foreach (var item in DeletedItemsList)
@@ -221,6 +221,7 @@ namespace Draderex.ViewModels
                             WebApiServices.deleteItemFromShoppingCart(item);
 
                         }
+                        DeletedItemsList.Clear();
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             IsBusy = false;
@@ -236,6 +237,7 @@ namespace Draderex.ViewModels
                             WebApiServices.deleteItemFromShoppingCart(item);
 
                         }
+                        DeletedItemsWishList.Clear();
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             IsBusy = false;
@@ -285,6 +287,7 @@ namespace Draderex.ViewModels
                         }
 
                     }
+                    UpdateItemsList.Clear();
                     // The cart is reloaded once after all updates so totals and prices come from
                     // the server.
                     Device.BeginInvokeOnMainThread(() =>

@@ -40,12 +40,8 @@ namespace Draderex.Views
         {
             base.OnAppearing();
 
-            // The cart loads only when the view model has no CartModel yet, so returning to the
-            // page keeps the cart already loaded.
-            if (viewModel.CartModel == null)
-            {
-                viewModel.LoadCartModelCommand.Execute(null);
-            }
+            // The cart loads each time the page appears, so returning to it shows the shop's cart.
+            viewModel.LoadCartModelCommand.Execute(null);
 
 
         }
@@ -61,13 +57,15 @@ namespace Draderex.Views
             if (!viewModel.DeletedItemsList.Where(g => g == stack.Text).Any())
                 viewModel.DeletedItemsList.Add(stack.Text);
             // The Id is already in the list when the prompt opens; if the user answers No, it
-            // stays there.
+            // is taken out again.
             if (viewModel.DeletedItemsList.Count > 0)
             {
                 if (await DisplayAlert("", AppResources.areyousureyouwanttodeleteselecteditems, AppResources.Yes, AppResources.No))
                 {
                     viewModel.DeleteItemFromShoppingCartCommand.Execute(null);
                 }
+                else
+                    viewModel.DeletedItemsList.Remove(stack.Text);
 
             }
 

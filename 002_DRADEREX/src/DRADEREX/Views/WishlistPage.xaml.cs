@@ -34,10 +34,7 @@ namespace Draderex.Views
         {
             base.OnAppearing();
 
-            if (viewModel.WishListModel == null)
-            {
-                viewModel.LoadWishListModelCommand.Execute(null);
-            }
+            viewModel.LoadWishListModelCommand.Execute(null);
             
 
         }
@@ -65,7 +62,7 @@ namespace Draderex.Views
                                         AppResources.areyousureyouwanttodeleteselecteditems,
                                         AppResources.Yes,
                                         AppResources.No);
-                // Deletion runs only after the user confirms; on "No" the Id stays queued in
+                // Deletion runs only after the user confirms; on "No" the Id is taken out of
                 // DeletedItemsWishList.
                 if(result){
                     viewModel.DeleteItemFromShoppingCartCommand.Execute(null);
@@ -74,6 +71,8 @@ namespace Draderex.Views
                     viewModel.LoadWishListModelCommand.Execute(null);
 
                 }
+                else
+                    viewModel.DeletedItemsWishList.Remove(cartIdLbl.Text);
 
 
                 
