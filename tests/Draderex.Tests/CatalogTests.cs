@@ -14,7 +14,7 @@ namespace Draderex.Tests
     {
         static ShopServer.Store Shop => ShopServer.Server.Store;
 
-        static string[] Names(Phone phone) => ProductsPage.viewModel.ProductsItems.Select(p => p.Name).ToArray();
+        static string[] Names(Phone phone) => ((ProductsViewModel)phone.CurrentPage.BindingContext).ProductsItems.Select(p => p.Name).ToArray();
 
         static ProductsViewModel Details(Phone phone) => (ProductsViewModel)((ProductDetailsPage)phone.CurrentPage).BindingContext;
 
@@ -94,6 +94,11 @@ namespace Draderex.Tests
             using (var phone = TestPhone.StartHome())
             {
                 OpenProduct(phone, "Women", "Dresses");
+                phone.Tap("searchicon2.png");
+                phone.Do("type " + phone.NumberOf("search [") + " wool");
+                phone.Do("back");
+                phone.Do("back");
+                Assert.DoesNotContain("No items", phone.Screen());
                 phone.Tap("label Filter");
                 string filters = phone.Screen();
                 Assert.Contains("label Season:", filters);
@@ -102,6 +107,9 @@ namespace Draderex.Tests
                 phone.Tap("label Winter");
                 phone.Tap("Apply filter");
                 Assert.Equal(new[] { "Evening Maxi Dress" }, Names(phone));
+                phone.Tap("label Evening Maxi Dress");
+                Assert.IsType<ProductDetailsPage>(phone.CurrentPage);
+                phone.Do("back");
 
                 phone.Tap("label Filter");
                 phone.Tap("label Winter");

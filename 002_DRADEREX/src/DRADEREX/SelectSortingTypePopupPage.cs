@@ -92,8 +92,7 @@ namespace Draderex
             ((ListView)sender).SelectedItem = null;
             // Sets the static sort value before the refresh, so the reload uses the new order.
             ProductsViewModel.sort = ((EnumWrapper)e.SelectedItem)._enum;
-            // Relies on ProductsPage.page being the product list that is currently open. If it is
-            // null, this line throws before the popup can close.
+            // ProductsPage.page is the product list on screen, set each time a list appears.
             Views.ProductsPage.page.refresh();
             Navigation.PopPopupAsync();
         }

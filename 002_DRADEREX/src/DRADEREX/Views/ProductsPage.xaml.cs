@@ -40,8 +40,8 @@ namespace Draderex.Views
             InitializeComponent();
 
             pagee = this;
-            // The empty-list label is refreshed whenever "OnCategoryCreated" is sent, which is how
-            // it follows loads that finish later.
+            // The empty-list label is refreshed from this page's own list whenever "OnCategoryCreated"
+            // is sent, which is how it follows loads that finish later.
             MessagingCenter.Subscribe<App>(Xamarin.Forms.Application.Current, "OnCategoryCreated", OnCategoryCreated);
             // "Index" counts how many product pages have been opened; a missing value converts to
             // 0, so the first page stores 1.
@@ -99,7 +99,7 @@ namespace Draderex.Views
 
         public async void checstatus()
         {
-            if (viewModel.ProductsItems.Count > 0)
+            if (((ProductsViewModel)BindingContext).ProductsItems.Count > 0)
             {
                 this.emptyList.IsVisible = false;
             }
@@ -137,6 +137,8 @@ namespace Draderex.Views
         {
 
             base.OnAppearing();
+            page = this;
+            viewModel = (ProductsViewModel)BindingContext;
 
             // Icon updates wait for API setup to finish and run off the UI thread so appearing is
             // not blocked.
