@@ -150,6 +150,8 @@ namespace Draderex.Tests
                 phone.Tap("label SORT");
                 phone.Tap("Price: Low to High");
                 Assert.Equal(new[] { "Boys Cotton Shorts", "Classic Cotton T-Shirt" }, Names(phone));
+                phone.Tap("label Boys Cotton Shorts");
+                phone.Do("back");
                 phone.Do("more " + phone.NumberOf("list, 2 items"));
                 phone.Do("more " + phone.NumberOf("list, 4 items"));
                 phone.Do("more " + phone.NumberOf("list, 5 items"));

@@ -20,8 +20,6 @@ namespace Draderex.ViewModels
         {
             ShowSizeList = false;
             Showempty = false;
-            MinPrice = null;
-            MaxPrice = null;
             background = Color.White;
             myProductAttributesList = new List<Tuple<List<Tuple<View, string>>, AttributeControlType, string>>();
             radioButtonsList = new List<Tuple<View, string>>();
@@ -39,8 +37,6 @@ namespace Draderex.ViewModels
             LoadWishlistCommand = new Command(() => LoadLoadWishlist());
             SizeList = new ObservableCollection<ProductAttributeValueModelWrapper>();
             ColorList = new ObservableCollection<ProductAttributeValueModelWrapper>();
-            filteredSpecIds = new ObservableCollection<int>();
-            sort = ProductSortingEnum.Position;
             // Layout sizes are worked out once from the screen size; for example, a screen height
             // of 900 gives a product area of 600, a stack height of 410 and a slider height of
             // 600.
@@ -187,13 +183,14 @@ namespace Draderex.ViewModels
         public const string ScrollToPreviousLastItem = "Scroll_ToPrevious";
         public List<SpecificationAttributeOptionFilterModel> filters;
         /// <summary>
-        /// Static, so the chosen filter ids are shared by every instance of this view model.
+        /// Static, so the filters popup and the product list share the chosen filter ids; only a
+        /// new product list empties them.
         /// </summary>
         public static ObservableCollection<int> filteredSpecIds;
 
         /// <summary>
-        /// Static, so price limits set on one screen also apply to the next first-page load on any
-        /// instance.
+        /// Static, set when the filters popup applies and used by every page load of the list; only
+        /// a new product list clears them.
         /// </summary>
         public static decimal? MinPrice { get; set; }
         public static decimal? MaxPrice { get; set; }
@@ -201,7 +198,8 @@ namespace Draderex.ViewModels
         public bool onlyNew { get; set; }
         public bool BestSeller { get; set; }
         /// <summary>
-        /// Static, so the sort order is shared by every instance.
+        /// Static, set by the sorting popup and used by every page load; only a new product list
+        /// resets it.
         /// </summary>
         public static ProductSortingEnum sort;
         public bool _OldPriceVisible;

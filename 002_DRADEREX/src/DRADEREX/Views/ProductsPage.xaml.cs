@@ -69,6 +69,11 @@ namespace Draderex.Views
             cartButton.Clicked += OnCartButtonClicked;
             CAtName = category.Name;
             BindingContext = viewModel = new ProductsViewModel();
+            // A new list starts unsorted and unfiltered.
+            ProductsViewModel.MinPrice = null;
+            ProductsViewModel.MaxPrice = null;
+            ProductsViewModel.filteredSpecIds = new System.Collections.ObjectModel.ObservableCollection<int>();
+            ProductsViewModel.sort = ProductSortingEnum.Position;
             page = this;
             viewModel.PageIndex = pageNumber;
             viewModel.PageSize = pageSize;
