@@ -116,6 +116,14 @@ namespace Draderex.Tests
                 phone.Do("type " + phone.NumberOf("range 0 - ") + " 0-1000");
                 phone.Tap("Apply filter");
                 Assert.Equal(new[] { "Floral Summer Dress" }, Names(phone));
+
+                phone.Tap("label Filter");
+                Assert.Contains("range 0 - 1000 ", phone.Screen());
+                phone.Do("type " + phone.NumberOf("range 0 - ") + " 1000-2000");
+                phone.Tap("Close.png");
+                Assert.IsType<ProductsPage>(phone.CurrentPage);
+                phone.Do("refresh");
+                Assert.Equal(new[] { "Floral Summer Dress" }, Names(phone));
             }
         }
 

@@ -24,8 +24,8 @@ using Xamarin.Forms.PlatformConfiguration;
 namespace Draderex
 {
     /// <summary>
-    /// Side panel of filters. Options of one specification attribute behave as a radio group. A
-    /// price range slider writes straight into ProductsViewModel.
+    /// Side panel of filters. Options of one specification attribute behave as a radio group. The
+    /// price range slider's bounds reach ProductsViewModel only when the filters are applied.
     /// </summary>
     class FiltersPopupPage : Rg.Plugins.Popup.Pages.PopupPage
     {
@@ -34,6 +34,7 @@ namespace Draderex
         StackLayout wrapper;
         RangeSliderEffectRender rangeslider;
         List<Tuple<View, string>> radioButtonsList;
+        decimal? minPrice = ProductsViewModel.MinPrice, maxPrice = ProductsViewModel.MaxPrice;
         public FiltersPopupPage(List<SpecificationAttributeOptionFilterModel> filters, bool isSearchPage)
         {
             // The left padding of half the screen width leaves the popup covering only the right
@@ -77,7 +78,8 @@ namespace Draderex
                                     FontAttributes = FontAttributes.Bold,
                                      TextColor = Color.Black,
                                     FontSize =26
-                                }
+                                },
+                                cancelBtn
                         }
                     });
 
@@ -165,11 +167,12 @@ namespace Draderex
             {
                 MinimumValue = 0,
                 MaximumValue = 2000,
+                LowerValue = (float)(ProductsViewModel.MinPrice ?? 0),
+                UpperValue = (float)(ProductsViewModel.MaxPrice ?? 2000),
                 ShowTextAboveThumbs = true,
                 ActiveColor = Color.Black
             };
-            // The slider handlers write the price bounds at once, so moving the slider takes
-            // effect even if the popup is closed without applying.
+            // The slider handlers keep the moved bounds for Apply; closing the popup drops them.
             rangeslider.LowerValueChanged += RangeSliderOnLowerValueChanged;
             rangeslider.UpperValueChanged += RangeSliderOnUpperValueChanged;
             var priceTitle = new StackLayout();
@@ -226,12 +229,12 @@ namespace Draderex
 
         void RangeSliderOnUpperValueChanged(object sender, EventArgs eventArgs)
         {
-            ProductsViewModel.MaxPrice = Convert.ToDecimal(rangeslider.UpperValue);
+            maxPrice = Convert.ToDecimal(rangeslider.UpperValue);
         }
 
         void RangeSliderOnLowerValueChanged(object sender, EventArgs eventArgs)
         {
-            ProductsViewModel.MinPrice = Convert.ToDecimal(rangeslider.LowerValue);
+            minPrice = Convert.ToDecimal(rangeslider.LowerValue);
         }
 
         /// <summary>
@@ -274,8 +277,8 @@ namespace Draderex
         }
 
         /// <summary>
-        /// This replaces the stored selection with only the options checked now, refreshes the open
-        /// products page, and then closes the popup.
+        /// This replaces the stored selection with only the options checked now and the slider's
+        /// price range, refreshes the open products page, and then closes the popup.
         /// </summary>
         private void FilterButton_Clicked(object sender, System.EventArgs e)
         {
@@ -289,6 +292,8 @@ namespace Draderex
             }
 
             ProductsViewModel.filteredSpecIds = categorySpecId;
+            ProductsViewModel.MinPrice = minPrice;
+            ProductsViewModel.MaxPrice = maxPrice;
 
             ProductsPage.page.refresh();
 
