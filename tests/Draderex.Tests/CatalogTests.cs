@@ -137,11 +137,11 @@ namespace Draderex.Tests
                 phone.Tap("Price: High to Low");
                 Assert.Equal(new[] { "Evening Maxi Dress", "Floral Summer Dress" }, Names(phone));
                 phone.Tap("label SORT");
-                phone.Tap("Name: A to Z");
-                Assert.Equal(new[] { "Evening Maxi Dress", "Floral Summer Dress" }, Names(phone));
-                phone.Tap("label SORT");
                 phone.Tap("Newest");
                 Assert.Equal(new[] { "Floral Summer Dress", "Evening Maxi Dress" }, Names(phone));
+                phone.Tap("label SORT");
+                phone.Tap("Name: A to Z");
+                Assert.Equal(new[] { "Evening Maxi Dress", "Floral Summer Dress" }, Names(phone));
             }
         }
 
