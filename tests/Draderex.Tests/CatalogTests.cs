@@ -14,7 +14,7 @@ namespace Draderex.Tests
     {
         static ShopServer.Store Shop => ShopServer.Server.Store;
 
-        static string[] Names(Phone phone) => ProductsPage.viewModel.ProductsItems.Select(p => p.Name).ToArray();
+        static string[] Names(Phone phone) => ((ProductsViewModel)phone.CurrentPage.BindingContext).ProductsItems.Select(p => p.Name).ToArray();
 
         static ProductsViewModel Details(Phone phone) => (ProductsViewModel)((ProductDetailsPage)phone.CurrentPage).BindingContext;
 
@@ -94,6 +94,11 @@ namespace Draderex.Tests
             using (var phone = TestPhone.StartHome())
             {
                 OpenProduct(phone, "Women", "Dresses");
+                phone.Tap("searchicon2.png");
+                phone.Do("type " + phone.NumberOf("search [") + " wool");
+                phone.Do("back");
+                phone.Do("back");
+                Assert.DoesNotContain("No items", phone.Screen());
                 phone.Tap("label Filter");
                 string filters = phone.Screen();
                 Assert.Contains("label Season:", filters);
@@ -102,11 +107,22 @@ namespace Draderex.Tests
                 phone.Tap("label Winter");
                 phone.Tap("Apply filter");
                 Assert.Equal(new[] { "Evening Maxi Dress" }, Names(phone));
+                phone.Tap("label Evening Maxi Dress");
+                Assert.IsType<ProductDetailsPage>(phone.CurrentPage);
+                phone.Do("back");
 
                 phone.Tap("label Filter");
                 phone.Tap("label Winter");
                 phone.Do("type " + phone.NumberOf("range 0 - ") + " 0-1000");
                 phone.Tap("Apply filter");
+                Assert.Equal(new[] { "Floral Summer Dress" }, Names(phone));
+
+                phone.Tap("label Filter");
+                Assert.Contains("range 0 - 1000 ", phone.Screen());
+                phone.Do("type " + phone.NumberOf("range 0 - ") + " 1000-2000");
+                phone.Tap("Close.png");
+                Assert.IsType<ProductsPage>(phone.CurrentPage);
+                phone.Do("refresh");
                 Assert.Equal(new[] { "Floral Summer Dress" }, Names(phone));
             }
         }
@@ -121,11 +137,11 @@ namespace Draderex.Tests
                 phone.Tap("Price: High to Low");
                 Assert.Equal(new[] { "Evening Maxi Dress", "Floral Summer Dress" }, Names(phone));
                 phone.Tap("label SORT");
-                phone.Tap("Name: A to Z");
-                Assert.Equal(new[] { "Evening Maxi Dress", "Floral Summer Dress" }, Names(phone));
-                phone.Tap("label SORT");
                 phone.Tap("Newest");
                 Assert.Equal(new[] { "Floral Summer Dress", "Evening Maxi Dress" }, Names(phone));
+                phone.Tap("label SORT");
+                phone.Tap("Name: A to Z");
+                Assert.Equal(new[] { "Evening Maxi Dress", "Floral Summer Dress" }, Names(phone));
             }
         }
 
@@ -142,6 +158,8 @@ namespace Draderex.Tests
                 phone.Tap("label SORT");
                 phone.Tap("Price: Low to High");
                 Assert.Equal(new[] { "Boys Cotton Shorts", "Classic Cotton T-Shirt" }, Names(phone));
+                phone.Tap("label Boys Cotton Shorts");
+                phone.Do("back");
                 phone.Do("more " + phone.NumberOf("list, 2 items"));
                 phone.Do("more " + phone.NumberOf("list, 4 items"));
                 phone.Do("more " + phone.NumberOf("list, 5 items"));

@@ -40,8 +40,8 @@ namespace Draderex.Views
             InitializeComponent();
 
             pagee = this;
-            // The empty-list label is refreshed whenever "OnCategoryCreated" is sent, which is how
-            // it follows loads that finish later.
+            // The empty-list label is refreshed from this page's own list whenever "OnCategoryCreated"
+            // is sent, which is how it follows loads that finish later.
             MessagingCenter.Subscribe<App>(Xamarin.Forms.Application.Current, "OnCategoryCreated", OnCategoryCreated);
             // "Index" counts how many product pages have been opened; a missing value converts to
             // 0, so the first page stores 1.
@@ -69,6 +69,11 @@ namespace Draderex.Views
             cartButton.Clicked += OnCartButtonClicked;
             CAtName = category.Name;
             BindingContext = viewModel = new ProductsViewModel();
+            // A new list starts unsorted and unfiltered.
+            ProductsViewModel.MinPrice = null;
+            ProductsViewModel.MaxPrice = null;
+            ProductsViewModel.filteredSpecIds = new System.Collections.ObjectModel.ObservableCollection<int>();
+            ProductsViewModel.sort = ProductSortingEnum.Position;
             page = this;
             viewModel.PageIndex = pageNumber;
             viewModel.PageSize = pageSize;
@@ -99,7 +104,7 @@ namespace Draderex.Views
 
         public async void checstatus()
         {
-            if (viewModel.ProductsItems.Count > 0)
+            if (((ProductsViewModel)BindingContext).ProductsItems.Count > 0)
             {
                 this.emptyList.IsVisible = false;
             }
@@ -137,6 +142,8 @@ namespace Draderex.Views
         {
 
             base.OnAppearing();
+            page = this;
+            viewModel = (ProductsViewModel)BindingContext;
 
             // Icon updates wait for API setup to finish and run off the UI thread so appearing is
             // not blocked.
