@@ -102,6 +102,11 @@ namespace Draderex.Tests
                 phone.Tap("label Women");
                 Assert.IsNotType<HomePage>(phone.CurrentPage);
                 phone.Do("back");
+                // One slider timer however often home appears: one scroll per 5 seconds.
+                int scrolls = 0;
+                phone.CurrentPage.FindByName<Xamarin.Forms.CarouselView>("carouselslider").ScrollToRequested += (s, e) => scrolls++;
+                phone.Wait(5500);
+                Assert.InRange(scrolls, 1, 2);
                 phone.Tap("CART");
                 Assert.IsType<CartPage>(phone.CurrentPage);
             }
@@ -114,11 +119,17 @@ namespace Draderex.Tests
             {
                 phone.Do("menu");
                 Assert.IsType<HamburgerPage>(phone.CurrentPage);
-                phone.Tap("label Categories");
-                Assert.IsType<CategoriesPage>(phone.CurrentPage);
-                phone.Do("menu");
                 phone.Tap("label Store locations");
                 Assert.IsType<StoreLocationsPage>(phone.CurrentPage);
+                phone.Do("menu");
+                phone.Tap("label Home");
+                Assert.IsType<HomePage>(phone.CurrentPage);
+                phone.Do("menu");
+                phone.Tap("label Best sellers");
+                Assert.StartsWith("== page: Best sellers ==", phone.Screen());
+                phone.Do("menu");
+                phone.Tap("label Categories");
+                Assert.IsType<CategoriesPage>(phone.CurrentPage);
                 phone.Do("menu");
                 phone.Tap("label Sign in");
                 Assert.IsType<LoginPage>(phone.CurrentPage);
@@ -130,8 +141,14 @@ namespace Draderex.Tests
         {
             using (var phone = TestPhone.StartHome())
             {
+                phone.Tap("Classic Cotton T-Shirt");
+                phone.Tap("ADD TO CART");
+                phone.Do("back");
+                Assert.Contains("image cartfull.png", phone.Screen());
                 phone.Tap("CATEGORIES");
                 Assert.IsType<CategoriesPage>(phone.CurrentPage);
+                // The inner header's cart icon shows the cart's state.
+                Assert.Matches(@"searchicon2\.png\s+\d+\. image cartfull\.png", phone.Screen());
                 phone.Tap("FAVOURITES");
                 Assert.IsType<WishlistPage>(phone.CurrentPage);
                 phone.Tap("HOME");

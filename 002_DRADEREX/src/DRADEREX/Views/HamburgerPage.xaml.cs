@@ -73,13 +73,9 @@ namespace Draderex.Views
                 switch (id)
                 {
                     case ((int)MenuItemType.Home):
-                        // When "Index" was never stored, index stays null. Convert.ToInt32(null)
-                        // gives 0, so the else branch rebuilds the home page.
-                        Application.Current.Properties.TryGetValue("Index", out index);
                         
-                            // A stored value of 1 only closes the drawer and keeps the current
-                            // detail page.
-                            if (Convert.ToInt32(index) == 1)
+                            // On the home page itself, Home only closes the drawer and keeps it.
+                            if (App.masterDetailPage.Detail.Navigation.NavigationStack.Last() is HomePage)
                             {
                                 Task.Run(() =>
                                 {
@@ -111,7 +107,7 @@ namespace Draderex.Views
                         await App.masterDetailPage.Detail.Navigation.PushAsync(new ProductsPage(1, new Grand.Plugin.Misc.Mobile.Models.CategoryMobileModel() { Name = AppResources.newproduct, Id = "" }, 20, 0, "", true,false));
                         break;
                     case ((int)MenuItemType.bestseller):
-                        await App.masterDetailPage.Detail.Navigation.PushAsync(new ProductsPage(1, new Grand.Plugin.Misc.Mobile.Models.CategoryMobileModel() { Name = AppResources.newproduct, Id = "" }, 20, 0, "", false, false, null, null, true));
+                        await App.masterDetailPage.Detail.Navigation.PushAsync(new ProductsPage(1, new Grand.Plugin.Misc.Mobile.Models.CategoryMobileModel() { Name = AppResources.bestseller, Id = "" }, 20, 0, "", false, false, null, null, true));
                         break;
                     case ((int)MenuItemType.storeLocation):
                         await App.masterDetailPage.Detail.Navigation.PushAsync(new StoreLocationsPage { });

@@ -76,6 +76,28 @@ namespace Draderex.Views
             {
                 DisplayAlert("", Draderex.Resources.AppResources.OrderSuccess, Draderex.Resources.AppResources.Ok);
             }
+            // One slider timer for the page, started once here.
+            Device.StartTimer(TimeSpan.FromSeconds(5), () =>
+            {
+
+
+                if (viewModel.HomePageSliderItems.Count > 0)
+                {
+
+                    // Advances one slide and wraps to the first; with 3 slides, position 2
+                    // gives (2+1)%3 = 0. The Count check above keeps the modulo from dividing
+                    // by zero.
+                    int i = (carouselslider.Position + 1) % viewModel.HomePageSliderItems.Count;
+                    var itemtoshow = viewModel.HomePageSliderItems[i];
+                    carouselslider.ScrollTo(itemtoshow);
+
+
+                }
+                // Returning true keeps the timer firing every 5 seconds; returning false would
+                // stop the slider from advancing.
+                return true;
+
+            });
         }
         protected override void OnAppearing()
         {
@@ -85,29 +107,6 @@ namespace Draderex.Views
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                // A new timer is started on every OnAppearing and none is stopped here, so each
-                // return to this page adds another ticking timer.
-                Device.StartTimer(TimeSpan.FromSeconds(5), () =>
-                {
-
-
-                    if (viewModel.HomePageSliderItems.Count > 0)
-                    {
-
-                        // Advances one slide and wraps to the first; with 3 slides, position 2
-                        // gives (2+1)%3 = 0. The Count check above keeps the modulo from dividing
-                        // by zero.
-                        int i = (carouselslider.Position + 1) % viewModel.HomePageSliderItems.Count;
-                        var itemtoshow = viewModel.HomePageSliderItems[i];
-                        carouselslider.ScrollTo(itemtoshow);
-
-
-                    }
-                    // Returning true keeps the timer firing every 5 seconds; returning false would
-                    // stop the slider from advancing.
-                    return true;
-
-                });
                 Task.Run(async () =>
                 {
                     try

@@ -9,16 +9,15 @@ namespace Draderex.Views.Controls
     public partial class Footer : ContentView
     {
         /// <summary>
-        /// Static and overwritten by every constructor, so it holds the page of the last Footer
-        /// built, not necessarily the one on screen.
+        /// Static: set by every constructor and again by the page on screen each time it appears.
         /// </summary>
         public static string selectedPage;
         public object index;
         public Page rootPage;
         public string CartIconSource { get; set; }
         /// <summary>
-        /// Static so Helper code can swap the badge icon without a Footer reference; each new
-        /// Footer replaces it, so only the most recently built footer's cart icon is updated.
+        /// Static so Helper code can swap the badge icon without a Footer reference; the page on
+        /// screen takes it over each time it appears.
         /// </summary>
         public static FFImageLoading.Forms.CachedImage cartImg { get; set; }
         public string WishlistIconSource { get; set; }
@@ -92,38 +91,45 @@ namespace Draderex.Views.Controls
                 lblmyaccount.TextColor = Color.White;
                 myaccountImg.Source = "myaccountw.png";
             }
-            // The cart and wishlist refreshes run on pool threads, so whatever the Helper methods
-            // do to cartImg and WhishlistImg happens off the UI thread; only the current-page
-            // variants wait for App.InitApiTask first.
-            if (selectedPage == "Cart") {                      
-                Task.Run(async () =>
-                {
-                    await App.InitApiTask;
-                    Helper.WebApiServices.setIconWithCurrentCart();
-                });
-            }
-            else
+            // The page on screen takes the statics over and refreshes its icons each time it appears.
+            rootPage.Appearing += (s, e) =>
             {
-                Task.Run(() =>
+                Footer.selectedPage = selectedPage2;
+                cartImg = cartImg1;
+                WhishlistImg = WhishlistImg1;
+                // The cart and wishlist refreshes run on pool threads, so whatever the Helper methods
+                // do to cartImg and WhishlistImg happens off the UI thread; only the current-page
+                // variants wait for App.InitApiTask first.
+                if (selectedPage == "Cart") {
+                    Task.Run(async () =>
+                    {
+                        await App.InitApiTask;
+                        Helper.WebApiServices.setIconWithCurrentCart();
+                    });
+                }
+                else
                 {
-                    Helper.WebApiServices.setIcon();
-                });
-            }
-            if (selectedPage == "wishlist")
-            {
-                Task.Run(async () =>
+                    Task.Run(() =>
+                    {
+                        Helper.WebApiServices.setIcon();
+                    });
+                }
+                if (selectedPage == "wishlist")
                 {
-                    await App.InitApiTask;
-                    Helper.WebApiServices.setIconWithCurrentWishlist();
-                });
-            }
-            else
-            {
-                Task.Run(() =>
+                    Task.Run(async () =>
+                    {
+                        await App.InitApiTask;
+                        Helper.WebApiServices.setIconWithCurrentWishlist();
+                    });
+                }
+                else
                 {
-                    Helper.WebApiServices.setWishListIcon();
-                });
-            }
+                    Task.Run(() =>
+                    {
+                        Helper.WebApiServices.setWishListIcon();
+                    });
+                }
+            };
         }
 
         /// <summary>

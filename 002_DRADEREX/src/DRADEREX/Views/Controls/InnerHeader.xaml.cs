@@ -12,7 +12,7 @@ namespace Draderex.Views.Controls
     public partial class InnerHeader : ContentView
     {
         /// <summary>
-        /// The cart icon's image; an empty value leaves the icon blank.
+        /// The cart icon's image; an empty value shows the cart's state.
         /// </summary>
         public static readonly BindableProperty CartIconSourceProperty =
                                                  BindableProperty.Create("CartIconSource",
@@ -28,12 +28,13 @@ namespace Draderex.Views.Controls
         private static void CartIconSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var view = (InnerHeader)bindable;
-            view.cartImg.Source = string.IsNullOrEmpty((string)newValue) ? null : (string)newValue;
+            view.cartImg.Source = string.IsNullOrEmpty((string)newValue) ? Helper.IniProperties.cartIconSource : (string)newValue;
         }
 
         public InnerHeader()
         {
             InitializeComponent();
+            cartImg.Source = Helper.IniProperties.cartIconSource;
         }
 
         async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
