@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using CarouselView.FormsPlugin.Abstractions;
 using Draderex.Helper;
 using Draderex.ViewModels;
 using Draderex.Views;
@@ -134,6 +135,12 @@ namespace Draderex.Tests
                 phone.Tap("Certificates");
                 Assert.Contains("list, 5 items", phone.Screen());
                 Assert.Contains("image cer1.jpg", phone.Screen());
+                // A swipe to the 4th certificate: auto-advance goes on to the 5th.
+                var carousel = Find<CarouselViewControl>(phone.CurrentPage);
+                carousel.Position = 3;
+                for (int i = 0; i < 80 && carousel.Position == 3; i++)
+                    phone.Wait(100);
+                Assert.Equal(4, carousel.Position);
                 phone.Do("menu");
                 phone.Tap("wwhatsapp.png");
                 Assert.Contains(phone.Notices, n => n.StartsWith("opened https://wa.me/201000000000?text="));

@@ -23,10 +23,8 @@ namespace Draderex.Views
                 Device.StartTimer(TimeSpan.FromSeconds(7), () => {
                     try
                     {
-                        // Wraps back to slide 0 after slide 2, so this assumes certItems holds
-                        // exactly three items; with fewer, Position would point past the last
-                        // slide.
-                        carousel.Position = (carousel.Position + 1) % 3;
+                        // Wraps back to slide 0 after the last of certItems.
+                        carousel.Position = (carousel.Position + 1) % viewModel.certItems.Count;
                         return true;
                     }
                     catch
@@ -44,7 +42,7 @@ namespace Draderex.Views
             Device.StartTimer(TimeSpan.FromSeconds(7), () => {
                 try
                 {
-                    carousel.Position = (carousel.Position + 1) % 3;
+                    carousel.Position = (carousel.Position + 1) % viewModel.certItems.Count;
                     return true;
                 }
                 catch
