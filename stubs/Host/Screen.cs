@@ -112,6 +112,9 @@ namespace Host
             {
                 case Label label:
                     string text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    // A phone renders an HTML label as formatted text: its words, without the tags.
+                    if (label.TextType == TextType.Html && text != null)
+                        text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(text, @"(\s|<[^>]*>)+", " ").Trim());
                     if (!string.IsNullOrWhiteSpace(text))
                         r.Add(T(), indent, "label " + text);
                     return;

@@ -185,7 +185,7 @@ namespace Draderex.Tests
                 Assert.DoesNotContain("pure cotton", screen);
 
                 phone.Tap("label Show more");
-                Assert.Contains("label <p>A soft round-neck T-shirt in pure cotton for every day.</p>", phone.Screen());
+                Assert.Contains("label A soft round-neck T-shirt in pure cotton for every day.", phone.Screen());
                 phone.Tap("button +");
                 phone.Tap("button +");
                 phone.Tap("button -");
@@ -287,6 +287,7 @@ namespace Draderex.Tests
                 phone.Do("1");
                 phone.Do("type " + phone.NumberOf("editor") + " The sleeves are short.");
                 phone.Tap("Submit");
+                Assert.Contains("toast: Your review has been added", phone.Notices);
                 Assert.IsType<ProductDetailsPage>(phone.CurrentPage);
                 var review = Shop.Reviews.Last();
                 Assert.Equal(("Too short", "The sleeves are short.", 1), (review.Title, review.Text, review.Rating));

@@ -294,7 +294,7 @@ namespace Draderex.Views
             // on a background task.
             if (await waitForReviewToSubmit() == true)
             {
-                Helper.Toast.ShowInfo("productreviewadded");
+                Helper.Toast.ShowInfo(Draderex.Resources.AppResources.productreviewadded);
                 Task.Run(() => {
                     ProductDetailsMobileModel product = WebApiServices.getProductById(viewModel.ProductDetailsModel.Id.ToString());
 
