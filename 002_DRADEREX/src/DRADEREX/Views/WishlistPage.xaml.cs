@@ -65,10 +65,9 @@ namespace Draderex.Views
                 // Deletion runs only after the user confirms; on "No" the Id is taken out of
                 // DeletedItemsWishList.
                 if(result){
-                    viewModel.DeleteItemFromShoppingCartCommand.Execute(null);
-                    // Reloads the list right after the delete command so the removed row
+                    // The delete command reloads the list once the ids are sent, so the removed row
                     // disappears.
-                    viewModel.LoadWishListModelCommand.Execute(null);
+                    viewModel.DeleteItemFromShoppingCartCommand.Execute(null);
 
                 }
                 else
