@@ -13,7 +13,6 @@ namespace Draderex.Views
     {
         public static Page page;
         private CatogoryViewModel viewModel;
-        public object index;
 
         public CategoriesPage(string name, string parentCategoryId)
         {
@@ -21,11 +20,6 @@ namespace Draderex.Views
 
             page = this;
 
-            // A missing "Index" key leaves index null, and Convert.ToInt32(null) is 0, so the
-            // first visit stores 1.
-            Application.Current.Properties.TryGetValue("Index", out index);
-            Application.Current.Properties["Index"] = Convert.ToInt32(index) + 1;
-            Application.Current.SavePropertiesAsync();
             stkFooter.Children.Add(new Draderex.Views.Controls.Footer("Categories", this));
             Application.Current.SavePropertiesAsync();
 

@@ -14,7 +14,6 @@ namespace Draderex.Views
     public partial class HamburgerPage : ContentPage
     {
         List<HomeMenuItem> menuItems;
-        public object index;
         public HamburgerPage()
         {
             InitializeComponent();

@@ -31,10 +31,6 @@ namespace Draderex.Views
             InitializeComponent();
             
             page = this;
-            // Stores 1 as the "Index" property and saves it so the value persists when the app
-            // restarts.
-            Application.Current.Properties["Index"] = 1;
-            Application.Current.SavePropertiesAsync();
             this.stkFooter.Children.Add(new Footer("Home", this));
             cartBtn = new ImageButton
             {

@@ -32,7 +32,6 @@ namespace Draderex.Views
         public static Label LblProduct { set; get; }
         public string CAtName;
         Frame lastElementSelect = null;
-        public object index;
         public ProductsPage(int showstkCategory, CategoryMobileModel category, int pageSize = 20, int pageNumber = 0, string keyword = "", bool onlyNew = false, bool searchInDesc = false, decimal? MinPrice = null, decimal? MaxPrice = null, bool bestseller = false)
         {
 
@@ -43,11 +42,6 @@ namespace Draderex.Views
             // The empty-list label is refreshed from this page's own list whenever "OnCategoryCreated"
             // is sent, which is how it follows loads that finish later.
             MessagingCenter.Subscribe<App>(Xamarin.Forms.Application.Current, "OnCategoryCreated", OnCategoryCreated);
-            // "Index" counts how many product pages have been opened; a missing value converts to
-            // 0, so the first page stores 1.
-            Application.Current.Properties.TryGetValue("Index", out index);
-            Application.Current.Properties["Index"] = Convert.ToInt32(index) + 1;
-            Application.Current.SavePropertiesAsync();
             stkFooter.Children.Add(new Footer("", this));
 
             Application.Current.SavePropertiesAsync();
