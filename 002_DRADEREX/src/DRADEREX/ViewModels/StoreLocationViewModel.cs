@@ -42,6 +42,8 @@ namespace Draderex.ViewModels
             if (list.Count() > 0)
             {
                 this.Showempty = false;
+                // A new load replaces the groups of an earlier one.
+                StoreLocationGroup.Clear();
                 // Each distinct CityName becomes one group, in order of first appearance.
                 var results = list.GroupBy(s => s.CityName);
                 foreach (var item in results)
@@ -62,7 +64,6 @@ namespace Draderex.ViewModels
                             Description = stores.Description
                         });
                     }
-                    // Appends to the existing collection; nothing here clears earlier groups.
                     StoreLocationGroup.Add(group);
                 }
             }
