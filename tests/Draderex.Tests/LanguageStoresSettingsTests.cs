@@ -94,7 +94,17 @@ namespace Draderex.Tests
                 phone.Tap("label Cairo");
                 Assert.DoesNotContain("Heliopolis", phone.Screen());
                 phone.Tap("label Alexandria");
-                phone.Tap("label Smouha");
+                // A phone whose culture writes decimals with a comma reads the shop's dot decimals.
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    phone.Tap("label Smouha");
+                }
+                finally
+                {
+                    System.Globalization.CultureInfo.CurrentCulture = culture;
+                }
                 Assert.IsType<mapsLocation>(phone.CurrentPage);
                 screen = phone.Screen();
                 Assert.Contains("map at 31.2156, 29.9553", screen);
@@ -115,6 +125,9 @@ namespace Draderex.Tests
                 Assert.Equal(new[] { "Cairo", "Alexandria", "Giza" }, viewModel.StoreLocationGroup.Select(g => g.Title));
                 Assert.Equal(new[] { "Downtown", "Heliopolis", "Maadi" }, viewModel.StoreLocationGroup[0].Select(s => s.Name));
                 Assert.All(viewModel.StoreLocationGroup, g => Assert.False(g.Expanded));
+                // Loading again (a refresh) shows each city once.
+                Assert.Equal(6, await viewModel.ExecuteAllItemsCommand());
+                Assert.Equal(new[] { "Cairo", "Alexandria", "Giza" }, viewModel.StoreLocationGroup.Select(g => g.Title));
             }
         }
 

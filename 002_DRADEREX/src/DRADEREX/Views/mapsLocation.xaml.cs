@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Maps;
@@ -44,10 +45,11 @@ namespace Draderex.Views
             txtPhone.Text = model.Phone;
 
            
-             // If Lat or Long is null or does not parse, TryParse sets the value to 0, so the map
+             // The shop sends the coordinates with a dot decimal, whatever the phone's culture. If
+             // Lat or Long is null or does not parse, TryParse sets the value to 0, so the map
              // centres and pins at 0 instead of failing.
-             double.TryParse(model.Lat,out lat);
-            double.TryParse(model.Long, out lng);
+             double.TryParse(model.Lat, NumberStyles.Float, CultureInfo.InvariantCulture, out lat);
+            double.TryParse(model.Long, NumberStyles.Float, CultureInfo.InvariantCulture, out lng);
             // The map takes half the screen height plus 50. For a screen height of 800, that is
             // 450.
             map.HeightRequest = Helper.IniProperties.screenHeigth/2 + 50;
