@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using Draderex.Helper;
 using Draderex.Views;
 using Grand.Plugin.Misc.Mobile.Models;
@@ -113,6 +114,24 @@ namespace Draderex.Tests
         }
 
         [Fact]
+        public void TheHomeHeartChangesOnTheMainThread()
+        {
+            using (var phone = TestPhone.StartHome())
+            {
+                int heart = phone.NumberOf("label Classic Cotton T-Shirt") - 1;
+                bool offMain = false;
+                foreach (var element in All(phone.CurrentPage))
+                    element.PropertyChanged += (s, e) => offMain |= e.PropertyName == "Source" && !phone.Loop.IsMainThread;
+                phone.Do("tap " + heart);
+                Assert.Contains(heart + ". image fullheart.png", phone.Screen());
+                Assert.False(offMain);
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> All(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+
+        [Fact]
         public void TheMenuOpensItsPages()
         {
             using (var phone = TestPhone.StartHome())
@@ -124,6 +143,13 @@ namespace Draderex.Tests
                 phone.Do("menu");
                 phone.Tap("label Home");
                 Assert.IsType<HomePage>(phone.CurrentPage);
+                // A lost connection is told once: the home page that was replaced no longer listens.
+                CrossConnectivity.Current.Override = false;
+                phone.Do("");
+                Assert.Contains("Please check your internet connection", phone.Alert);
+                CrossConnectivity.Current.Override = true;
+                phone.Do("1");
+                Assert.Null(phone.Alert);
                 phone.Do("menu");
                 phone.Tap("label Best sellers");
                 Assert.StartsWith("== page: Best sellers ==", phone.Screen());

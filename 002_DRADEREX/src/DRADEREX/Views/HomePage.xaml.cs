@@ -30,6 +30,9 @@ namespace Draderex.Views
         {
             InitializeComponent();
             
+            // The home page this one replaces stops listening to the connectivity.
+            if (page is HomePage replaced)
+                CrossConnectivity.Current.ConnectivityChanged -= replaced.tu;
             page = this;
             this.stkFooter.Children.Add(new Footer("Home", this));
             cartBtn = new ImageButton
@@ -60,22 +63,29 @@ namespace Draderex.Views
             }
 
             Default.ProductOverviewMobileModel homePageProducts = new Default.ProductOverviewMobileModel();
-            // This handler is attached in the constructor, so every HomePage instance adds one
-            // more subscriber to the shared connectivity event.
-            CrossConnectivity.Current.ConnectivityChanged += async (sender, args) => {
-                // While the connection stays down, each dismissed alert is followed by another
-                // one, so the user cannot leave the alert until connectivity returns.
-                while (!CrossConnectivity.Current.IsConnected)
-                { await DisplayAlert(Draderex.Resources.AppResources.error, Draderex.Resources.AppResources.checkyourconnection, Draderex.Resources.AppResources.tryagain); }
-            };
+            // While the connection stays down, each dismissed alert is followed by another one
+            // (tu), so the user cannot leave the alert until connectivity returns.
+            CrossConnectivity.Current.ConnectivityChanged += tu;
             if (showAlert)
             {
                 DisplayAlert("", Draderex.Resources.AppResources.OrderSuccess, Draderex.Resources.AppResources.Ok);
             }
-            // One slider timer for the page, started once here.
+        }
+        bool shown, sliding;
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            IniProperties.categoriesIds = true;
+            // One slider timer for the page while it is shown: it stops once the page is hidden,
+            // and starts again here when the page shows again.
+            shown = true;
+            if (!sliding)
+            {
+            sliding = true;
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
-
+                if (!shown)
+                    return sliding = false;
 
                 if (viewModel.HomePageSliderItems.Count > 0)
                 {
@@ -94,11 +104,7 @@ namespace Draderex.Views
                 return true;
 
             });
-        }
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            IniProperties.categoriesIds = true;
+            }
 
 
             Device.BeginInvokeOnMainThread(() =>
@@ -121,10 +127,15 @@ namespace Draderex.Views
                     }
                     catch (Exception ex)
                     {
-                        DisplayAlert("", ex.Message, "");
+                        Device.BeginInvokeOnMainThread(() => DisplayAlert("", ex.Message, Draderex.Resources.AppResources.Ok));
                     }
                 });
             });
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            shown = false;
         }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
@@ -208,7 +219,7 @@ namespace Draderex.Views
                 {
                     // The heart is filled before the server call and reverted below if the add
                     // returns -1.
-                    addToWishlistIcon.Source = "fullheart.png";
+                    Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "fullheart.png");
 
                     (List<int> WarningsIds, int addedToCartItemId, string errorMessage) Response = WebApiServices.addToCart(2, new ProductDetailsMobileModel
                     {
@@ -221,7 +232,7 @@ namespace Draderex.Views
                     // popup reports success.
                     if (Response.addedToCartItemId == -1)
                     {
-                        addToWishlistIcon.Source = "heart.png";
+                        Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "heart.png");
                         ProductDetailsMobileModel ProductDetailsModel = WebApiServices.getProductById(idHoleder.Text);
                         // The popup is pushed from the main thread because this block runs inside
                         // Task.Run.
@@ -240,7 +251,7 @@ namespace Draderex.Views
                 }
                 else if (((FileImageSource)addToWishlistIcon.Source).File == "fullheart.png")
                 {
-                    addToWishlistIcon.Source = "heart.png";
+                    Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "heart.png");
 
                     // Every wishlist entry matching this product id is deleted; if any delete
                     // returns a non-empty message, the heart goes back to filled.
@@ -255,7 +266,7 @@ namespace Draderex.Views
                     }
 
                     if (!valid)
-                        addToWishlistIcon.Source = "fullheart.png";
+                        Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "fullheart.png");
                     viewModel.IsBusy = false;
                 }
             });
