@@ -10,6 +10,9 @@ namespace Draderex.Views
     {
         CertificateViewModel viewModel;
         public static Page page;
+        // The slide timer runs while the page is shown; OnAppearing starts it again once it has
+        // stopped.
+        bool shown, sliding = true;
         public CertifcatePage()
         {
             InitializeComponent();
@@ -21,6 +24,8 @@ namespace Draderex.Views
             // thread.
             Device.BeginInvokeOnMainThread(() => {
                 Device.StartTimer(TimeSpan.FromSeconds(7), () => {
+                    if (!shown)
+                        return sliding = false;
                     try
                     {
                         // Wraps back to slide 0 after the last of certItems.
@@ -40,6 +45,8 @@ namespace Draderex.Views
         private void StartSlideTimer()
         {
             Device.StartTimer(TimeSpan.FromSeconds(7), () => {
+                if (!shown)
+                    return sliding = false;
                 try
                 {
                     carousel.Position = (carousel.Position + 1) % viewModel.certItems.Count;
@@ -50,6 +57,23 @@ namespace Draderex.Views
                     return false;
                 }
             });
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            shown = true;
+            if (!sliding)
+            {
+                sliding = true;
+                StartSlideTimer();
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            shown = false;
         }
     }
 }

@@ -23,6 +23,10 @@ namespace Draderex.Views
                          TimeSpan.FromSeconds(7),
                         () =>
                         {
+                            // Stops once the slides have given way to the home shell: nothing shows
+                            // this page again.
+                            if (Application.Current.MainPage != Parent)
+                                return false;
                             try
                             {
                                 // Wraps the position through 0, 1, 2 no matter how many items the
