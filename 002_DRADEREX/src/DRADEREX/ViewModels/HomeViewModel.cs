@@ -190,8 +190,8 @@ namespace Draderex.ViewModels
                                 if (Helper.WebApiServices.LanguageId == 2)
                                 {
 
-                                    item.ProductPrice.OldPrice = item.ProductPrice.OldPrice.Replace("LE", "ج.م");
-                                    item.ProductPrice.Price = item.ProductPrice.Price.Replace("LE", "ج.م");
+                                    item.ProductPrice.OldPrice = item.ProductPrice.OldPrice != null ? item.ProductPrice.OldPrice.Replace("LE", "ج.م") : "";
+                                    item.ProductPrice.Price = item.ProductPrice.Price != null ? item.ProductPrice.Price.Replace("LE", "ج.م") : "";
                                 }
 
                                 // The heart icon is worked out again on every load, so a refresh
