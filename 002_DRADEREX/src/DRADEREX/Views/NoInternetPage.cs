@@ -48,7 +48,7 @@ namespace Draderex.Views
         {
             // Swapping the page content for a spinner also removes the retry button, so it can't
             // be tapped again while the check runs.
-            Content = new ActivityIndicator(); 
+            Content = new ActivityIndicator { IsRunning = true };
 
             // The connectivity check and API setup run off the UI thread. Any change to Content or
             // MainPage from inside must go through BeginInvokeOnMainThread.
