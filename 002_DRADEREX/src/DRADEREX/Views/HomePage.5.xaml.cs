@@ -327,11 +327,9 @@ namespace Draderex.Views
                 {
                     return;
                 }
-                // Casts the sender to a StackLayout with the id label at child 0, although the
-                // template attaches this recognizer to a Grid, so a tap from there throws and is
-                // swallowed.
-                var TappedStackLayout = (StackLayout)sender;
-                var prodId = (Label)TappedStackLayout.Children[0];
+                // The tapped layout (the template's card Grid) holds the id label at child 0.
+                var TappedLayout = (Layout<View>)sender;
+                var prodId = (Label)TappedLayout.Children[0];
                 await Navigation.PushAsync(new ProductPage(int.Parse(prodId.Text)));
             }
             catch
@@ -395,7 +393,7 @@ namespace Draderex.Views
                 }
                 var ProductInWishlistModel = new ProductInWishlistModel()
                 {
-                    ProductId = int.Parse(((Label)((StackLayout)((StackLayout)((StackLayout)img.Parent).Parent).Parent).Children[0]).Text),
+                    ProductId = int.Parse(((Label)((Layout<View>)((StackLayout)img.Parent).Parent).Children[0]).Text),
                     Quantity = 1,
                     ShopingCartType = i
                 };
@@ -418,7 +416,7 @@ namespace Draderex.Views
             {
                 ProductInWishlistOffline productInWishlistOffline = new ProductInWishlistOffline()
                 {
-                    Id = int.Parse(((Label)((StackLayout)((StackLayout)((StackLayout)img.Parent).Parent).Parent).Children[0]).Text)
+                    Id = int.Parse(((Label)((Layout<View>)((StackLayout)img.Parent).Parent).Children[0]).Text)
                 };
                 try
                 {
