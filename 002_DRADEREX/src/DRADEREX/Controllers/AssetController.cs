@@ -52,8 +52,12 @@ namespace DRADEREX.Controllers
             int height = 300;
             int width = 300;
             BitMatrix bitMatrix = DRADEREX.Models.AssetModel.QRCode(id, height, width);
+            if (bitMatrix == null)
+            {
+                return NotFound();
+            }
             var bytes = new ZXing.BarcodeWriterPixelData().Write(bitMatrix).Pixels;
-            System.Drawing.Bitmap pngPayload = new System.Drawing.Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+            using System.Drawing.Bitmap pngPayload = new System.Drawing.Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
             var bitmapData = pngPayload.LockBits(new System.Drawing.Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
 
             try

@@ -147,7 +147,7 @@ namespace DRADEREX.Models
                 }
             };
 
-            return writer.Encode(machinecode);
+            return string.IsNullOrEmpty(machinecode) ? null : writer.Encode(machinecode);
         }
 
         public static object Tbl_AssetList()
@@ -217,15 +217,14 @@ namespace DRADEREX.Models
 
                 if (resultExist != null)
                 {
-                    Tbl_AssetList tblAssetRequest = new Tbl_AssetList();
-                    db.Entry(tblAssetRequest).State = EntityState.Modified;
+                    db.Entry(resultExist).State = EntityState.Modified;
                     db.SaveChanges();
 
                     return "Updated";
                 }
                 else
                 {
-                    return "Updated";
+                    return "Does Not Exist";
                 }
             }
         }

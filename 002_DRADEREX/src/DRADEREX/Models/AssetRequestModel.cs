@@ -198,15 +198,14 @@ namespace DRADEREX.Models
 
                 if (resultExist != null)
                 {
-                    Tbl_AssetRequest tblAssetRequest = new Tbl_AssetRequest();
-                    db.Entry(tblAssetRequest).State = EntityState.Modified;
+                    db.Entry(resultExist).State = EntityState.Modified;
                     db.SaveChanges();
 
                     return "Updated";
                 }
                 else
                 {
-                    return "Updated";
+                    return "Does Not Exist";
                 }
             }
         }
