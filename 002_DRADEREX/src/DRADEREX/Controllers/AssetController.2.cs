@@ -108,11 +108,18 @@ namespace DRADEREX.Controllers
 				return Json("No Access");
 			}
 			var img = Request.Form.Files["SelectedFile"];
+			string Name = null;
 			if (img != null)
 			{
+				var extension = Path.GetExtension(img.FileName).ToLowerInvariant();
+				if (!new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".webp" }.Contains(extension))
+				{
+					return Json("Invalid File");
+				}
 				string WebRootPath = webHostEnvironment.WebRootPath;
 				string ServerMapPath = WebRootPath + "\\Content\\Image\\assetPic\\";
-				string MapPath1 = ServerMapPath + Path.GetFileName(img.FileName); using var stream = new FileStream(MapPath1, FileMode.Create);
+				Name = Guid.NewGuid() + extension;
+				string MapPath1 = ServerMapPath + Name; using var stream = new FileStream(MapPath1, FileMode.Create);
 				await img.CopyToAsync(stream);
 				
 			}
@@ -121,7 +128,6 @@ namespace DRADEREX.Controllers
 			Tran_Asset_Master_DRADEREX1.AssetModelNo = Obj.AssetModelNo;
 			Tran_Asset_Master_DRADEREX1.Description = Obj.Description;
 			Tran_Asset_Master_DRADEREX1.Name = Obj.Name;
-			var Name = Request.Form.Files.Count > 0 ? System.IO.Path.GetFileName(Request.Form.Files[0].FileName) : null;
 			Tran_Asset_Master_DRADEREX1.UnitPrice = Obj.UnitPrice;
 			Tran_Asset_Master_DRADEREX1.Quantity = 1;
 			Tran_Asset_Master_DRADEREX1.Unit = Obj.Unit;
@@ -250,7 +256,7 @@ namespace DRADEREX.Controllers
 		public async Task<ActionResult> PoView()
 		{
 			var poVm = await Initializer.GetPoData();
-			poVm.PurchaseOrder.PurchaseOrderId = poVm.PurchaseOrders.LastOrDefault().PurchaseOrderId;
+			poVm.PurchaseOrder.PurchaseOrderId = poVm.PurchaseOrders.LastOrDefault()?.PurchaseOrderId ?? poVm.PurchaseOrder.PurchaseOrderId;
 			poVm.PurchaseOrder.ExpectedDeliveryDate = DateTime.Now;
 
 			return View(poVm);
@@ -512,7 +518,7 @@ namespace DRADEREX.Controllers
 				Obj.PreviousDepartmentId = employee.Employee.DeptId;
 				Obj.PreviousAssignedToEmpId = asset.EmployeeId;
 				Obj.PreviousDepartmentId = asset.Tran_Asset_Master_DRADEREX.Employee.DeptId;
-				Obj.PreviousDesignationId = asset.Tran_Asset_Master_DRADEREX.Employee.DepartmentId;
+				Obj.PreviousDesignationId = asset.Tran_Asset_Master_DRADEREX.Employee.DesignationId;
 				Obj.Status = "Waiting for Approval";
 				var employeeDetails = await assetApiRepository.GetEmployee(Obj.AssignedToEmpId);
 				
@@ -597,7 +603,7 @@ namespace DRADEREX.Controllers
 		}
 		private async Task<bool> SendEmail(AssetRequisition Obj)
 		{
-			var permission = identityApiRepository.Permit(10, 4);//can create asset view
+			var permission = identityApiRepository.Permit(10, 3);//can create asset view
 			if (!permission.IsAllowed)
 			{
 				return false;
@@ -813,7 +819,7 @@ namespace DRADEREX.Controllers
 			if (Request.Form.Files["uploadFile"] != null)
 			{
 				string WebRootPath = webHostEnvironment.WebRootPath;
-				var Name = Path.GetFileName(Request.Form.Files["uploadFile"].FileName);
+				var Name = Guid.NewGuid() + Path.GetExtension(Request.Form.Files["uploadFile"].FileName);
 				string ServerMapPath = WebRootPath + "\\ReportingFiles\\";
 				string MapPath1 = ServerMapPath + Name; using var stream = new FileStream(MapPath1, FileMode.Create);
 				await Request.Form.Files["uploadFile"].CopyToAsync(stream);
@@ -838,7 +844,7 @@ namespace DRADEREX.Controllers
 			if (Request.Form.Files["uploadFile"] != null)
 			{
 				string WebRootPath = webHostEnvironment.WebRootPath;
-				var Name = Path.GetFileName(Request.Form.Files["uploadFile"].FileName);
+				var Name = Guid.NewGuid() + Path.GetExtension(Request.Form.Files["uploadFile"].FileName);
 				string ServerMapPath = WebRootPath + "\\ReportingFiles\\";
 				string MapPath1 = ServerMapPath + Name; using var stream = new FileStream(MapPath1, FileMode.Create);
 				await Request.Form.Files["uploadFile"].CopyToAsync(stream);
