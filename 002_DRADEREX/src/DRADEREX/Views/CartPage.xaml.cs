@@ -182,13 +182,12 @@ namespace Draderex.Views
                 {
                     var currency = stacktotal.Text.Split(' ')[1];
                     var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
-
-                    viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
                 }
                 catch (Exception)
                 {
 
                 }
+                viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
             }
         }
 
@@ -219,13 +218,12 @@ namespace Draderex.Views
                 {
                     var currency = stacktotal.Text.Split(' ')[1];
                     var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
-
-                    viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
                 }
                 catch (Exception)
                 {
 
                 }
+                viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
             }
         }
 
@@ -269,17 +267,15 @@ namespace Draderex.Views
                 {
                     // The unit price text must be "amount currency", for example "12.50 USD",
                     // giving 12.50 and "USD". If it does not split that way or the amount does not
-                    // parse, the exception is swallowed, the update command is skipped, and the
-                    // label still shows the new quantity.
+                    // parse, the exception is swallowed; the update command runs either way.
                     var currency = stacktotal.Text.Split(' ')[1];
                     var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
-
-                    viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
                 }
                 catch (Exception)
                 {
 
                 }
+                viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
             }
         }
 
@@ -315,13 +311,12 @@ namespace Draderex.Views
                 {
                     var currency = stacktotal.Text.Split(' ')[1];
                     var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
-
-                    viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
                 }
                 catch (Exception)
                 {
 
                 }
+                viewModel.UpdateItemFromShoppingCartCommand.Execute(null);
             }
         }
 
