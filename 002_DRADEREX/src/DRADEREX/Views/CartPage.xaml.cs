@@ -120,7 +120,10 @@ namespace Draderex.Views
                     }
                     else
                     {
-                        await App.masterDetailPage.Detail.Navigation.PushAsync(new LoginPage());
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await App.masterDetailPage.Detail.Navigation.PushAsync(new LoginPage());
+                        });
                     }
                     // This runs when the task reaches this point, which can be before the user has
                     // chosen from the action sheet.
