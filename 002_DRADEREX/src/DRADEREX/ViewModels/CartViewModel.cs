@@ -83,12 +83,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            // IsBusy is set through a main-thread post, so a second tap made before the post runs
-            // can pass the guard above.
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
             Task.Run(() =>
             {
                 try
@@ -149,10 +144,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
 
             Task.Run(() =>
             {
@@ -204,10 +196,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
             Task.Run(() =>
             {
                 try
@@ -263,10 +252,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
             Task.Run(() =>
             {
                 try
