@@ -157,7 +157,6 @@ namespace Draderex.ViewModels
                         // clear before adding to liste . 
                         WishListModell.Clear();
                         // As in the cart, the list is rebuilt only when the wishlist is non-empty.
-                        // TotalItemsWishList is updated only in that case.
                         if (WishListModel.Items.Count > 0)
                         {
                             foreach (var item in WishListModel.Items)
@@ -176,6 +175,7 @@ namespace Draderex.ViewModels
                         {
                             Showempty = true;
                             ShowBuyButton = false;
+                            TotalItemsWishList = 0;
                         }
                     });
 
