@@ -83,12 +83,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            // IsBusy is set through a main-thread post, so a second tap made before the post runs
-            // can pass the guard above.
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
             Task.Run(() =>
             {
                 try
@@ -149,10 +144,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
 
             Task.Run(() =>
             {
@@ -165,7 +157,6 @@ namespace Draderex.ViewModels
                         // clear before adding to liste . 
                         WishListModell.Clear();
                         // As in the cart, the list is rebuilt only when the wishlist is non-empty.
-                        // TotalItemsWishList is updated only in that case.
                         if (WishListModel.Items.Count > 0)
                         {
                             foreach (var item in WishListModel.Items)
@@ -184,6 +175,7 @@ namespace Draderex.ViewModels
                         {
                             Showempty = true;
                             ShowBuyButton = false;
+                            TotalItemsWishList = 0;
                         }
                     });
 
@@ -204,10 +196,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
             Task.Run(() =>
             {
                 try
@@ -263,10 +252,7 @@ namespace Draderex.ViewModels
             {
                 return;
             }
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                IsBusy = true;
-            });
+            IsBusy = true;
             Task.Run(() =>
             {
                 try
