@@ -172,6 +172,25 @@ namespace Draderex.Tests
         }
 
         [Fact]
+        public void WithTheShopUnreachableMyAccountStillOpensAndItsLogoutSaysItFailed()
+        {
+            var phone = LoggedIn();
+            // The shop goes away; its stopping needs the phone's main loop running.
+            var stop = System.Threading.Tasks.Task.Run(Server.Stop);
+            while (!stop.IsCompleted)
+                phone.Wait(50);
+            phone.Tap("ACCOUNT");
+            Assert.IsType<MyAccountPage>(phone.CurrentPage);
+            Assert.False(Said(phone, "exception:"));
+            phone.Tap("label Logout");
+            phone.Do("1");
+            Assert.True(Said(phone, "error: An error happened, please try again"));
+            Assert.False(Said(phone, "exception:"));
+            Assert.DoesNotContain("(busy)", phone.Screen());
+            phone.Dispose();
+        }
+
+        [Fact]
         public void EditMyInfoRefusesABadOrTakenEmailAndSavesTheChangedNameEmailAndPhone()
         {
             var phone = LoggedIn();
@@ -255,6 +274,9 @@ namespace Draderex.Tests
             Type(phone, "City", "6th of October");
             phone.Tap("button Save");
             Assert.Equal("6th of October", Customer(Demo).Addresses.Last().City);
+            phone.Do("back");
+            Assert.DoesNotContain("(busy)", phone.Screen());
+            phone.Tap("button BACK");
 
             phone.Tap("label Address");
             phone.Do("tap " + (phone.NumberOf("label 5 Pyramids Rd") + 6));

@@ -228,17 +228,13 @@ namespace Draderex.ViewModels
             {
                 try
                 {
-                    // The fetch runs on the main thread inside this block. The finally below
-                    // clears IsBusy as soon as the work is posted, before the fetch itself has
-                    // run.
-                    Device.BeginInvokeOnMainThread(() =>
-                    {
-                        WebApiServices.getCustomerInfo();
-                        // Reads the cache that getCustomerInfo has just refreshed, so it must stay
-                        // after that call.
-                        FullName = WebApiServices.currentCustomerInfo.FirstName + " " + WebApiServices.currentCustomerInfo.LastName;
-                        CurrentCustomerInfo = WebApiServices.currentCustomerInfo;
-                    });
+                    // The fetch runs on this background task, inside the try, and IsBusy is
+                    // cleared once it is done.
+                    WebApiServices.getCustomerInfo();
+                    // Reads the cache that getCustomerInfo has just refreshed, so it must stay
+                    // after that call.
+                    FullName = WebApiServices.currentCustomerInfo.FirstName + " " + WebApiServices.currentCustomerInfo.LastName;
+                    CurrentCustomerInfo = WebApiServices.currentCustomerInfo;
                 }
                 catch (Exception ex)
                 {
@@ -427,11 +423,11 @@ namespace Draderex.ViewModels
                 {
 
                     CustomerOrderListModel = WebApiServices.getOrders();
-                    // The clear happens on the background thread, while the adds are posted to the
-                    // main thread.
-                    OrderItems.Clear();
+                    // The clear and the adds are posted to the main thread together, since the
+                    // list view is bound to OrderItems.
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        OrderItems.Clear();
                         foreach (var item in CustomerOrderListModel.Orders)
                         {
                             // Language 2 shows totals with the Arabic currency label in place of
@@ -455,12 +451,13 @@ namespace Draderex.ViewModels
                 }
             });
         }
-        /// <summary>
-        /// This loader has no IsBusy guard, so it runs even while another load is in progress, and
-        /// it clears IsBusy when it finishes.
-        /// </summary>
         void LoadStateList()
         {
+            if (IsBusy)
+            {
+                return;
+            }
+
             IsBusy = true;
 
             Task.Run(() =>

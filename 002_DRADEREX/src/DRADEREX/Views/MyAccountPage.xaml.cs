@@ -100,11 +100,12 @@ namespace Draderex.Views
 
                         }
                     });
-                    Navigation.PopAsync();
+                    Device.BeginInvokeOnMainThread(() => Navigation.PopAsync());
                 }
                 catch (Exception)
                 {
                     viewModel.IsBusy = false;
+                    Device.BeginInvokeOnMainThread(() => Toast.ShowError(AppResources.happen));
                 }
                 finally
                 {
@@ -203,9 +204,9 @@ namespace Draderex.Views
                 viewModel.IsBusy = true;
                 Task.Run(() =>
                 {
-                    try
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        Device.BeginInvokeOnMainThread(() =>
+                        try
                         {
                             // The whole logout sequence is marshalled to the main thread because
                             // it replaces MainPage.
@@ -247,17 +248,17 @@ namespace Draderex.Views
                                 }
                             });
 
-                        });
-
-                    }
-                    catch (Exception)
-                    {
-                        viewModel.IsBusy = false;
-                    }
-                    finally
-                    {
-                        viewModel.IsBusy = false;
-                    }
+                        }
+                        catch (Exception)
+                        {
+                            viewModel.IsBusy = false;
+                            Toast.ShowError(AppResources.happen);
+                        }
+                        finally
+                        {
+                            viewModel.IsBusy = false;
+                        }
+                    });
                 });
             }
             else
