@@ -211,6 +211,10 @@ namespace Draderex.Tests
                 var addressEdit = (Page)Activator.CreateInstance(typeof(App).Assembly.GetType("Draderex.AddressEditPage"), null, true, null);
                 Open(phone, addressEdit);
                 Assert.Equal(addressEdit, phone.CurrentPage);
+                Open(phone, new OrdersPage());
+                Assert.Contains("label You have no orders yet", phone.Screen());
+                phone.Tap("button Close.png");
+                Assert.Equal(addressEdit, phone.CurrentPage);
             }
         }
 

@@ -21,8 +21,8 @@ namespace Draderex
     {
 
         /// <summary>
-        /// Set elsewhere to make the next OnAppearing rebuild the list; the constructor resets it
-        /// to false.
+        /// Set elsewhere to make the next OnAppearing rebuild the list; the constructor and that
+        /// rebuild reset it to false.
         /// </summary>
         public static bool shouldReload { get; set; }
 
@@ -56,9 +56,10 @@ namespace Draderex
         {
             if (firstLaunch || shouldReload)
             {
-                // Cleared before the background work starts, so a second OnAppearing during
+                // Both cleared before the background work starts, so a second OnAppearing during
                 // loading does not start another build.
                 firstLaunch = false;
+                shouldReload = false;
                 Content = new ActivityIndicator();
                 // Service calls and view construction run off the main thread; only the final
                 // assignment to Content is marshalled back.

@@ -67,9 +67,12 @@ namespace Draderex.Views
                 // shown.
                 WebApiServices.deleteAddress(viewModel.CurrentAddress.Id.ToString());
                 MyInformation.viewModel.LoadCustomerAddressesCommand.Execute(null);
-                Navigation.PopPopupAsync(true);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Navigation.PopAsync(true);
 
-                viewModel.IsBusy = false;
+                    viewModel.IsBusy = false;
+                });
             });
         }
 
@@ -215,6 +218,7 @@ namespace Draderex.Views
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            viewModel.IsBusy = false;
                             // Navigation has to run on the UI thread because this code is on a
                             // background task.
                             await App.masterDetailPage.Detail.Navigation.PushAsync(new MyAccountPage());

@@ -25,7 +25,7 @@ namespace Draderex.Views
 
         void TapGestureRecognizer_Tapped_Cancel(System.Object sender, System.EventArgs e)
         {
-            Navigation.PopPopupAsync();
+            Navigation.PopAsync();
         }
 
         /// <summary>
@@ -74,6 +74,7 @@ namespace Draderex.Views
                 catch (Exception)
                 {
                     viewModel.IsBusy = false;
+                    Toast.ShowError(AppResources.happen);
                 }
                 finally
                 {

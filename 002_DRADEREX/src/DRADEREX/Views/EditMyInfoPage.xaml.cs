@@ -31,11 +31,10 @@ namespace Draderex.Views{
         }
         void TapGestureRecognizer_Tapped_Cancel(System.Object sender, System.EventArgs e)
         {
-            Navigation.PopPopupAsync(true);
+            Navigation.PopAsync(true);
         }
         /// <summary>
-        /// Same flow as Button_Clicked but without the try/catch, so a failing server call
-        /// propagates out of the task.
+        /// Same flow as Button_Clicked.
         /// </summary>
         void TapGestureRecognizer_Tapped_Save(System.Object sender, System.EventArgs e)
         {
@@ -79,6 +78,7 @@ namespace Draderex.Views{
                 viewModel.IsBusy = true;
                 Task.Run((async () =>
                 {
+                    try{
                     string Result = Helper.WebApiServices.editCustomerInfo(viewModel.CurrentCustomerInfo);
                     if (Result != "")
                     {
@@ -92,6 +92,12 @@ namespace Draderex.Views{
                         });
                     }
                     viewModel.IsBusy = false;
+                    }
+                    catch (Exception)
+                    {
+                        viewModel.IsBusy = false;
+                        Helper.Toast.ShowError(Draderex.Resources.AppResources.happen);
+                    }
                 }));
             }
             else
@@ -162,12 +168,13 @@ namespace Draderex.Views{
                             await App.masterDetailPage.Detail.Navigation.PushAsync(new MyAccountPage());
                         });
                     }
-                    // Reached only when no exception is thrown; an exception from the call skips
-                    // this line, so IsBusy stays true and the indicator keeps spinning.
+                    // Reached only when no exception is thrown; the catch clears it otherwise.
                     viewModel.IsBusy = false;
                     }
                     catch (Exception)
                     {
+                        viewModel.IsBusy = false;
+                        Helper.Toast.ShowError(Draderex.Resources.AppResources.happen);
                     }
                 });
             }

@@ -34,21 +34,21 @@ namespace Draderex.Views
           
             string username = txtEmail.Text;
             string password = txtpass.Text;
-            // Only a null Text counts as missing; an entry that was typed in and then cleared may
-            // hold an empty string and passes on to sign-in.
-            if (username == null && password == null)
+            // A null or empty Text counts as missing, so an entry typed in and then cleared is
+            // flagged too.
+            if (string.IsNullOrEmpty(username) && string.IsNullOrEmpty(password))
             {
                 txtEmail.PlaceholderColor = Color.Red;
 
                 txtpass.PlaceholderColor = Color.Red;
             }
 
-            else if (username == null)
+            else if (string.IsNullOrEmpty(username))
             {
                 txtEmail.PlaceholderColor = Color.Red;
             }
 
-            else if (password == null)
+            else if (string.IsNullOrEmpty(password))
             {
                 txtpass.PlaceholderColor = Color.Red;
             }
@@ -107,6 +107,7 @@ namespace Draderex.Views
                     catch (Exception)
                     {
                         viewModel.IsBusy = false;
+                        Device.BeginInvokeOnMainThread(() => Toast.ShowError(Draderex.Resources.AppResources.happen));
                     }
                     finally
                     {

@@ -118,9 +118,9 @@ namespace Draderex.Views
 
         private void CancelButton_Clicked(object sender, EventArgs e)
         {
-            // Rg.Plugins.Popup removes the topmost popup with animation. The call is not awaited,
-            // so the handler returns before the popup is gone.
-            Navigation.PopPopupAsync(true);
+            // Pops the page that shows this one with animation. The call is not awaited, so the
+            // handler returns before the page is gone.
+            Navigation.PopAsync(true);
         }
 
         void List_ItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -25,7 +25,14 @@ namespace Draderex.Views
             switch (response.Status)
             {
                 case FacebookActionStatus.Completed:
-                    LoadData();
+                    try
+                    {
+                        await LoadData();
+                    }
+                    catch (Exception ex)
+                    {
+                        await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "Ok");
+                    }
                     break;
                 case FacebookActionStatus.Unauthorized:
                     await Application.Current.MainPage.DisplayAlert("Unauthorized", response.Message, "Ok");
