@@ -229,12 +229,17 @@ namespace Draderex.ViewModels
                 try
                 {
                     // The fetch runs on this background task, inside the try, and IsBusy is
-                    // cleared once it is done.
+                    // cleared once it is done; the bound properties are set on the main thread.
                     WebApiServices.getCustomerInfo();
                     // Reads the cache that getCustomerInfo has just refreshed, so it must stay
                     // after that call.
-                    FullName = WebApiServices.currentCustomerInfo.FirstName + " " + WebApiServices.currentCustomerInfo.LastName;
-                    CurrentCustomerInfo = WebApiServices.currentCustomerInfo;
+                    var customerInfo = WebApiServices.currentCustomerInfo;
+                    string fullName = customerInfo.FirstName + " " + customerInfo.LastName;
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        FullName = fullName;
+                        CurrentCustomerInfo = customerInfo;
+                    });
                 }
                 catch (Exception ex)
                 {

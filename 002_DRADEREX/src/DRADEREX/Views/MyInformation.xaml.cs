@@ -33,7 +33,7 @@ namespace Draderex.Views
 
         private void CancelButton_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopPopupAsync();
+            Navigation.PopAsync();
 
         }
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
