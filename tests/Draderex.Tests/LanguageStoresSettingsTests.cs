@@ -228,6 +228,13 @@ namespace Draderex.Tests
                 Assert.Contains("label You have no orders yet", phone.Screen());
                 phone.Tap("button Close.png");
                 Assert.Equal(addressEdit, phone.CurrentPage);
+                Assert.Equal("", WebApiServices.addToCart(1, new ProductDetailsMobileModel { Id = 1 }).errorMessage);
+                var customer = ShopServer.Server.Store.ByPublicKey(phone.App.Properties["PublicKey"].ToString());
+                var order = ShopServer.Server.Store.PlaceOrder(customer, customer.Addresses[0], null, out _);
+                Open(phone, new OrdersPage());
+                Assert.Contains("label Order number: " + order.Id, phone.Screen());
+                phone.Tap("button Close.png");
+                Assert.Equal(addressEdit, phone.CurrentPage);
             }
         }
 

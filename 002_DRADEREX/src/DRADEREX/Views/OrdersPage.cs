@@ -22,7 +22,7 @@ namespace Draderex.Views
         public OrdersPage()
         {
             // With the back button and navigation bar hidden, the page offers no built-in way
-            // back. In the empty case it closes through its own button.
+            // back: it closes through its own button.
             NavigationPage.SetHasBackButton(this, false);
             NavigationPage.SetHasNavigationBar(this, false);
             thisPage = this;
@@ -82,6 +82,7 @@ namespace Draderex.Views
                     List.ItemSelected += List_ItemSelected;
                     List.SeparatorVisibility = SeparatorVisibility.None;
                     List.BackgroundColor = Color.White;
+                    wrapper.Children.Add(topStack);
                     wrapper.Children.Add(List);
                     // Content may only be replaced on the main thread, so the finished layout is
                     // handed back through BeginInvokeOnMainThread.
@@ -100,8 +101,6 @@ namespace Draderex.Views
                         HorizontalOptions = LayoutOptions.CenterAndExpand,
                         VerticalOptions = LayoutOptions.CenterAndExpand
                     };
-                    // The close button row is added only in this branch, so the close control
-                    // appears only with the empty-orders message.
                     wrapper.Children.Add(topStack);
                     wrapper.Children.Add(noOrderLabel);
                   
