@@ -42,11 +42,11 @@ namespace ShopServer
 
         string Discount(ProductRow p) => p.OldPrice > 0 ? "-" + Math.Round(100 * (1 - p.Price / p.OldPrice.Value)) + "%" : null;
 
-        /// <summary>The app shows RatingSum as the product's stars, so it holds the rounded average rating.</summary>
+        /// <summary>RatingSum is the sum of the product's ratings, TotalReviews their number.</summary>
         public ProductReviewOverviewModel Reviews(ProductRow p)
         {
             double average = S.Rating(p.Id, out int count);
-            return new ProductReviewOverviewModel { RatingSum = (int)Math.Round(average, MidpointRounding.AwayFromZero), TotalReviews = count };
+            return new ProductReviewOverviewModel { RatingSum = (int)Math.Round(average * count), TotalReviews = count };
         }
 
         bool InWishlist(ProductRow p) => S.Items(c, 2).Any(i => i.ProductId == p.Id);

@@ -543,8 +543,9 @@ namespace Draderex.ViewModels
                 try
                 {
                     ProductDetailsModel = WebApiServices.getProductById(productId);
-                    // The rating sum is converted to a whole number for the star control.
-                    BeerRating = Convert.ToInt32(ProductDetailsModel.ProductReviewOverview.RatingSum);
+                    // The star control shows the average rating, the rating sum over the reviews,
+                    // rounded to whole stars.
+                    BeerRating = Convert.ToInt32(Math.Round((double)ProductDetailsModel.ProductReviewOverview.RatingSum / Math.Max(1, ProductDetailsModel.ProductReviewOverview.TotalReviews), MidpointRounding.AwayFromZero));
                     if (WebApiServices.LanguageId == 2)
                     {
                         // The null-conditional keeps a missing price as null here, unlike the list

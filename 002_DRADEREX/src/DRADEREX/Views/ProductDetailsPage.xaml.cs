@@ -300,7 +300,7 @@ namespace Draderex.Views
 
                     Device.BeginInvokeOnMainThread(() => {
 
-                        ratingBar.Rating = product.ProductReviewOverview.RatingSum;
+                        ratingBar.Rating = Convert.ToInt32(Math.Round((double)product.ProductReviewOverview.RatingSum / Math.Max(1, product.ProductReviewOverview.TotalReviews), MidpointRounding.AwayFromZero));
                         ratingLabel.Text = product.ProductReviewOverview.TotalReviews.ToString();
                         
                     });
