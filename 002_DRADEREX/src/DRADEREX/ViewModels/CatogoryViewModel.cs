@@ -87,7 +87,8 @@ namespace Draderex.ViewModels
                     catch (Exception ex)
                     {
                         // If the request fails, the method returns before the clear, so the
-                        // current list stays as it was.
+                        // current list stays as it was, and an error is shown.
+                        Device.BeginInvokeOnMainThread(() => Toast.ShowError(Draderex.Resources.AppResources.happen));
                         return;
                     }
                     finally

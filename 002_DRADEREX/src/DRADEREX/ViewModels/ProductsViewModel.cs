@@ -510,20 +510,27 @@ namespace Draderex.ViewModels
 
         /// <summary>
         /// Async void, so an exception thrown by the fetch cannot be caught by the code that
-        /// started the command.
+        /// started the command; a failed fetch shows an error here instead.
         /// </summary>
         async void LoadParentCategories()
         {
-            var items = await WebApiServices.getParentHomePageCategories();
-            var parentcategory = items;
-            Device.BeginInvokeOnMainThread(async () =>
+            try
             {
-                TopCategoriesItems.Clear();
-                foreach (var category in parentcategory)
+                var items = await WebApiServices.getParentHomePageCategories();
+                var parentcategory = items;
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    TopCategoriesItems.Add(category);
-                }
-            });
+                    TopCategoriesItems.Clear();
+                    foreach (var category in parentcategory)
+                    {
+                        TopCategoriesItems.Add(category);
+                    }
+                });
+            }
+            catch (Exception)
+            {
+                Device.BeginInvokeOnMainThread(() => Toast.ShowError(Draderex.Resources.AppResources.happen));
+            }
 
         }
         /// <summary>
@@ -736,6 +743,7 @@ namespace Draderex.ViewModels
                 }
                 catch (Exception)
                 {
+                    Device.BeginInvokeOnMainThread(() => Toast.ShowError(Draderex.Resources.AppResources.happen));
                 }
                 finally
                 {

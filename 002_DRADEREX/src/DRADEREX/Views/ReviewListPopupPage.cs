@@ -32,7 +32,21 @@ namespace Draderex.Views
             System.Threading.Tasks.Task.Run(async () =>
             {
                 var content = new StackLayout { Padding =15,BackgroundColor=Color.White};
-                var reviews = Helper.WebApiServices.getReviews(productId);
+                System.Collections.Generic.List<Nop.Web.Models.Catalog.ProductReviewModel> reviews;
+                try
+                {
+                    reviews = Helper.WebApiServices.getReviews(productId);
+                }
+                catch (Exception)
+                {
+                    // A failed fetch shows an error and closes the popup rather than leave the spinner.
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        Toast.ShowError(Draderex.Resources.AppResources.happen);
+                        Navigation.PopPopupAsync();
+                    });
+                    return;
+                }
 
                 var headerDescription = new StackLayout { 
                     Orientation = StackOrientation.Horizontal, 
