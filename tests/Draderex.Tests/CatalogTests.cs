@@ -270,6 +270,9 @@ namespace Draderex.Tests
 
                 OpenProduct(phone, "Men", "T-Shirts");
                 Assert.Equal("fullheart.png", ProductsPage.viewModel.ProductsItems[0].WishListIcon);
+                bool offMain = false;
+                foreach (var image in Descendants(phone.CurrentPage).OfType<FFImageLoading.Forms.CachedImage>())
+                    image.PropertyChanged += (s, e) => offMain |= e.PropertyName == "Source" && !phone.Loop.IsMainThread;
                 phone.Do("tap " + (phone.NumberOf("label Striped Polo Shirt") - 1));
                 Assert.Equal("ProductAttributesPopupPage", phone.CurrentPage.GetType().Name);
                 phone.Tap("button ADD TO CART");
@@ -280,8 +283,12 @@ namespace Draderex.Tests
                 Assert.IsType<ProductsPage>(phone.CurrentPage);
                 Assert.Contains("image fullheart.png", phone.Screen());
                 Assert.Equal("Size: XL, Colour: Red", WebApiServices.getWishlistItems().Items.Last().AttributeInfo);
+                Assert.False(offMain);
             }
         }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         [Fact]
         public void AProductGoneFromTheShopAndAFailedCategoryRequestShowAnError()

@@ -180,17 +180,19 @@ namespace Draderex.Views
             var idHoleder = (Label)((Grid)((StackLayout)((CachedImage)sender).Parent).Parent).Children.ElementAt(0);
 
             viewModel.IsBusy = true;
+            // The wishlist state is taken from the current image file name, read here on the main
+            // thread; the icon is changed on the main thread too.
+            var icon = ((FileImageSource)addToWishlistIcon.Source).File;
             Task.Run(() =>
             {
 
-                // The wishlist state is taken from the current image file name, so only
-                // "heart.png" and "fullheart.png" are handled; any other source does nothing but
-                // leaves IsBusy set to true.
-                if (((FileImageSource)addToWishlistIcon.Source).File == "heart.png")
+                // Only "heart.png" and "fullheart.png" are handled; any other source does nothing
+                // but leaves IsBusy set to true.
+                if (icon == "heart.png")
                 {
                     // The icon flips first and is reverted if the request fails, so the shopper
                     // sees the change at once.
-                    addToWishlistIcon.Source = "fullheart.png";
+                    Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "fullheart.png");
                     // Cart type 2 is the wishlist; the same value is passed to the attributes
                     // popup below.
                     var aad = WebApiServices.addToCart(2, new ProductDetailsMobileModel { Id = int.Parse(idHoleder.Text), GiftCard = new GiftCardModel() { IsGiftCard = false } });
@@ -199,7 +201,7 @@ namespace Draderex.Views
                     // collects them before the item can be added.
                     if (aad.Item2 == -1)
                     {
-                        addToWishlistIcon.Source = "heart.png";
+                        Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "heart.png");
 
                         var product = WebApiServices.getProductById(idHoleder.Text);
 
@@ -219,9 +221,9 @@ namespace Draderex.Views
 
                     viewModel.IsBusy = false;
                 }
-                else if (((FileImageSource)addToWishlistIcon.Source).File == "fullheart.png")
+                else if (icon == "fullheart.png")
                 {
-                    addToWishlistIcon.Source = "heart.png";
+                    Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "heart.png");
                     // A product may have several wishlist entries; all are removed, and a
                     // non-empty result from any delete marks the whole removal as failed and
                     // restores the full heart.
@@ -237,7 +239,7 @@ namespace Draderex.Views
                     }
                     if (!status)
                     {
-                        addToWishlistIcon.Source = "fullheart.png";
+                        Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "fullheart.png");
                     }
                     viewModel.IsBusy = false;
                 }
