@@ -70,7 +70,7 @@ namespace Draderex.Helper
 
             foreach (var item in collection)
             {
-                if (item == value)
+                if (Equals(item, value))
                     return index;
 
                 index++;

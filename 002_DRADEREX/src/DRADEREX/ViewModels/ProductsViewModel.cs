@@ -300,6 +300,8 @@ namespace Draderex.ViewModels
                 }
                 catch (Exception)
                 {
+                    // The failed page is asked for again on the next scroll.
+                    PageIndex--;
                 }
                 finally
                 {
@@ -595,6 +597,7 @@ namespace Draderex.ViewModels
                         {
                             case AttributeControlType.RadioList:
 
+                                radioButtonsList.Clear();
                                 foreach (ProductAttributeValueModelWrapper attributeValue in myValues)
                                 {
                                     CheckboxWrapper myRadioButton = new CheckboxWrapper
