@@ -270,6 +270,9 @@ namespace Draderex.Tests
 
                 OpenProduct(phone, "Men", "T-Shirts");
                 Assert.Equal("fullheart.png", ProductsPage.viewModel.ProductsItems[0].WishListIcon);
+                bool offMain = false;
+                foreach (var image in Descendants(phone.CurrentPage).OfType<FFImageLoading.Forms.CachedImage>())
+                    image.PropertyChanged += (s, e) => offMain |= e.PropertyName == "Source" && !phone.Loop.IsMainThread;
                 phone.Do("tap " + (phone.NumberOf("label Striped Polo Shirt") - 1));
                 Assert.Equal("ProductAttributesPopupPage", phone.CurrentPage.GetType().Name);
                 phone.Tap("button ADD TO CART");
@@ -280,6 +283,26 @@ namespace Draderex.Tests
                 Assert.IsType<ProductsPage>(phone.CurrentPage);
                 Assert.Contains("image fullheart.png", phone.Screen());
                 Assert.Equal("Size: XL, Colour: Red", WebApiServices.getWishlistItems().Items.Last().AttributeInfo);
+                Assert.False(offMain);
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        [Fact]
+        public void AProductGoneFromTheShopAndAFailedCategoryRequestShowAnError()
+        {
+            using (var phone = TestPhone.StartHome())
+            {
+                OpenProduct(phone, "Men", "T-Shirts");
+                Shop.Products.Single(p => p.Name == "Striped Polo Shirt").Published = false;
+                phone.Tap("label Striped Polo Shirt");
+                Assert.Contains("error: An error happened, please try again", phone.Notices);
+
+                Assert.True(System.Threading.Tasks.Task.Run(ShopServer.Server.Stop).Wait(15000));
+                phone.Tap("label CATEGORIES");
+                Assert.Contains("error: An error happened, please try again", phone.Notices);
             }
         }
 

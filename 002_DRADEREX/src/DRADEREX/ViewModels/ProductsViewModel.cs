@@ -300,6 +300,8 @@ namespace Draderex.ViewModels
                 }
                 catch (Exception)
                 {
+                    // The failed page is asked for again on the next scroll.
+                    PageIndex--;
                 }
                 finally
                 {
@@ -510,20 +512,27 @@ namespace Draderex.ViewModels
 
         /// <summary>
         /// Async void, so an exception thrown by the fetch cannot be caught by the code that
-        /// started the command.
+        /// started the command; a failed fetch shows an error here instead.
         /// </summary>
         async void LoadParentCategories()
         {
-            var items = await WebApiServices.getParentHomePageCategories();
-            var parentcategory = items;
-            Device.BeginInvokeOnMainThread(async () =>
+            try
             {
-                TopCategoriesItems.Clear();
-                foreach (var category in parentcategory)
+                var items = await WebApiServices.getParentHomePageCategories();
+                var parentcategory = items;
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    TopCategoriesItems.Add(category);
-                }
-            });
+                    TopCategoriesItems.Clear();
+                    foreach (var category in parentcategory)
+                    {
+                        TopCategoriesItems.Add(category);
+                    }
+                });
+            }
+            catch (Exception)
+            {
+                Device.BeginInvokeOnMainThread(() => Toast.ShowError(Draderex.Resources.AppResources.happen));
+            }
 
         }
         /// <summary>
@@ -543,8 +552,9 @@ namespace Draderex.ViewModels
                 try
                 {
                     ProductDetailsModel = WebApiServices.getProductById(productId);
-                    // The rating sum is converted to a whole number for the star control.
-                    BeerRating = Convert.ToInt32(ProductDetailsModel.ProductReviewOverview.RatingSum);
+                    // The star control shows the average rating, the rating sum over the reviews,
+                    // rounded to whole stars.
+                    BeerRating = Convert.ToInt32(Math.Round((double)ProductDetailsModel.ProductReviewOverview.RatingSum / Math.Max(1, ProductDetailsModel.ProductReviewOverview.TotalReviews), MidpointRounding.AwayFromZero));
                     if (WebApiServices.LanguageId == 2)
                     {
                         // The null-conditional keeps a missing price as null here, unlike the list
@@ -587,6 +597,7 @@ namespace Draderex.ViewModels
                         {
                             case AttributeControlType.RadioList:
 
+                                radioButtonsList.Clear();
                                 foreach (ProductAttributeValueModelWrapper attributeValue in myValues)
                                 {
                                     CheckboxWrapper myRadioButton = new CheckboxWrapper
@@ -735,6 +746,7 @@ namespace Draderex.ViewModels
                 }
                 catch (Exception)
                 {
+                    Device.BeginInvokeOnMainThread(() => Toast.ShowError(Draderex.Resources.AppResources.happen));
                 }
                 finally
                 {
