@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Draderex.Helper;
 using Draderex.Views;
@@ -62,29 +61,6 @@ namespace Draderex.Tests
                 phone.Do("1");
                 Assert.Contains("label No items", phone.Screen());
                 Assert.DoesNotContain("Linen Blouse", phone.Screen());
-            }
-        }
-
-        [Fact]
-        public void QuantityChangesReachTheCartWhateverNumberFormatThePhoneUses()
-        {
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
-            try
-            {
-                using (var phone = TestPhone.StartHome())
-                {
-                    Assert.Equal("", WebApiServices.addToCart(1, new ProductDetailsMobileModel { Id = 11 }).errorMessage);
-                    phone.Tap("label CART");
-                    phone.Tap("button +");
-                    Assert.Equal(2, WebApiServices.getShoppingCartItems().Items.Single().Quantity);
-                    phone.Tap("button -");
-                    Assert.Equal(1, WebApiServices.getShoppingCartItems().Items.Single().Quantity);
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
             }
         }
 

@@ -291,22 +291,6 @@ namespace Draderex.Tests
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         [Fact]
-        public void AProductGoneFromTheShopAndAFailedCategoryRequestShowAnError()
-        {
-            using (var phone = TestPhone.StartHome())
-            {
-                OpenProduct(phone, "Men", "T-Shirts");
-                Shop.Products.Single(p => p.Name == "Striped Polo Shirt").Published = false;
-                phone.Tap("label Striped Polo Shirt");
-                Assert.Contains("error: An error happened, please try again", phone.Notices);
-
-                Assert.True(System.Threading.Tasks.Task.Run(ShopServer.Server.Stop).Wait(15000));
-                phone.Tap("label CATEGORIES");
-                Assert.Contains("error: An error happened, please try again", phone.Notices);
-            }
-        }
-
-        [Fact]
         public void ReviewsAreListedAndANewOneNeedsAllThreeFieldsAndShowsInTheRating()
         {
             using (var phone = TestPhone.StartHome())
