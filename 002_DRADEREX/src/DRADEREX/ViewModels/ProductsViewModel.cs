@@ -122,6 +122,10 @@ namespace Draderex.ViewModels
                 OnPropertyChanged(nameof(BeerRating));
             }
         }
+        /// <summary>The stars a product's reviews give: their average (the rating sum over the
+        /// reviews), rounded to whole stars.</summary>
+        public static int AverageRating(ProductReviewOverviewModel reviews) =>
+            Convert.ToInt32(Math.Round((double)reviews.RatingSum / Math.Max(1, reviews.TotalReviews), MidpointRounding.AwayFromZero));
         public bool _stkcategory;
         public bool stkcategory
         {
@@ -552,9 +556,7 @@ namespace Draderex.ViewModels
                 try
                 {
                     ProductDetailsModel = WebApiServices.getProductById(productId);
-                    // The star control shows the average rating, the rating sum over the reviews,
-                    // rounded to whole stars.
-                    BeerRating = Convert.ToInt32(Math.Round((double)ProductDetailsModel.ProductReviewOverview.RatingSum / Math.Max(1, ProductDetailsModel.ProductReviewOverview.TotalReviews), MidpointRounding.AwayFromZero));
+                    BeerRating = AverageRating(ProductDetailsModel.ProductReviewOverview);
                     if (WebApiServices.LanguageId == 2)
                     {
                         // The null-conditional keeps a missing price as null here, unlike the list

@@ -300,7 +300,7 @@ namespace Draderex.Views
 
                     Device.BeginInvokeOnMainThread(() => {
 
-                        ratingBar.Rating = Convert.ToInt32(Math.Round((double)product.ProductReviewOverview.RatingSum / Math.Max(1, product.ProductReviewOverview.TotalReviews), MidpointRounding.AwayFromZero));
+                        ratingBar.Rating = ProductsViewModel.AverageRating(product.ProductReviewOverview);
                         ratingLabel.Text = product.ProductReviewOverview.TotalReviews.ToString();
                         
                     });
