@@ -81,29 +81,29 @@ namespace Draderex.Views
             shown = true;
             if (!sliding)
             {
-            sliding = true;
-            Device.StartTimer(TimeSpan.FromSeconds(5), () =>
-            {
-                if (!shown)
-                    return sliding = false;
-
-                if (viewModel.HomePageSliderItems.Count > 0)
+                sliding = true;
+                Device.StartTimer(TimeSpan.FromSeconds(5), () =>
                 {
+                    if (!shown)
+                        return sliding = false;
 
-                    // Advances one slide and wraps to the first; with 3 slides, position 2
-                    // gives (2+1)%3 = 0. The Count check above keeps the modulo from dividing
-                    // by zero.
-                    int i = (carouselslider.Position + 1) % viewModel.HomePageSliderItems.Count;
-                    var itemtoshow = viewModel.HomePageSliderItems[i];
-                    carouselslider.ScrollTo(itemtoshow);
+                    if (viewModel.HomePageSliderItems.Count > 0)
+                    {
+
+                        // Advances one slide and wraps to the first; with 3 slides, position 2
+                        // gives (2+1)%3 = 0. The Count check above keeps the modulo from dividing
+                        // by zero.
+                        int i = (carouselslider.Position + 1) % viewModel.HomePageSliderItems.Count;
+                        var itemtoshow = viewModel.HomePageSliderItems[i];
+                        carouselslider.ScrollTo(itemtoshow);
 
 
-                }
-                // Returning true keeps the timer firing every 5 seconds; returning false would
-                // stop the slider from advancing.
-                return true;
+                    }
+                    // Returning true keeps the timer firing every 5 seconds; returning false would
+                    // stop the slider from advancing.
+                    return true;
 
-            });
+                });
             }
 
 
