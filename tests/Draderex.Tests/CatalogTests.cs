@@ -271,7 +271,7 @@ namespace Draderex.Tests
                 OpenProduct(phone, "Men", "T-Shirts");
                 Assert.Equal("fullheart.png", ProductsPage.viewModel.ProductsItems[0].WishListIcon);
                 bool offMain = false;
-                foreach (var image in Descendants(phone.CurrentPage).OfType<FFImageLoading.Forms.CachedImage>())
+                foreach (var image in TestPhone.Descendants(phone.CurrentPage).OfType<FFImageLoading.Forms.CachedImage>())
                     image.PropertyChanged += (s, e) => offMain |= e.PropertyName == "Source" && !phone.Loop.IsMainThread;
                 phone.Do("tap " + (phone.NumberOf("label Striped Polo Shirt") - 1));
                 Assert.Equal("ProductAttributesPopupPage", phone.CurrentPage.GetType().Name);
@@ -286,9 +286,6 @@ namespace Draderex.Tests
                 Assert.False(offMain);
             }
         }
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         [Fact]
         public void ReviewsAreListedAndANewOneNeedsAllThreeFieldsAndShowsInTheRating()

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Linq;
 using Draderex.Helper;
 using Draderex.Views;
 using Grand.Plugin.Misc.Mobile.Models;
@@ -120,16 +119,13 @@ namespace Draderex.Tests
             {
                 int heart = phone.NumberOf("label Classic Cotton T-Shirt") - 1;
                 bool offMain = false;
-                foreach (var element in All(phone.CurrentPage))
+                foreach (var element in TestPhone.Descendants(phone.CurrentPage))
                     element.PropertyChanged += (s, e) => offMain |= e.PropertyName == "Source" && !phone.Loop.IsMainThread;
                 phone.Do("tap " + heart);
                 Assert.Contains(heart + ". image fullheart.png", phone.Screen());
                 Assert.False(offMain);
             }
         }
-
-        static System.Collections.Generic.IEnumerable<Element> All(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
         [Fact]
         public void TheMenuOpensItsPages()

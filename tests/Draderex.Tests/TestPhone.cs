@@ -3,6 +3,7 @@ using System.Linq;
 using Host;
 using Plugin.Connectivity;
 using Xunit;
+using Xamarin.Forms;
 
 // The app's state lives in statics (Xamarin.Forms, IniProperties, WebApiServices): one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,6 +42,10 @@ namespace Draderex.Tests
                 phone.Tap("landing1");
             return phone;
         }
+
+        /// <summary>The element and all its logical descendants.</summary>
+        public static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         public static void Tap(this Phone phone, string text) => phone.Do("tap " + phone.NumberOf(text));
 
