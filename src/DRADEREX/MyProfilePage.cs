@@ -37,7 +37,6 @@ namespace Draderex
             var ordersPage = new OrdersPage();
             // This fourth tab is another AccountPage instance.
             var downloadPage = new AccountPage();
-            var header = new InnerHeader();
 
             this.Children.Add(accountsPage);
             this.Children.Add(addressPage);
