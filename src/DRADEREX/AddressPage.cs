@@ -370,7 +370,7 @@ namespace Draderex
 
         private async void Tgr_Tapped1_2(object sender, EventArgs e, AddressModel address)
         {
-            View view = (View)((IconView)sender);
+            View view = (IconView)sender;
             view.Opacity = 0.5;
             view.FadeTo(1, 500);
             await waitForEditAddressToComplete(address);
