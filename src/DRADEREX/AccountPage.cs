@@ -127,20 +127,20 @@ namespace Draderex
 
 					stack.Children.Add(accountinfoframe);
 
-                    var addresslayout = new StackLayout();
-                    addresslayout.Orientation = StackOrientation.Horizontal;
-                    addresslayout.BackgroundColor = Color.Transparent;
-                    addresslayout.HorizontalOptions = LayoutOptions.Center;
-                    Frame addressframe = new Frame
+                    var changePasswordLayout = new StackLayout();
+                    changePasswordLayout.Orientation = StackOrientation.Horizontal;
+                    changePasswordLayout.BackgroundColor = Color.Transparent;
+                    changePasswordLayout.HorizontalOptions = LayoutOptions.Center;
+                    Frame changePasswordFrame = new Frame
                     {
                         BackgroundColor = Color.FromRgb(IniProperties.iconColor.Item1, IniProperties.iconColor.Item2, IniProperties.iconColor.Item3),
-                        Content = addresslayout,
+                        Content = changePasswordLayout,
                         BorderColor = Color.FromRgb(IniProperties.iconColor.Item1, IniProperties.iconColor.Item2, IniProperties.iconColor.Item3),
                         Margin = 10,
                         Padding = new Thickness(10, 5, 10, 5),
                     };
 
-                    Label addAddress = new Label()
+                    Label changePasswordLabel = new Label()
                     {
                         Text = AppResources.ChangePassword,
                         TextColor = Color.White,
@@ -149,15 +149,15 @@ namespace Draderex
                         HorizontalOptions = LayoutOptions.Center
                     };
                     
-                    addresslayout.Children.Add(addAddress);
+                    changePasswordLayout.Children.Add(changePasswordLabel);
                     
-                    addresslayout.Margin = 0;
+                    changePasswordLayout.Margin = 0;
 
                     var tgr2 = new TapGestureRecognizer();
                     tgr2.Tapped += ChangePasswordButton_Clicked;
                     // The tap is attached to the whole layout inside the coloured frame, so the
                     // padding around the text also responds.
-                    addresslayout.GestureRecognizers.Add(tgr2);
+                    changePasswordLayout.GestureRecognizers.Add(tgr2);
                     
                     var rewardPointsModel = WebApiServices.getRewardPoints();
                     Label lblRewardpoint = new Label
@@ -214,7 +214,7 @@ namespace Draderex
 
                     stack.Children.Add(wrapperrewardpoint);
 
-                    stack.Children.Add(addressframe);
+                    stack.Children.Add(changePasswordFrame);
 
                     var wrapperall = new StackLayout();
 
