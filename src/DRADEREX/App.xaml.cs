@@ -72,11 +72,11 @@ namespace Draderex
                 });
 
                 //check last saved state
-                object nonNull = null;
+                object isOpen = null;
                 // Only the key's presence matters; its stored value is ignored.
-                Application.Current.Properties.TryGetValue("IsOpen", out nonNull);
+                Application.Current.Properties.TryGetValue("IsOpen", out isOpen);
 
-                if (nonNull != null)
+                if (isOpen != null)
                     MainPage = IniProperties.createMasterDetailPage(new HomePage(false));
                 else
                     MainPage = new NavigationPage(new LandingHomePage());
