@@ -5,7 +5,7 @@ using ZXing.Common;
 
 namespace DRADEREX.Controllers
 {
-    public class AssetController : Controller
+    public partial class AssetController : Controller
     {
         public IActionResult Index()
         {

@@ -16,7 +16,7 @@ using System.Net.Mail;
 namespace DRADEREX.Controllers
 {
 	[Authorize(Roles = "SuperAdmin,Admin,IT,Marketing,User")]
-	public class AssetController : Controller
+	public partial class AssetController : Controller
 	{
 		IIdentityApiRepository identityApiRepository;
 		ITicketApiRepository ticketApiRepository;
