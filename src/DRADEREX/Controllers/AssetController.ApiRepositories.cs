@@ -475,13 +475,13 @@ namespace DRADEREX.Controllers
 				TempData["Info"] = "No Access";
 				return RedirectToAction("Index", "Asset");
 			}
-			var vmbtw = new AssetAprrovalViewModel 
+			var vm = new AssetAprrovalViewModel 
 			{
 				Approvals = await assetApprovalApiRepository.GetListApproval(),
 				Initiator = await assetApprovalApiRepository.GetInitiator()
 			};
 		
-			return Json(vmbtw);
+			return Json(vm);
 		}
 		[HttpGet]
 		public async Task<ActionResult> AssetApprovalView()
@@ -573,7 +573,7 @@ namespace DRADEREX.Controllers
 				assetRequisition.Id = approvalStatus.ReferenceId;
 				var refStatus = await assetRequestApiRepository.UpdateAssetRequisition1(assetRequisition);
 			}
-			await SendEmail1(Obj);
+			await SendApprovalEmail(Obj);
 			return Json(result);
 		}
 
@@ -659,7 +659,7 @@ namespace DRADEREX.Controllers
 			}
 			return true;
 		}
-		private async Task<bool> SendEmail1(DRADEREX_AssetApproval Obj)
+		private async Task<bool> SendApprovalEmail(DRADEREX_AssetApproval Obj)
 		{
 			var permission = identityApiRepository.Permit(12, 3);//can create asset view
 			if (!permission.IsAllowed)
@@ -724,7 +724,7 @@ namespace DRADEREX.Controllers
 				};
 				var verifyEmployee = await assetRequestApiRepository.GetEmployee(requisition.VerifiedBy);
 				ToEmailIds = new string[] { verifyEmployee.EmailAddress };
-				var result1 = await new Email().SendApprovalEmail(templateId, ToEmailIds, FromEmail, DynamicTemplates, subject);
+				var verifierEmailSent = await new Email().SendApprovalEmail(templateId, ToEmailIds, FromEmail, DynamicTemplates, subject);
 				var employee = await assetRequestApiRepository.GetEmployee(requisition.RequestedBy);
 				ToEmailIds = new string[] { employee.EmailAddress };
 				return await new Email().SendApprovalEmail(templateId, ToEmailIds, FromEmail, DynamicTemplates, subject);
@@ -746,7 +746,7 @@ namespace DRADEREX.Controllers
 				};
 				var verifyEmployee = await assetRequestApiRepository.GetEmployee(requisition.VerifiedBy);
 				ToEmailIds = new string[] { verifyEmployee.EmailAddress };
-				var result2 = await new Email().SendApprovalEmail(templateId, ToEmailIds, FromEmail, DynamicTemplates, subject);
+				var verifierEmailSent = await new Email().SendApprovalEmail(templateId, ToEmailIds, FromEmail, DynamicTemplates, subject);
 				var employee = await assetRequestApiRepository.GetEmployee(requisition.RequestedBy);
 				ToEmailIds = new string[] { employee.EmailAddress };
 				return await new Email().SendApprovalEmail(templateId, ToEmailIds, FromEmail, DynamicTemplates, subject);
@@ -858,14 +858,14 @@ namespace DRADEREX.Controllers
 			{
 				var damagedetails = assetList.FirstOrDefault(m => m.Id == Obj.TranAssetMasterDraderexId);
 
-				var damageList = new Tran_Asset_Master_DRADEREX
+				var damagedAsset = new Tran_Asset_Master_DRADEREX
 				{
 					Id = damagedetails.Id,
 					AssetId = damagedetails.AssetId,
 					AssetStatus = "Damaged",
 					
 				};
-				var UpdateResult = await assetApiRepository.UpdateAssetMaster(damageList);
+				var UpdateResult = await assetApiRepository.UpdateAssetMaster(damagedAsset);
 			} 
 				
 
