@@ -84,8 +84,7 @@ namespace DRADEREX.Controllers
         public string DateToday()
         {
             DateTime today = DateTime.Now;
-            string formattedDate = today.ToString("yyyy-MM-dd");
-            return formattedDate;
+            return today.ToString("yyyy-MM-dd");
         }
 
         public string LoginUsername()

@@ -62,17 +62,14 @@ namespace DRADEREX.Controllers
 
         public string EmployeeNo()
         {
-            string activeEmployee = ActiveSessionInfo.Position;
-            return activeEmployee;
+            return ActiveSessionInfo.Position;
         }
 
         public string IsAdmin()
         {
             string isAdmin = "No";
 
-            bool isTrue = ActiveSessionInfo.IsAdministrator;
-
-            if (isTrue)
+            if (ActiveSessionInfo.IsAdministrator)
                 isAdmin = "Yes";
 
             return isAdmin;
