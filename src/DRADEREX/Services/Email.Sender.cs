@@ -13,18 +13,18 @@ namespace DRADEREX.Services
         }
         public async Task<Task> SendEmailAsync(string email, string subject, string message)
         {
-            var sendEmail = await _iCommon.GetSendGridEmailSetting();
-            if (sendEmail.IsDefault)
+            var sendGridSetting = await _iCommon.GetSendGridEmailSetting();
+            if (sendGridSetting.IsDefault)
             {
                 // Blocks until this send finishes, so the SMTP settings are read only afterwards.
-                _functional.SendEmailBySendGridAsync(sendEmail.SendGridKey, sendEmail.FromEmail, sendEmail.FromFullName, subject, message, email).Wait();
+                _functional.SendEmailBySendGridAsync(sendGridSetting.SendGridKey, sendGridSetting.FromEmail, sendGridSetting.FromFullName, subject, message, email).Wait();
             }
             // Each setting is checked on its own, so if both are marked default the message goes
             // out twice, and if neither is, nothing is sent.
-            var sentEmail = await _iCommon.GetSMTPEmailSetting();
-            if (sentEmail.IsDefault)
+            var smtpSetting = await _iCommon.GetSMTPEmailSetting();
+            if (smtpSetting.IsDefault)
             {
-                _functional.SendEmailByGmailAsync(sentEmail.FromEmail, sentEmail.FromFullName, subject, message, email, email, sentEmail.UserName,sentEmail.Password,sentEmail.Host, sentEmail.Port,sentEmail.IsSSL).Wait();
+                _functional.SendEmailByGmailAsync(smtpSetting.FromEmail, smtpSetting.FromFullName, subject, message, email, email, smtpSetting.UserName,smtpSetting.Password,smtpSetting.Host, smtpSetting.Port,smtpSetting.IsSSL).Wait();
             }
             return Task.CompletedTask;
         }
