@@ -198,9 +198,9 @@ namespace DRADEREX.Models
                 }
                 else
                 {
-                    Tbl_AssetList tblAssetRequest = new Tbl_AssetList();
+                    Tbl_AssetList tblAssetList = new Tbl_AssetList();
 
-                    db.Add(tblAssetRequest);
+                    db.Add(tblAssetList);
                     db.SaveChanges();
 
                     return "Success";
