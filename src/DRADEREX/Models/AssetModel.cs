@@ -45,7 +45,7 @@ namespace DRADEREX.Models
         {
             using (var db = new SYLALIN_DB_RL_SystemContext())
             {
-                var col = db.Tbl_AssetList
+                return db.Tbl_AssetList
                     .Select(x => new
                     {
                         idTbl_AssetList = x.IdTblAssetList,
@@ -59,7 +59,6 @@ namespace DRADEREX.Models
                         Status = x.Status,
                         Remarks = x.Remarks
                     }).ToList();
-                return col;
             }
         }
 
@@ -154,7 +153,7 @@ namespace DRADEREX.Models
         {
             using (var db = new SYLALIN_DB_RL_SystemContext())
             {
-                var col = db.Tbl_AssetList.Select(x => new
+                return db.Tbl_AssetList.Select(x => new
                 {
                     idTbl_AssetList = x.IdTblAssetList,
                     Date = x.Date,
@@ -167,7 +166,6 @@ namespace DRADEREX.Models
                     Status = x.Status,
                     Remarks = x.Remarks
                 }).ToList();
-                return col;
             }
         }
 
@@ -175,12 +173,10 @@ namespace DRADEREX.Models
         {
             using (var db = new SYLALIN_DB_RL_SystemContext())
             {
-                var query = db.Tbl_AssetList
+                return db.Tbl_AssetList
                     .OrderBy(x => x.Date)
                     .Select(x => x.Machinecode)
                     .ToList();
-
-                return query;
             }
         }
 

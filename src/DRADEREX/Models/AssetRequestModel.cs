@@ -45,7 +45,7 @@ namespace DRADEREX.Models
         {
             using (var db = new SYLALIN_DB_RL_SystemContext())
             {
-                var col = db.Tbl_AssetRequest.Select(x => new
+                return db.Tbl_AssetRequest.Select(x => new
                 {
 
                     idTbl_AssetRequest = x.IdTblAssetRequest
@@ -81,7 +81,6 @@ namespace DRADEREX.Models
                     IsReceived = x.IsReceived
 
                 }).ToList();
-                return col;
             }
         }
 
