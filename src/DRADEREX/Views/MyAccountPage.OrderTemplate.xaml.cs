@@ -8,7 +8,7 @@ namespace Draderex.Views
 {
     public partial class MyAccountPage : ContentPage
     {
-    	private sealed partial class dv
+    	private sealed partial class OrderTemplate
     	{
     		private const string LabelFontFamily = "MyAwesomeCustomFont";
 

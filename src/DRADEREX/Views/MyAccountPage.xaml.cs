@@ -29,7 +29,7 @@ namespace Draderex.Views
             page = this;
             BindingContext = viewModel = new ViewModels.AccountViewModel();
             addressesList.ItemTemplate = new DataTemplate(LoadDataTemplate);
-            ordersList.ItemTemplate = new DataTemplate(new dv { root = this }.LoadDataTemplate);
+            ordersList.ItemTemplate = new DataTemplate(new OrderTemplate { root = this }.LoadDataTemplate);
             // The page opens on the customer info tab: only stkInfo is left visible and its tab is
             // highlighted.
             stkAddresses.IsVisible = false;
