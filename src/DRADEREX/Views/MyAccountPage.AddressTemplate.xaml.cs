@@ -344,9 +344,8 @@ namespace Draderex.Views
 
             templateGrid.Children.Add(deleteImage);
 
-            // Despite its variable name, this button shows the translated "Edit" text and raises
-            // Button_Clicked.
-            var deleteButton = new Button
+            // This button shows the translated "Edit" text and raises Button_Clicked.
+            var editButton = new Button
             {
                 Text = Translate("Edit"),
                 BackgroundColor = Color.FromRgba(245,130,32,255),
@@ -354,10 +353,10 @@ namespace Draderex.Views
                 FontSize = 16,
                 HorizontalOptions= LayoutOptions.Start
             };
-            deleteButton.Clicked += Button_Clicked;
-            Grid.SetRow(deleteButton, 5);
-            Grid.SetColumn(deleteButton, 0);
-            templateGrid.Children.Add(deleteButton);
+            editButton.Clicked += Button_Clicked;
+            Grid.SetRow(editButton, 5);
+            Grid.SetColumn(editButton, 0);
+            templateGrid.Children.Add(editButton);
 
             var lineSep = new BoxView
             {

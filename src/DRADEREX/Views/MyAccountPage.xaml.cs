@@ -352,12 +352,12 @@ namespace Draderex.Views
             // The tapped element is the Grid itself. Its first two children are labels, passed to
             // OrderPage in that order.
             var g = (Grid)sender;
-            var addressLabel = (Label)g.Children.ElementAt(0);
+            var idLabel = (Label)g.Children.ElementAt(0);
             var orderNumberLabel = (Label)g.Children.ElementAt(1);
 
 
             // Pushes onto the master-detail Detail navigation stack, not this page's Navigation.
-            await App.masterDetailPage.Detail.Navigation.PushAsync(new OrderPage(addressLabel.Text, orderNumberLabel.Text));
+            await App.masterDetailPage.Detail.Navigation.PushAsync(new OrderPage(idLabel.Text, orderNumberLabel.Text));
 
         }
 
@@ -425,13 +425,13 @@ namespace Draderex.Views
         {
 
             // This depends on the order template. Child 0 of the button's parent is the order id
-            // label. Child 1 is an inner Grid whose third child is the payment label.
+            // label. Child 1 is an inner Grid whose third child is the order number label.
             var g = (Grid)((Button)sender).Parent;
             var idLabel = (Label)g.Children.ElementAt(0);
             var grid = (Grid)g.Children.ElementAt(1);
-            var PaymentLabel = (Label)grid.Children.ElementAt(2);
+            var orderNumberLabel = (Label)grid.Children.ElementAt(2);
 
-            await App.masterDetailPage.Detail.Navigation.PushAsync(new OrderPage(idLabel.Text, PaymentLabel.Text));
+            await App.masterDetailPage.Detail.Navigation.PushAsync(new OrderPage(idLabel.Text, orderNumberLabel.Text));
         }
 
         private async void Button_Clicked_5(object sender, EventArgs e)
@@ -442,9 +442,9 @@ namespace Draderex.Views
             var g = (Grid)((Button)sender).Parent;
             var idLabel = (Label)g.Children.ElementAt(0);
             var grid = (Grid)g.Children.ElementAt(1);
-            var PaymentLabel = (Label)grid.Children.ElementAt(2);
+            var orderNumberLabel = (Label)grid.Children.ElementAt(2);
 
-            await App.masterDetailPage.Detail.Navigation.PushAsync(new ReturnItem(idLabel.Text, PaymentLabel.Text));
+            await App.masterDetailPage.Detail.Navigation.PushAsync(new ReturnItem(idLabel.Text, orderNumberLabel.Text));
         }
     }
 }
