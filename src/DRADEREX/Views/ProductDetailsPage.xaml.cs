@@ -125,13 +125,12 @@ namespace Draderex.Views
             // holding the value id and child 1 must be the Frame. Any other layout makes the casts
             // throw.
             var idHoleder = ((Label)((StackLayout)sender).Children.ElementAt<View>(0));
-            var frame = ((Frame)((Frame)((StackLayout)sender).Children.ElementAt<View>(1)));
-            StackLayout stackLayout = ((StackLayout)sender);
+            var frame = ((Frame)((StackLayout)sender).Children.ElementAt<View>(1));
 
             if (lastElementSelected != null)
             {
 
-                VisualStateManager.GoToState((VisualElement)lastElementSelected, "UnSelected");
+                VisualStateManager.GoToState(lastElementSelected, "UnSelected");
             }
 
             VisualStateManager.GoToState((Frame)((StackLayout)sender).Children.ElementAt<View>(1), "Selected");
@@ -172,7 +171,7 @@ namespace Draderex.Views
             if (lastElementSelectColor != null)
             {
 
-                VisualStateManager.GoToState((VisualElement)lastElementSelectColor, "UnSelected");
+                VisualStateManager.GoToState(lastElementSelectColor, "UnSelected");
             }
 
             VisualStateManager.GoToState((Frame)((StackLayout)sender).Parent, "Selected");
@@ -195,7 +194,7 @@ namespace Draderex.Views
                 frame.BackgroundColor = Color.FromHex("#f58220");
                 // The colour list view is kept in step with the tapped colour. If no entry matches
                 // the id, it is set to null.
-                viewModel.colorListView.SelectedItem = (ProductAttributeValueModelWrapper)viewModel.ColorList.Where(x => x.Id == colorId).FirstOrDefault();
+                viewModel.colorListView.SelectedItem = viewModel.ColorList.Where(x => x.Id == colorId).FirstOrDefault();
             });
 
         }
@@ -208,17 +207,17 @@ namespace Draderex.Views
         private void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
             var idHoleder = ((Label)((StackLayout)sender).Children.ElementAt<View>(0));
-            StackLayout oo = ((StackLayout)sender);
+            StackLayout thumbnailStack = ((StackLayout)sender);
 
             if (lastElementSelectImage != null)
             {
 
-                VisualStateManager.GoToState((VisualElement)lastElementSelectImage, "UnSelected");
+                VisualStateManager.GoToState(lastElementSelectImage, "UnSelected");
             }
 
             VisualStateManager.GoToState((StackLayout)sender, "Selected");
             lastElementSelectImage = ((StackLayout)sender);
-            oo.BackgroundColor = Color.FromHex("#f58220");
+            thumbnailStack.BackgroundColor = Color.FromHex("#f58220");
 
 
             if (Convert.ToInt32(idHoleder.Text) > 0)
