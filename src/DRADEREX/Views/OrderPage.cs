@@ -559,14 +559,14 @@ namespace Draderex.Views
             // These two hidden labels must stay the first two children of the grid. Tgr_Tapped
             // reads them by position, first as the product id and second as the name, and casts
             // both to Label.
-            Label idOrder = new Label { Text = orderItem.ProductId.ToString(), IsVisible = false };
-            Label idProduct = new Label { Text = (orderItem.ProductName), IsVisible = false };
+            Label productIdLabel = new Label { Text = orderItem.ProductId.ToString(), IsVisible = false };
+            Label productNameLabel = new Label { Text = orderItem.ProductName, IsVisible = false };
             var grid = new Grid
             {
                 Children =
                 {
-                    idOrder,
-                    idProduct
+                    productIdLabel,
+                    productNameLabel
                 },
                 RowDefinitions =
                 {
@@ -676,8 +676,8 @@ namespace Draderex.Views
             var grid = ((Grid)sender);
             // This relies on the child order set in createOrderCell. Adding any view ahead of the
             // two hidden labels would make these casts fail or read the wrong text.
-            var orderId = ((Label)(grid.Children.First())).Text;
-            var productId = ((Label)(grid.Children.ElementAt(1))).Text;
+            var productId = ((Label)(grid.Children.First())).Text;
+            var productName = ((Label)(grid.Children.ElementAt(1))).Text;
         }
     }
 }
