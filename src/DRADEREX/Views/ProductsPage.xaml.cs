@@ -141,7 +141,7 @@ namespace Draderex.Views
 
             // Icon updates wait for API setup to finish and run off the UI thread so appearing is
             // not blocked.
-            var t = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 await App.InitApiTask;
                 WebApiServices.setIconWithCurrentCartstiky();
@@ -160,14 +160,14 @@ namespace Draderex.Views
             // The tapped Grid's first child must be the StackLayout whose first child is the inner
             // Grid holding the hidden Id label; changing the item template's nesting breaks this
             // cast chain with an InvalidCastException.
-            var name = (Label)((Grid)((StackLayout)((Grid)sender).Children.ElementAt(0)).Children.ElementAt(0)).Children.ElementAt(0);
+            var idLabel = (Label)((Grid)((StackLayout)((Grid)sender).Children.ElementAt(0)).Children.ElementAt(0)).Children.ElementAt(0);
 
             // int.Parse throws if the hidden label's text is not numeric; navigation happens only
             // when the id is still in the loaded list.
-            var getProduct = viewModel.ProductsItems.Where(g => g.Id == int.Parse(name.Text)).FirstOrDefault();
+            var getProduct = viewModel.ProductsItems.Where(g => g.Id == int.Parse(idLabel.Text)).FirstOrDefault();
             if (getProduct == null)
                 return;
-            Navigation.PushAsync(new ProductDetailsPage(name.Text));
+            Navigation.PushAsync(new ProductDetailsPage(idLabel.Text));
         }
 
         void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
@@ -195,11 +195,11 @@ namespace Draderex.Views
                     Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "fullheart.png");
                     // Cart type 2 is the wishlist; the same value is passed to the attributes
                     // popup below.
-                    var aad = WebApiServices.addToCart(2, new ProductDetailsMobileModel { Id = int.Parse(idHoleder.Text), GiftCard = new GiftCardModel() { IsGiftCard = false } });
+                    var addResult = WebApiServices.addToCart(2, new ProductDetailsMobileModel { Id = int.Parse(idHoleder.Text), GiftCard = new GiftCardModel() { IsGiftCard = false } });
 
                     // A second value of -1 means the product needs attributes chosen, so the popup
                     // collects them before the item can be added.
-                    if (aad.Item2 == -1)
+                    if (addResult.Item2 == -1)
                     {
                         Device.BeginInvokeOnMainThread(() => addToWishlistIcon.Source = "heart.png");
 
@@ -257,8 +257,7 @@ namespace Draderex.Views
         {
             var tcs = new TaskCompletionSource<bool>();
             await navigation.PushPopupAsync(new ProductAttributesPopupPage(2, product, tcs));
-            var result = await tcs.Task;
-            return result;
+            return await tcs.Task;
         }
 
         public  void refresh()
@@ -287,8 +286,8 @@ namespace Draderex.Views
 
             // The filter reload runs only if the tapped id is one of the listed subcategories; the
             // visual selection has already changed either way.
-            var name = viewModel.TopCategoriesItems.Where(g => g.Id == idHoleder.Text).FirstOrDefault();
-            if (name == null)
+            var category = viewModel.TopCategoriesItems.Where(g => g.Id == idHoleder.Text).FirstOrDefault();
+            if (category == null)
                 return;
             viewModel.parentCategoryId = idHoleder.Text;
             viewModel.LoadAllItemsProductsCommandfilter.Execute(null);
