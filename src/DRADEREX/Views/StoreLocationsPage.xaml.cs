@@ -50,7 +50,6 @@ namespace Draderex.Views
 			var groupToExpandOrHide = _expandedGroups.IndexOf((sender as Button).CommandParameter as StoreLocationGroupViewModel);
 
 			_allGroups[groupToExpandOrHide].Expanded = !_allGroups[groupToExpandOrHide].Expanded;
-			var c = _allGroups[groupToExpandOrHide].Count;
 
 			UpdateListContent();
 		}
@@ -73,9 +72,9 @@ namespace Draderex.Views
 				newGroup.FoodCount = group.Count;
 				if (group.Expanded)
 				{
-					foreach (var food in group)
+					foreach (var storeLocation in group)
 					{
-						newGroup.Add(food);
+						newGroup.Add(storeLocation);
 					}
 				}
 				_expandedGroups.Add(newGroup);
@@ -96,7 +95,6 @@ namespace Draderex.Views
 			var groupToExpandOrHide = _expandedGroups.IndexOf((((sender as StackLayout).Children.ElementAt(0) as Button).CommandParameter as StoreLocationGroupViewModel));
 
 			_allGroups[groupToExpandOrHide].Expanded = !_allGroups[groupToExpandOrHide].Expanded;
-			var c = _allGroups[groupToExpandOrHide].Count;
 
 			UpdateListContent();
 		}
@@ -105,7 +103,6 @@ namespace Draderex.Views
 			var groupToExpandOrHide = _expandedGroups.IndexOf(((sender as ImageButton).CommandParameter as StoreLocationGroupViewModel));
 
 			_allGroups[groupToExpandOrHide].Expanded = !_allGroups[groupToExpandOrHide].Expanded;
-			var c = _allGroups[groupToExpandOrHide].Count;
 
 			UpdateListContent();
 		}
