@@ -180,9 +180,9 @@ namespace Draderex.Views
             StackLayout sl = sender as StackLayout;
             // The first child of the tapped StackLayout is the hidden ProductId label, which is
             // passed to the details page.
-            Label cartIdLbl = sl.Children.ElementAt(0) as Label;
+            Label productIdLbl = sl.Children.ElementAt(0) as Label;
 
-            Navigation.PushAsync(new ProductDetailsPage(cartIdLbl.Text));
+            Navigation.PushAsync(new ProductDetailsPage(productIdLbl.Text));
         }
 
     }
