@@ -142,7 +142,7 @@ namespace Draderex.Views
                 WebApiServices.setLanguage(languageId);
                 // The id is kept as a string in app properties and as an int in WebApiServices.
                 Application.Current.Properties["LanguageId"] = languageId;
-                WebApiServices.LanguageId = int.Parse(languageId.ToString());
+                WebApiServices.LanguageId = int.Parse(languageId);
                 Application.Current.SavePropertiesAsync();
                 // Navigation runs on the main thread because this code is inside Task.Run.
                 Device.BeginInvokeOnMainThread(() =>
