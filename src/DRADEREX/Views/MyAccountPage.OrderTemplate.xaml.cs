@@ -128,7 +128,7 @@ namespace Draderex.Views
     		{
     			// The translate extension is called directly here rather than from XAML, so no
     			// service provider is passed and its result is cast to string.
-    			return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+    			return (string)new TranslateExtension { Text = key }.ProvideValue(null);
     		}
     	}
     }
