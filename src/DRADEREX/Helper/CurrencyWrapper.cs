@@ -9,9 +9,7 @@ namespace Draderex.Helper
     {
         public override string ToString()
         {
-            string name = this.Name;
-
-            return name;
+            return this.Name;
         }
     }
 }
