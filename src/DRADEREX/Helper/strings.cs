@@ -19,7 +19,7 @@ namespace Draderex.Helper
         /// <summary>
         /// Created once, on first lookup. It reads the same resources as TranslateExtension.
         /// </summary>
-        static readonly Lazy<ResourceManager> resmgr = new Lazy<ResourceManager>(() => new ResourceManager("Draderex.Resources.AppResources", typeof(TranslateExtension).GetTypeInfo().Assembly));
+        static readonly Lazy<ResourceManager> resmgr = new Lazy<ResourceManager>(() => new ResourceManager(ResourceId, typeof(TranslateExtension).GetTypeInfo().Assembly));
         const string ResourceId = "Draderex.Resources.AppResources";
         public static string @get(string name)
         {
