@@ -7,6 +7,6 @@ namespace Draderex.Helper
     /// </summary>
     public class Localize
     {
-        public static Dictionary<string, string> resourceStringss;
+        public static Dictionary<string, string> resourceStrings;
     }
 }
