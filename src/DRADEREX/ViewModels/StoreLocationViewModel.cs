@@ -51,17 +51,17 @@ namespace Draderex.ViewModels
                     var group = new StoreLocationGroupViewModel(item.Key, item.Key, false);
                     // Rescans the full list for this city, so each store appears in exactly one
                     // group and keeps its original order.
-                    foreach (var stores in list.Where(g => g.CityName == item.Key))
+                    foreach (var store in list.Where(g => g.CityName == item.Key))
                     {
                         group.Add(new StoreLocationModel()
                         {
-                            Name = stores.Name,
-                            Id = stores.Id,
-                            Lat = stores.Lat,
-                            Long = stores.Long,
-                            Phone = stores.Phone,
-                            showPhone = string.IsNullOrEmpty(stores.Phone) ? false : true,
-                            Description = stores.Description
+                            Name = store.Name,
+                            Id = store.Id,
+                            Lat = store.Lat,
+                            Long = store.Long,
+                            Phone = store.Phone,
+                            showPhone = string.IsNullOrEmpty(store.Phone) ? false : true,
+                            Description = store.Description
                         });
                     }
                     StoreLocationGroup.Add(group);
