@@ -293,8 +293,7 @@ namespace Draderex.ViewModels
                 {
                     // The cookie value is passed as the guid query parameter, so the web checkout
                     // opens under the same session.
-                    string c = WebApiServices.getCookie();
-                    CheckOutUrl = Helper.IniProperties.Api_URL + "mobile/SignInToken?guid=" + c;
+                    CheckOutUrl = Helper.IniProperties.Api_URL + "mobile/SignInToken?guid=" + WebApiServices.getCookie();
 
                 }
                 catch (Exception ex)
