@@ -633,13 +633,13 @@ namespace Draderex.ViewModels
                                     // 50 units of height; for example, 9 sizes make 9 / 7 = 1 with
                                     // a remainder of 2, so 2 rows and a HightSize of 100, while 14
                                     // sizes give exactly 2 rows.
-                                    int v = myValues.Count / 7;
+                                    int rows = myValues.Count / 7;
                                     if (myValues.Count % 7 > 0)
                                     {
-                                        v++;
+                                        rows++;
                                     }
 
-                                    HightSize = v * 50;
+                                    HightSize = rows * 50;
                                 });
 
                                 break;
