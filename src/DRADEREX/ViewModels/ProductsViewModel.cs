@@ -522,8 +522,7 @@ namespace Draderex.ViewModels
         {
             try
             {
-                var items = await WebApiServices.getParentHomePageCategories();
-                var parentcategory = items;
+                var parentcategory = await WebApiServices.getParentHomePageCategories();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     TopCategoriesItems.Clear();
