@@ -247,7 +247,7 @@ namespace Draderex.ViewModels
 
         }
 
-        private void LoadLoadWishlist()
+        private void LoadWishlist()
         {
             Task.Run(() =>
             {

@@ -34,7 +34,7 @@ namespace Draderex.ViewModels
             ItemTresholdReachedCommand = new Command(() => ItemsTresholdReached());
             LoadAllParentCategoriesCommand = new Command(() => LoadParentCategories());
             LoadProductDetailsCommand = new Command(() => LoadProductDetails());
-            LoadWishlistCommand = new Command(() => LoadLoadWishlist());
+            LoadWishlistCommand = new Command(() => LoadWishlist());
             SizeList = new ObservableCollection<ProductAttributeValueModelWrapper>();
             ColorList = new ObservableCollection<ProductAttributeValueModelWrapper>();
             // Layout sizes are worked out once from the screen size; for example, a screen height
@@ -755,7 +755,7 @@ namespace Draderex.ViewModels
                 }
             });
         }
-        private void LoadLoadWishlist() =>
+        private void LoadWishlist() =>
         Task.Run((() =>
         {
             // The wishlist is replaced on a worker thread with no busy guard and with nothing
