@@ -32,7 +32,7 @@ namespace Draderex.Services
         {
             if (App.InitApiTask != null)
                 await App.InitApiTask;
-            return await Task.Run(() => (IEnumerable<CategoryMobileModel>)WebApiServices.GetAllHomePageData().HomePageCategories);
+            return await Task.Run(() => WebApiServices.GetAllHomePageData().HomePageCategories);
         }
     }
 }
