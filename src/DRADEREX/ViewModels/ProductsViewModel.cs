@@ -34,7 +34,7 @@ namespace Draderex.ViewModels
             ItemTresholdReachedCommand = new Command(() => ItemsTresholdReached());
             LoadAllParentCategoriesCommand = new Command(() => LoadParentCategories());
             LoadProductDetailsCommand = new Command(() => LoadProductDetails());
-            LoadWishlistCommand = new Command(() => LoadLoadWishlist());
+            LoadWishlistCommand = new Command(() => LoadWishlist());
             SizeList = new ObservableCollection<ProductAttributeValueModelWrapper>();
             ColorList = new ObservableCollection<ProductAttributeValueModelWrapper>();
             // Layout sizes are worked out once from the screen size; for example, a screen height
@@ -522,8 +522,7 @@ namespace Draderex.ViewModels
         {
             try
             {
-                var items = await WebApiServices.getParentHomePageCategories();
-                var parentcategory = items;
+                var parentcategory = await WebApiServices.getParentHomePageCategories();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     TopCategoriesItems.Clear();
@@ -633,13 +632,13 @@ namespace Draderex.ViewModels
                                     // 50 units of height; for example, 9 sizes make 9 / 7 = 1 with
                                     // a remainder of 2, so 2 rows and a HightSize of 100, while 14
                                     // sizes give exactly 2 rows.
-                                    int v = myValues.Count / 7;
+                                    int rows = myValues.Count / 7;
                                     if (myValues.Count % 7 > 0)
                                     {
-                                        v++;
+                                        rows++;
                                     }
 
-                                    HightSize = v * 50;
+                                    HightSize = rows * 50;
                                 });
 
                                 break;
@@ -756,7 +755,7 @@ namespace Draderex.ViewModels
                 }
             });
         }
-        private void LoadLoadWishlist() =>
+        private void LoadWishlist() =>
         Task.Run((() =>
         {
             // The wishlist is replaced on a worker thread with no busy guard and with nothing
