@@ -112,14 +112,14 @@ namespace Draderex.ViewModels
             set => SetProperty(ref _FullDescription, value);
         }
 
-        private int _beerRating;
-        public int BeerRating
+        private int _rating;
+        public int Rating
         {
-            get { return _beerRating; }
+            get { return _rating; }
             set
             {
-                _beerRating = value;
-                OnPropertyChanged(nameof(BeerRating));
+                _rating = value;
+                OnPropertyChanged(nameof(Rating));
             }
         }
         /// <summary>The stars a product's reviews give: their average (the rating sum over the
@@ -555,7 +555,7 @@ namespace Draderex.ViewModels
                 try
                 {
                     ProductDetailsModel = WebApiServices.getProductById(productId);
-                    BeerRating = AverageRating(ProductDetailsModel.ProductReviewOverview);
+                    Rating = AverageRating(ProductDetailsModel.ProductReviewOverview);
                     if (WebApiServices.LanguageId == 2)
                     {
                         // The null-conditional keeps a missing price as null here, unlike the list

@@ -15,7 +15,7 @@ namespace Draderex.ViewModels
         /// <summary>
         /// The number of stores in the group, kept while the group is folded and has no rows.
         /// </summary>
-        public int FoodCount { get; set; }
+        public int StoreCount { get; set; }
 
         private bool _expanded;
         public bool Expanded

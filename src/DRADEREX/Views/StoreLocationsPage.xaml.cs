@@ -63,13 +63,13 @@ namespace Draderex.Views
 			});
 
 			// Rebuilds display copies rather than changing the loaded groups: a folded group keeps
-			// its header but gets no rows, and FoodCount keeps the full count so it is still known
+			// its header but gets no rows, and StoreCount keeps the full count so it is still known
 			// while folded.
 			_expandedGroups = new ObservableCollection<StoreLocationGroupViewModel>();
 			foreach (StoreLocationGroupViewModel group in _allGroups)
 			{
 				var newGroup = new StoreLocationGroupViewModel(group.Title, group.ShortName, group.Expanded);
-				newGroup.FoodCount = group.Count;
+				newGroup.StoreCount = group.Count;
 				if (group.Expanded)
 				{
 					foreach (var storeLocation in group)
