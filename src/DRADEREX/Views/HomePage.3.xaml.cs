@@ -37,7 +37,7 @@ namespace Draderex.Views
         /// per loop pass and checks again only after the user dismisses it, so the warning keeps
         /// coming back until the device reconnects.
         /// </summary>
-        async void tu(object sender, ConnectivityChangedEventArgs args)
+        async void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs args)
         {
             while (!CrossConnectivity.Current.IsConnected)
             {

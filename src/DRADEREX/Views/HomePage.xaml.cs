@@ -32,7 +32,7 @@ namespace Draderex.Views
             
             // The home page this one replaces stops listening to the connectivity.
             if (page is HomePage replaced)
-                CrossConnectivity.Current.ConnectivityChanged -= replaced.tu;
+                CrossConnectivity.Current.ConnectivityChanged -= replaced.OnConnectivityChanged;
             page = this;
             this.stkFooter.Children.Add(new Footer("Home", this));
             cartBtn = new ImageButton
@@ -64,8 +64,8 @@ namespace Draderex.Views
 
             Default.ProductOverviewMobileModel homePageProducts = new Default.ProductOverviewMobileModel();
             // While the connection stays down, each dismissed alert is followed by another one
-            // (tu), so the user cannot leave the alert until connectivity returns.
-            CrossConnectivity.Current.ConnectivityChanged += tu;
+            // (OnConnectivityChanged), so the user cannot leave the alert until connectivity returns.
+            CrossConnectivity.Current.ConnectivityChanged += OnConnectivityChanged;
             if (showAlert)
             {
                 DisplayAlert("", Draderex.Resources.AppResources.OrderSuccess, Draderex.Resources.AppResources.Ok);
