@@ -27,7 +27,7 @@ namespace Draderex.Views
         /// Forwards the event to cartButton_Clicked with the same sender and arguments, so both
         /// entry points open the cart the same way.
         /// </summary>
-        async void tt(object sender, EventArgs args)
+        async void OnCartBtnClicked(object sender, EventArgs args)
         {
             cartButton_Clicked(sender, args);
         }
