@@ -62,7 +62,6 @@ namespace Draderex.Views
                 viewModel.ExecuteAllItemsHomePageCommand();
             }
 
-            Default.ProductOverviewMobileModel homePageProducts = new Default.ProductOverviewMobileModel();
             // While the connection stays down, each dismissed alert is followed by another one
             // (OnConnectivityChanged), so the user cannot leave the alert until connectivity returns.
             CrossConnectivity.Current.ConnectivityChanged += OnConnectivityChanged;
@@ -121,7 +120,6 @@ namespace Draderex.Views
                         // initialised before it is called.
                         await App.InitApiTask;
                         // call webapi
-                        var contentvalue = new Dictionary<string, string>();
 
                         WebApiServices.setIconWithCurrentCartstiky();
                     }
