@@ -168,8 +168,8 @@ namespace Draderex.Views
 
             // The product id is read from the first Label child of the tapped Grid, so the
             // template must keep that Label first.
-            CategoryMobileModel category = viewModel.HomePageProducts.Where(g => g.Id == idHoleder.Text).FirstOrDefault();
-            if (category != null)
+            CategoryMobileModel product = viewModel.HomePageProducts.Where(g => g.Id == idHoleder.Text).FirstOrDefault();
+            if (product != null)
                 Navigation.PushAsync(new ProductDetailsPage(idHoleder.Text));
 
         }
