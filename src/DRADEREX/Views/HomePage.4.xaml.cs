@@ -53,21 +53,21 @@ namespace Draderex.Views
                 tapGestureRecognizer.Tapped += root.TapGestureRecognizer_Tapped_3;
                 grid.GestureRecognizers.Add(tapGestureRecognizer);
 
-                Label label = new Label();
+                Label idLabel = new Label();
                 // This label is never shown. It keeps the bound Id among the grid's children so
                 // the tap handler can read it.
-                label.SetBinding(Label.TextProperty, "Id");
-                label.SetValue(VisualElement.IsVisibleProperty, new VisualElement.VisibilityConverter().ConvertFromInvariantString("False"));
-                grid.Children.Add(label);
+                idLabel.SetBinding(Label.TextProperty, "Id");
+                idLabel.SetValue(VisualElement.IsVisibleProperty, new VisualElement.VisibilityConverter().ConvertFromInvariantString("False"));
+                grid.Children.Add(idLabel);
 
-                StackLayout stackLayout2 = new StackLayout();
+                StackLayout contentStack = new StackLayout();
                 // The padding is only on the right and bottom: 10 on each, none on the left or
                 // top.
-                stackLayout2.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 10.0, 10.0));
+                contentStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 10.0, 10.0));
 
-                StackLayout stackLayout = new StackLayout();
-                stackLayout.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                stackLayout.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
+                StackLayout imageStack = new StackLayout();
+                imageStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
+                imageStack.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
 
                 // With no retries, a failed image load is not tried again.
                 cachedImage.SetValue(CachedImage.RetryCountProperty, 0);
@@ -83,44 +83,44 @@ namespace Draderex.Views
                 // Fill stretches the picture to the bounds and does not keep its aspect ratio.
                 cachedImage.SetValue(CachedImage.AspectProperty, Aspect.Fill);
                 cachedImage.SetBinding(CachedImage.SourceProperty, "MobileHomeFullSizeImageUrl");
-                stackLayout.Children.Add(cachedImage);
-                stackLayout2.Children.Add(stackLayout);
+                imageStack.Children.Add(cachedImage);
+                contentStack.Children.Add(imageStack);
 
-                StackLayout stackLayout3 = new StackLayout();
-                stackLayout3.SetValue(Grid.RowProperty, 1);
-                stackLayout3.SetValue(StackLayout.SpacingProperty, 2.0);
+                StackLayout textStack = new StackLayout();
+                textStack.SetValue(Grid.RowProperty, 1);
+                textStack.SetValue(StackLayout.SpacingProperty, 2.0);
 
-                Label label2 = new Label();
-                label2.SetValue(Label.FontSizeProperty, 22.0);
+                Label nameLabel = new Label();
+                nameLabel.SetValue(Label.FontSizeProperty, 22.0);
                 // A long name is cut off at the end rather than wrapping, so the 22-point title
                 // stays on one line.
-                label2.SetValue(Label.LineBreakModeProperty, LineBreakMode.TailTruncation);
-                label2.SetValue(Label.FontFamilyProperty, "MyAwesomeCustomFont");
-                label2.SetValue(Grid.RowProperty, 1);
-                label2.SetValue(Grid.ColumnProperty, 0);
-                label2.SetValue(Label.TextColorProperty, Color.Black);
-                label2.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
-                label2.SetBinding(Label.TextProperty, "Name");
-                stackLayout3.Children.Add(label2);
+                nameLabel.SetValue(Label.LineBreakModeProperty, LineBreakMode.TailTruncation);
+                nameLabel.SetValue(Label.FontFamilyProperty, "MyAwesomeCustomFont");
+                nameLabel.SetValue(Grid.RowProperty, 1);
+                nameLabel.SetValue(Grid.ColumnProperty, 0);
+                nameLabel.SetValue(Label.TextColorProperty, Color.Black);
+                nameLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+                nameLabel.SetBinding(Label.TextProperty, "Name");
+                textStack.Children.Add(nameLabel);
 
                 TranslateExtension translateExtension = new TranslateExtension
                 {
                     Text = "NewCollection"
                 };
-                Label label4 = new Label();
+                Label captionLabel = new Label();
                 // The caption is looked up once, as a plain string, when the tile is built. A
                 // later language change does not update tiles that already exist.
-                label4.Text = (string)((IMarkupExtension)translateExtension).ProvideValue(null);
-                label4.SetValue(Grid.RowProperty, 2);
-                label4.SetValue(Label.TextColorProperty, Color.Black);
-                label4.SetValue(Label.LineBreakModeProperty, LineBreakMode.WordWrap);
-                label4.SetValue(Label.FontSizeProperty, 16.0);
-                label4.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
-                label4.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                stackLayout3.Children.Add(label4);
+                captionLabel.Text = (string)((IMarkupExtension)translateExtension).ProvideValue(null);
+                captionLabel.SetValue(Grid.RowProperty, 2);
+                captionLabel.SetValue(Label.TextColorProperty, Color.Black);
+                captionLabel.SetValue(Label.LineBreakModeProperty, LineBreakMode.WordWrap);
+                captionLabel.SetValue(Label.FontSizeProperty, 16.0);
+                captionLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+                captionLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
+                textStack.Children.Add(captionLabel);
 
-                stackLayout2.Children.Add(stackLayout3);
-                grid.Children.Add(stackLayout2);
+                contentStack.Children.Add(textStack);
+                grid.Children.Add(contentStack);
                 return grid;
             }
         }
