@@ -23,10 +23,10 @@ namespace Draderex.Views.Controls
         public string WishlistIconSource { get; set; }
         public static FFImageLoading.Forms.CachedImage WhishlistImg { get; set; }
         public static INavigation navigation;
-        public Footer(string selectedPage2, Page root)
+        public Footer(string pageKey, Page root)
         {
             InitializeComponent();
-            Footer.selectedPage = selectedPage2;
+            Footer.selectedPage = pageKey;
             rootPage = root;
             Footer.navigation = this.Navigation;
 
@@ -35,21 +35,21 @@ namespace Draderex.Views.Controls
             homeImg.HeightRequest = 35;
             // The cart icon is created in code and added to iconStack rather than declared in
             // XAML, so it can be published through the static cartImg property.
-            FFImageLoading.Forms.CachedImage cartImg1 = new FFImageLoading.Forms.CachedImage();
+            FFImageLoading.Forms.CachedImage footerCartImg = new FFImageLoading.Forms.CachedImage();
 
-            cartImg1.WidthRequest = 35;
-            cartImg1.HeightRequest = 35;
-            cartImg1.Source = "cart.png";
-            cartImg = cartImg1;
+            footerCartImg.WidthRequest = 35;
+            footerCartImg.HeightRequest = 35;
+            footerCartImg.Source = "cart.png";
+            cartImg = footerCartImg;
             iconStack.Children.Add(cartImg);
 
 
-            FFImageLoading.Forms.CachedImage WhishlistImg1 = new FFImageLoading.Forms.CachedImage();
-            WhishlistImg1.WidthRequest = 35;
-            WhishlistImg1.HeightRequest = 35;
+            FFImageLoading.Forms.CachedImage footerWishlistImg = new FFImageLoading.Forms.CachedImage();
+            footerWishlistImg.WidthRequest = 35;
+            footerWishlistImg.HeightRequest = 35;
             
-            WhishlistImg1.Source = "wishlist.png";
-            WhishlistImg = WhishlistImg1;
+            footerWishlistImg.Source = "wishlist.png";
+            WhishlistImg = footerWishlistImg;
             wishiconStack.Children.Add(WhishlistImg);
 
 
@@ -94,9 +94,9 @@ namespace Draderex.Views.Controls
             // The page on screen takes the statics over and refreshes its icons each time it appears.
             rootPage.Appearing += (s, e) =>
             {
-                Footer.selectedPage = selectedPage2;
-                cartImg = cartImg1;
-                WhishlistImg = WhishlistImg1;
+                Footer.selectedPage = pageKey;
+                cartImg = footerCartImg;
+                WhishlistImg = footerWishlistImg;
                 // The cart and wishlist refreshes run on pool threads, so whatever the Helper methods
                 // do to cartImg and WhishlistImg happens off the UI thread; only the current-page
                 // variants wait for App.InitApiTask first.
