@@ -38,14 +38,14 @@ namespace Draderex.Views
             // The tap handler relies on the tile template's first child being the hidden Id label;
             // reordering the template's children breaks this cast.
             Label idHoleder = (Label)((Grid)sender).Children.ElementAt(0);
-            CategoryMobileModel ItemPro = (viewModel.CategoriesItems.Where(g => g.Id == idHoleder.Text)).FirstOrDefault();
+            CategoryMobileModel category = (viewModel.CategoriesItems.Where(g => g.Id == idHoleder.Text)).FirstOrDefault();
 
-            if (ItemPro == null)
+            if (category == null)
                 return;
             // Leaf categories do nothing on tap; only categories with children push a nested page.
-            if (ItemPro.HasChildren)
+            if (category.HasChildren)
             {
-                Navigation.PushAsync(new CatogoryPage(ItemPro.Name, ItemPro.Id));
+                Navigation.PushAsync(new CatogoryPage(category.Name, category.Id));
 
             }
         }
