@@ -213,7 +213,7 @@ namespace Draderex.Views
 
                 Application.Current.Properties["LanguageId"] = langId;
                 // langId is only "1" or "2" here, so int.Parse cannot fail.
-                Helper.WebApiServices.LanguageId = int.Parse(langId.ToString());
+                Helper.WebApiServices.LanguageId = int.Parse(langId);
 
                 Application.Current.SavePropertiesAsync();
                 Device.BeginInvokeOnMainThread(() =>
