@@ -380,29 +380,29 @@ namespace Draderex.Views
             }
             if (CrossConnectivity.Current.IsConnected)
             {
-                int i = 0;
+                int shoppingCartType = 0;
                 // The filled-heart URL marks a product as already wishlisted; type 1 asks the
                 // server to remove it and type 2 to add it.
                 if ((img.Source as UriImageSource)?.Uri?.ToString() == "https://catalog-api.example/Content/Images/Wishlist_Filled.png")
                 {
-                    i = 1;
+                    shoppingCartType = 1;
                 }
                 else
                 {
-                    i = 2;
+                    shoppingCartType = 2;
                 }
                 var ProductInWishlistModel = new ProductInWishlistModel()
                 {
                     ProductId = int.Parse(((Label)((Layout<View>)((StackLayout)img.Parent).Parent).Children[0]).Text),
                     Quantity = 1,
-                    ShopingCartType = i
+                    ShopingCartType = shoppingCartType
                 };
                 APIResult<int> newstatus = await GlobalSetting.Instance.Driver.UpdateProductToWishList(ProductInWishlistModel);
                 // The icon flips only when the server reports success, so a failed call leaves the
                 // displayed state unchanged.
                 if (newstatus.IsSuccess)
                 {
-                    if (i == 1)
+                    if (shoppingCartType == 1)
                     {
                         img.Source = "https://catalog-api.example/Content/Images/Wishlist.png";
                     }
