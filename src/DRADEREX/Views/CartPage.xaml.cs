@@ -52,10 +52,10 @@ namespace Draderex.Views
         /// </summary>
         async void ImageButton_Clicked(object sender, EventArgs e)
         {
-            var stack = (((((sender as ImageButton).Parent as StackLayout).Parent as Grid).Children.ElementAt(0)) as Label);
+            var cartIdLbl = (((((sender as ImageButton).Parent as StackLayout).Parent as Grid).Children.ElementAt(0)) as Label);
             // Each cart item Id is added at most once, however many times the icon is tapped.
-            if (!viewModel.DeletedItemsList.Where(g => g == stack.Text).Any())
-                viewModel.DeletedItemsList.Add(stack.Text);
+            if (!viewModel.DeletedItemsList.Where(g => g == cartIdLbl.Text).Any())
+                viewModel.DeletedItemsList.Add(cartIdLbl.Text);
             // The Id is already in the list when the prompt opens; if the user answers No, it
             // is taken out again.
             if (viewModel.DeletedItemsList.Count > 0)
@@ -65,7 +65,7 @@ namespace Draderex.Views
                     viewModel.DeleteItemFromShoppingCartCommand.Execute(null);
                 }
                 else
-                    viewModel.DeletedItemsList.Remove(stack.Text);
+                    viewModel.DeletedItemsList.Remove(cartIdLbl.Text);
 
             }
 
@@ -161,15 +161,15 @@ namespace Draderex.Views
         void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
             var cartIdLbl = ((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(0) as Label);
-            var stack = (((sender as Frame).Parent as StackLayout).Children.ElementAt(1) as Label);
-            var stacktotal = (((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2) as StackLayout).Children.ElementAt(2) as Label);
+            var quantityLbl = (((sender as Frame).Parent as StackLayout).Children.ElementAt(1) as Label);
+            var unitPriceLbl = (((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2) as StackLayout).Children.ElementAt(2) as Label);
             var subtotalLbl = (((((((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Parent as StackLayout).Parent as CollectionView).Parent as Grid)
                 .Children.ElementAt(1) as StackLayout).Children.ElementAt(0) as StackLayout).Children.ElementAt(1) as Label);
 
-            var quentity = Convert.ToInt32(stack.Text) - 1;
+            var quentity = Convert.ToInt32(quantityLbl.Text) - 1;
             if (quentity >= 1)
             {
-                stack.Text = quentity.ToString();
+                quantityLbl.Text = quentity.ToString();
 
                 var obj = viewModel.UpdateItemsList.Where(g => g.Id == cartIdLbl.Text).FirstOrDefault();
                 if (obj == null)
@@ -183,8 +183,8 @@ namespace Draderex.Views
 
                 try
                 {
-                    var currency = stacktotal.Text.Split(' ')[1];
-                    var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
+                    var currency = unitPriceLbl.Text.Split(' ')[1];
+                    var total = Convert.ToDecimal(unitPriceLbl.Text.Split(' ')[0]);
                 }
                 catch (Exception)
                 {
@@ -197,15 +197,15 @@ namespace Draderex.Views
         void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
             var cartIdLbl = ((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(0) as Label);
-            var stack = (((sender as Frame).Parent as StackLayout).Children.ElementAt(1) as Label);
-            var stacktotal = (((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2) as StackLayout).Children.ElementAt(2) as Label);
+            var quantityLbl = (((sender as Frame).Parent as StackLayout).Children.ElementAt(1) as Label);
+            var unitPriceLbl = (((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2) as StackLayout).Children.ElementAt(2) as Label);
             var subtotalLbl = (((((((((((sender as Frame).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Parent as StackLayout).Parent as CollectionView).Parent as Grid)
                 .Children.ElementAt(1) as StackLayout).Children.ElementAt(0) as StackLayout).Children.ElementAt(1) as Label);
 
-            var quentity = Convert.ToInt32(stack.Text) + 1;
+            var quentity = Convert.ToInt32(quantityLbl.Text) + 1;
             if (quentity >= 1)
             {
-                stack.Text = quentity.ToString();
+                quantityLbl.Text = quentity.ToString();
 
                 var obj = viewModel.UpdateItemsList.Where(g => g.Id == cartIdLbl.Text).FirstOrDefault();
                 if (obj == null)
@@ -219,8 +219,8 @@ namespace Draderex.Views
 
                 try
                 {
-                    var currency = stacktotal.Text.Split(' ')[1];
-                    var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
+                    var currency = unitPriceLbl.Text.Split(' ')[1];
+                    var total = Convert.ToDecimal(unitPriceLbl.Text.Split(' ')[0]);
                 }
                 catch (Exception)
                 {
@@ -239,8 +239,8 @@ namespace Draderex.Views
         void Button_Clicked(object sender, EventArgs e)
         {
             var cartIdLbl = ((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(0) as Label);
-            var stack = ((sender as Button).Parent as StackLayout).Children.ElementAt(1) as Label;
-            var stacktotal = (((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2)
+            var quantityLbl = ((sender as Button).Parent as StackLayout).Children.ElementAt(1) as Label;
+            var unitPriceLbl = (((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2)
                 as StackLayout).Children.ElementAt(2) as Label);
             // Starts from the CollectionView's parent Grid, whose child 2 is the buy-button
             // StackLayout. That stack's child 0 is totalStack, and totalStack's child 1 is the
@@ -248,12 +248,12 @@ namespace Draderex.Views
             var subtotalLbl = (((((((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Parent as StackLayout).Parent as CollectionView).Parent as Grid)
                 .Children.ElementAt(2) as StackLayout).Children.ElementAt(0) as StackLayout).Children.ElementAt(1) as Label);
 
-            var quentity = Convert.ToInt32(stack.Text) - 1;
+            var quentity = Convert.ToInt32(quantityLbl.Text) - 1;
             // The quantity never drops below 1 here. Removing an item is done only through the
             // delete icon.
             if (quentity >= 1)
             {
-                stack.Text = quentity.ToString();
+                quantityLbl.Text = quentity.ToString();
 
                 // UpdateItemsList keeps one entry per cart Id, and later taps overwrite its
                 // quantity. For example, pressing minus twice from 3 stores "1".
@@ -271,8 +271,8 @@ namespace Draderex.Views
                     // The unit price text must be "amount currency", for example "12.50 USD",
                     // giving 12.50 and "USD". If it does not split that way or the amount does not
                     // parse, the exception is swallowed; the update command runs either way.
-                    var currency = stacktotal.Text.Split(' ')[1];
-                    var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
+                    var currency = unitPriceLbl.Text.Split(' ')[1];
+                    var total = Convert.ToDecimal(unitPriceLbl.Text.Split(' ')[0]);
                 }
                 catch (Exception)
                 {
@@ -289,17 +289,17 @@ namespace Draderex.Views
         {
 
             var cartIdLbl = ((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(0) as Label);
-            var stack = ((sender as Button).Parent as StackLayout).Children.ElementAt(1) as Label;
-            var stacktotal = (((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2)
+            var quantityLbl = ((sender as Button).Parent as StackLayout).Children.ElementAt(1) as Label;
+            var unitPriceLbl = (((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Children.ElementAt(2)
                 as StackLayout).Children.ElementAt(2) as Label);
             var subtotalLbl = (((((((((((sender as Button).Parent as StackLayout).Parent as Frame).Parent as StackLayout).Parent as Grid).Parent as StackLayout).Parent as CollectionView).Parent as Grid)
                 .Children.ElementAt(2) as StackLayout).Children.ElementAt(0) as StackLayout).Children.ElementAt(1) as Label);
 
-            var quentity = Convert.ToInt32(stack.Text) + 1;
+            var quentity = Convert.ToInt32(quantityLbl.Text) + 1;
             // Always true after an increment, so each plus tap records and sends the new quantity.
             if (quentity >= 1)
             {
-                stack.Text = quentity.ToString();
+                quantityLbl.Text = quentity.ToString();
 
                 var obj = viewModel.UpdateItemsList.Where(g => g.Id == cartIdLbl.Text).FirstOrDefault();
                 if (obj == null)
@@ -312,8 +312,8 @@ namespace Draderex.Views
                 }
                 try
                 {
-                    var currency = stacktotal.Text.Split(' ')[1];
-                    var total = Convert.ToDecimal(stacktotal.Text.Split(' ')[0]);
+                    var currency = unitPriceLbl.Text.Split(' ')[1];
+                    var total = Convert.ToDecimal(unitPriceLbl.Text.Split(' ')[0]);
                 }
                 catch (Exception)
                 {
