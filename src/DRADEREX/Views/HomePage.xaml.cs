@@ -32,7 +32,7 @@ namespace Draderex.Views
             
             // The home page this one replaces stops listening to the connectivity.
             if (page is HomePage replaced)
-                CrossConnectivity.Current.ConnectivityChanged -= replaced.tu;
+                CrossConnectivity.Current.ConnectivityChanged -= replaced.OnConnectivityChanged;
             page = this;
             this.stkFooter.Children.Add(new Footer("Home", this));
             cartBtn = new ImageButton
@@ -62,10 +62,9 @@ namespace Draderex.Views
                 viewModel.ExecuteAllItemsHomePageCommand();
             }
 
-            Default.ProductOverviewMobileModel homePageProducts = new Default.ProductOverviewMobileModel();
             // While the connection stays down, each dismissed alert is followed by another one
-            // (tu), so the user cannot leave the alert until connectivity returns.
-            CrossConnectivity.Current.ConnectivityChanged += tu;
+            // (OnConnectivityChanged), so the user cannot leave the alert until connectivity returns.
+            CrossConnectivity.Current.ConnectivityChanged += OnConnectivityChanged;
             if (showAlert)
             {
                 DisplayAlert("", Draderex.Resources.AppResources.OrderSuccess, Draderex.Resources.AppResources.Ok);
@@ -121,7 +120,6 @@ namespace Draderex.Views
                         // initialised before it is called.
                         await App.InitApiTask;
                         // call webapi
-                        var contentvalue = new Dictionary<string, string>();
 
                         WebApiServices.setIconWithCurrentCartstiky();
                     }
@@ -170,8 +168,8 @@ namespace Draderex.Views
 
             // The product id is read from the first Label child of the tapped Grid, so the
             // template must keep that Label first.
-            CategoryMobileModel category = viewModel.HomePageProducts.Where(g => g.Id == idHoleder.Text).FirstOrDefault();
-            if (category != null)
+            CategoryMobileModel product = viewModel.HomePageProducts.Where(g => g.Id == idHoleder.Text).FirstOrDefault();
+            if (product != null)
                 Navigation.PushAsync(new ProductDetailsPage(idHoleder.Text));
 
         }

@@ -27,7 +27,7 @@ namespace Draderex.Views
         /// Forwards the event to cartButton_Clicked with the same sender and arguments, so both
         /// entry points open the cart the same way.
         /// </summary>
-        async void tt(object sender, EventArgs args)
+        async void OnCartBtnClicked(object sender, EventArgs args)
         {
             cartButton_Clicked(sender, args);
         }
@@ -37,7 +37,7 @@ namespace Draderex.Views
         /// per loop pass and checks again only after the user dismisses it, so the warning keeps
         /// coming back until the device reconnects.
         /// </summary>
-        async void tu(object sender, ConnectivityChangedEventArgs args)
+        async void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs args)
         {
             while (!CrossConnectivity.Current.IsConnected)
             {
