@@ -110,7 +110,7 @@ namespace Draderex.Views
                 Label captionLabel = new Label();
                 // The caption is looked up once, as a plain string, when the tile is built. A
                 // later language change does not update tiles that already exist.
-                captionLabel.Text = (string)((IMarkupExtension)translateExtension).ProvideValue(null);
+                captionLabel.Text = (string)translateExtension.ProvideValue(null);
                 captionLabel.SetValue(Grid.RowProperty, 2);
                 captionLabel.SetValue(Label.TextColorProperty, Color.Black);
                 captionLabel.SetValue(Label.LineBreakModeProperty, LineBreakMode.WordWrap);
