@@ -22,24 +22,7 @@ namespace Draderex.Views
             viewModel.LoadSliderCommand.Execute(true);
             // StartTimer callbacks touch the carousel, so the timer is started from the main
             // thread.
-            Device.BeginInvokeOnMainThread(() => {
-                Device.StartTimer(TimeSpan.FromSeconds(7), () => {
-                    if (!shown)
-                        return sliding = false;
-                    try
-                    {
-                        // Wraps back to slide 0 after the last of certItems.
-                        carousel.Position = (carousel.Position + 1) % viewModel.certItems.Count;
-                        return true;
-                    }
-                    catch
-                    {
-                        // Returning false stops the timer for good, so one failed position change
-                        // ends auto-advance until the page is rebuilt.
-                        return false;
-                    }
-                });
-            });
+            Device.BeginInvokeOnMainThread(StartSlideTimer);
         }
 
         private void StartSlideTimer()
@@ -49,11 +32,14 @@ namespace Draderex.Views
                     return sliding = false;
                 try
                 {
+                    // Wraps back to slide 0 after the last of certItems.
                     carousel.Position = (carousel.Position + 1) % viewModel.certItems.Count;
                     return true;
                 }
                 catch
                 {
+                    // Returning false stops the timer for good, so one failed position change
+                    // ends auto-advance until the page is rebuilt.
                     return false;
                 }
             });
